@@ -1,7 +1,6 @@
 using CommLibrary;
 using DanteLib;
 using Lib.Controls;
-using Lib.Controls.MyControls;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;

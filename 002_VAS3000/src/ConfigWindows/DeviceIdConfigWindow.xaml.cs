@@ -10,7 +10,6 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Threading;
 using VAS3000.Adapter;
-using VAS3000.API;
 using VAS3000.Language;
 using System.Timers;
 using MaterialDesignThemes.Wpf;

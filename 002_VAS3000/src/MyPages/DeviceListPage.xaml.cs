@@ -14,17 +14,12 @@ using UIControlLib;
 using Lib.Controls;
 using VAS3000.Controls;
 using VAS3000.Adapter;
-using VAS3000.Common;
 using VAS3000.common;
 using DataGridPageControl;
 using CommLibrary;
 using CommLibrary.NetCilent;
 using System.Windows.Threading;
-using JayLib;
-using paramDefine;
-using AVSFrameDisplay.domain;
 using UILib;
-using UILib.EventLibrary;
 
 
 namespace VAS3000.MyPages

@@ -17,12 +17,10 @@ using System.Windows.Input;
 using System.Windows.Threading;
 using CommLibrary;
 using CSFileIO;
-using Lib.Controls.MyControls;
 using Microsoft.Win32;
 using VAS3000.Adapter;
 using VAS3000.Controls;
 using VAS3000.Language;
-using VAS3000.PagesLevelI;
 using VAS3000.common;
 
 

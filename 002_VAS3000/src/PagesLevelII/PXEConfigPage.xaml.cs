@@ -20,7 +20,6 @@ using VAS3000.MyPages.FactoryPages;
 using System.Text.RegularExpressions;
 using System.Windows.Threading;
 using System.Threading;
-using MahApps.Metro;
 using MahApps.Metro.Controls;
 
 namespace VAS3000.PagesLevelII

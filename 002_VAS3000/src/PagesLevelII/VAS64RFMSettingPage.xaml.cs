@@ -12,8 +12,6 @@ using Lib.Controls;
 using System.Collections.ObjectModel;
 using CSFileIO;
 using VAS3000.ZoneControl;
-using UILib.Cores;
-using VAS3000.IconResource;
 using VAS3000.Language;
 using CommLibrary;
 using System.Windows.Threading;

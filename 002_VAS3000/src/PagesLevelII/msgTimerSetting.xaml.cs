@@ -6,12 +6,10 @@ using System.Windows.Controls;
 
 using VAS3000.Adapter;
 using System.Diagnostics;
-using Lib.Controls.Dialogs;
 using VAS3000;
 using System.Collections.ObjectModel;
 using System.Dynamic;
 using VAS3000.Language;
-using JayLib.CBasic;
 
 namespace VAS3000.PagesLevelII
 {

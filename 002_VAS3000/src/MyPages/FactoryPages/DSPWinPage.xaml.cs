@@ -1,5 +1,4 @@
 using Lib.Controls;
-using Lib.Windows;
 using MahApps.Metro.Controls;
 using System;
 using System.Diagnostics;

@@ -1,0 +1,19 @@
+using System.Net;
+using VAS3000.Scanner;
+using Xunit;
+
+namespace VAS3000.Tests
+{
+    public class ScannerTests
+    {
+        [Fact]
+        public void BroadcastAndNetworkOfASubnet()
+        {
+            var ip = IPAddress.Parse("10.1.2.3");
+            var mask = IPAddress.Parse("255.255.252.0");
+            Assert.Equal(IPAddress.Parse("10.1.3.255"), ip.GetBroadcastAddress(mask));
+            Assert.True(IPAddress.Parse("10.1.0.9").IsInSameSubnet(ip, mask));
+            Assert.False(IPAddress.Parse("10.1.4.9").IsInSameSubnet(ip, mask));
+        }
+    }
+}
