@@ -74,7 +74,7 @@ namespace VAS3000.PagesLevelII
                     progresses.Visibility = Visibility.Visible;
                     finished.Visibility = Visibility.Visible;
                     progressing.Visibility = Visibility.Collapsed;
-                    WarningMSG.Text = isSaveMode ? Language.LocalizationXamlManager.GetString("Page_SE") : Language.LocalizationXamlManager.GetString("Page_LE");
+                    WarningMSG.Text = isSaveMode ? VAS3000.Language.LocalizationXamlManager.GetString("Page_SE") : VAS3000.Language.LocalizationXamlManager.GetString("Page_LE");
                     progressTimer.Start();
                 }
                 else if (isFinished == false)
@@ -82,7 +82,7 @@ namespace VAS3000.PagesLevelII
                     progresses.Visibility = Visibility.Visible;
                     progressing.Visibility = Visibility.Visible;
                     finished.Visibility = Visibility.Collapsed;
-                    WarningMSG.Text = isSaveMode ? Language.LocalizationXamlManager.GetString("Page_save") : Language.LocalizationXamlManager.GetString("Page_load");
+                    WarningMSG.Text = isSaveMode ? VAS3000.Language.LocalizationXamlManager.GetString("Page_save") : VAS3000.Language.LocalizationXamlManager.GetString("Page_load");
                 }
                 refreshZones();
             }));
@@ -627,7 +627,7 @@ namespace VAS3000.PagesLevelII
         private void LoadBtn_Click(object sender, RoutedEventArgs e)
         {
             timercount = 0;
-            if (MessageBox.Show(Language.LocalizationXamlManager.GetString("MSGBOX_LFD_C"), Language.LocalizationXamlManager.GetString("MSGBOX_LFD_T"), MessageBoxButton.YesNo) == MessageBoxResult.No)
+            if (MessageBox.Show(VAS3000.Language.LocalizationXamlManager.GetString("MSGBOX_LFD_C"), VAS3000.Language.LocalizationXamlManager.GetString("MSGBOX_LFD_T"), MessageBoxButton.YesNo) == MessageBoxResult.No)
                 return;
             setProgress(false, false);
             Adapter.CVASData.mCVASData.sendCMD_recal3606MSTimerSet(AppID, DeviceID);
@@ -837,10 +837,10 @@ namespace VAS3000.PagesLevelII
         {
             if (DeviceName.Text.ToString().Trim().Length < 1)
             {
-                MessageBox.Show(Language.LocalizationXamlManager.GetString("MSGBOX_EDN"));
+                MessageBox.Show(VAS3000.Language.LocalizationXamlManager.GetString("MSGBOX_EDN"));
                 return;
             }
-            if (MessageBox.Show(Language.LocalizationXamlManager.GetString("MSGBOX_STD_C"), Language.LocalizationXamlManager.GetString("MSGBOX_STD_T"), MessageBoxButton.YesNo) == MessageBoxResult.No)
+            if (MessageBox.Show(VAS3000.Language.LocalizationXamlManager.GetString("MSGBOX_STD_C"), VAS3000.Language.LocalizationXamlManager.GetString("MSGBOX_STD_T"), MessageBoxButton.YesNo) == MessageBoxResult.No)
                 return;
 
             isNeedStop = false;
@@ -892,7 +892,7 @@ namespace VAS3000.PagesLevelII
 
             if (isNeedStop)
             {
-                MessageBox.Show(Language.LocalizationXamlManager.GetString("MSGBOX_EIN"));
+                MessageBox.Show(VAS3000.Language.LocalizationXamlManager.GetString("MSGBOX_EIN"));
             }
             else
             {
@@ -940,7 +940,7 @@ namespace VAS3000.PagesLevelII
                 string path = _dialog.FileName;
                 Adapter.CVASData.mCVASData.putDevNameToVas3606Cover();
                 CSFileIO.FileIOUtility.WriteToBinaryFile(path, Adapter.CVASData.mCVASData.m_Vas3606Cover, false);
-                MessageBox.Show(Language.LocalizationXamlManager.GetString("MSGBOX_STS"));
+                MessageBox.Show(VAS3000.Language.LocalizationXamlManager.GetString("MSGBOX_STS"));
                 return;
             }
         }
@@ -1163,8 +1163,8 @@ namespace VAS3000.PagesLevelII
 
         private void setDefault_click(object sender, RoutedEventArgs e)
         {
-            var str = Language.LocalizationXamlManager.GetString("MSGBOX_PAGE_RESET_C");
-            var title = Language.LocalizationXamlManager.GetString("MSGBOX_PAGE_RESET_T");
+            var str = VAS3000.Language.LocalizationXamlManager.GetString("MSGBOX_PAGE_RESET_C");
+            var title = VAS3000.Language.LocalizationXamlManager.GetString("MSGBOX_PAGE_RESET_T");
             if (MessageBox.Show(str, title, MessageBoxButton.YesNo) == MessageBoxResult.No)
                 return;
 
@@ -1219,7 +1219,7 @@ namespace VAS3000.PagesLevelII
 
             if (isNeedStop)
             {
-                MessageBox.Show(Language.LocalizationXamlManager.GetString("MSGBOX_EIN"));
+                MessageBox.Show(VAS3000.Language.LocalizationXamlManager.GetString("MSGBOX_EIN"));
             }
             else
             {
@@ -1267,7 +1267,7 @@ namespace VAS3000.PagesLevelII
             else
             {
                 t.Text = "";
-                MessageBox.Show(Language.LocalizationXamlManager.GetString("MSGBOX_IVC"));
+                MessageBox.Show(VAS3000.Language.LocalizationXamlManager.GetString("MSGBOX_IVC"));
             }
         }
 
