@@ -1,7 +1,7 @@
 using MahApps.Metro.Controls;
 using VAS3000;
 using VAS3000.Adapter;
-using VAS3000.MyControl.UserControls;
+using DanteLib.UiUtils.Dante.Controls;
 using Lib.Controls;
 using System.Diagnostics;
 using System;

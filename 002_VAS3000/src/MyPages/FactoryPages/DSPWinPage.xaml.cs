@@ -1,4 +1,5 @@
 using Lib.Controls;
+using DanteLib.UiUtils.Dante.Controls;
 using MahApps.Metro.Controls;
 using System;
 using System.Diagnostics;

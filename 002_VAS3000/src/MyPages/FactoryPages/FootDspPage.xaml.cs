@@ -4,6 +4,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
 using Lib.Controls;
+using DanteLib.UiUtils.Dante.Controls;
 using CommLibrary;
 using System.Threading;
 using System.Diagnostics;
