@@ -56,7 +56,7 @@ namespace VAS3000.MyPages
             set;
         }
         /// <summary>
-        /// Holds the raw kind byte before it is clamped, while Kind holds the translated text.
+        /// Holds the kind clamped to 0..7, while Kind holds the translated text.
         /// </summary>
         public int kind { get; set; }
         public int appid { get; set; }
@@ -100,13 +100,13 @@ namespace VAS3000.MyPages
             int second = data[j++];
             this.Date = year + "/" + month + "/" + day;
             this.Time = hour + ":" + minute + ":" + second;
-            IPProcess.printAryByte("log data here print --  ",data);
+            CommLibrary.IPProces.printAryByte("log data here print --  ",data);
             int Note_Value = data[j++];
-            this.kind = Note_Value;
             // Values above 7 fall back to entry 0 so the lookups below stay in range; STR_LogNote
             // has 9 entries, and CDefine.LogKinds must have at least 8.
             if (Note_Value > 7)
                 Note_Value = 0;
+            this.kind = Note_Value;
             this.Kind = LocalizationXamlManager.GetString(CDefine.LogKinds[Note_Value]);
 
             this.Note = LocalizationXamlManager.GetString(STR_LogNote[Note_Value]);

@@ -120,7 +120,7 @@ namespace VAS3000.MyPages
             for (int i = 0; i < logs.Count; ++i)
             {
                 LogData dat = logs[i];
-                // dat.kind indexes both lookup tables. A kind outside their range throws here.
+                // dat.kind is clamped to 0..7 by LogData, so it indexes both lookup tables.
                 dat.Kind = LocalizationXamlManager.GetString(CDefine.LogKinds[dat.kind]);
                 dat.Note = LocalizationXamlManager.GetString(LogData.STR_LogNote[dat.kind]);
 

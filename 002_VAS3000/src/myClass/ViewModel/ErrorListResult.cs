@@ -12,6 +12,9 @@ namespace VAS3000.myClass.ViewModel
     /// </summary>
     public class ErrorListResult : PropertyChangedModel
 	{
+        // Number of all records; the grid holds one page of them.
+        public int Total { get; set; }
+
         private ObservableCollection<ExpandoObject> _DevPageResultList;
         public ObservableCollection<ExpandoObject> DevPageResultList
         {
