@@ -1,0 +1,4 @@
+using System.Windows;
+
+// Default looks of this assembly's own controls: Themes/Generic.xaml.
+[assembly: ThemeInfo(ResourceDictionaryLocation.None, ResourceDictionaryLocation.SourceAssembly)]
