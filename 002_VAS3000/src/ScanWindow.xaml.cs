@@ -8,6 +8,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Threading;
 using CommLibrary;
+using VAS3000.Scanner;
 using WPFLocalization;
 using System.Windows.Threading;
 using MahApps.Metro.Controls;
@@ -71,7 +72,7 @@ namespace VAS3000
         private void onScanChanged(object sender,RouterInfo rpinfo,EventArgs e)
         {
             // The local machine's own address is skipped, so it is never queried or listed.
-            if(!rpinfo.RouterAddr.Equals(IPProcess.getIPAddress()))
+            if(!rpinfo.RouterAddr.Equals(IPProces.getIPAddress()))
             {
                 Debug.WriteLine("udp scan change now...");
                 // 查询设备 

@@ -1241,7 +1241,7 @@ namespace VAS3000.Adapter {
             provision.pAppID = (ushort)(appId);
             provision.pDeviceID = (ushort)rowDevice.DeviceID;
 
-            CommLibrary.CMDSender.sendNetworkRouting(client, provision, Package);
+            CMDSender.sendNetworkRouting(client, provision, Package);
         }
 
         public void iRead_recall100BGM(byte[] data, bool islodad) {

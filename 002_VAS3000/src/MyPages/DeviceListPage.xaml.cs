@@ -17,7 +17,7 @@ using VAS3000.Adapter;
 using VAS3000.common;
 using DataGridPageControl;
 using CommLibrary;
-using CommLibrary.NetCilent;
+using static CommLibrary.NetCilent;
 using System.Windows.Threading;
 using UILib;
 

@@ -100,7 +100,7 @@ namespace VAS3000.MyPages
             int second = data[j++];
             this.Date = year + "/" + month + "/" + day;
             this.Time = hour + ":" + minute + ":" + second;
-            IPProcess.printAryByte("log data here print --  ",data);
+            CommLibrary.IPProces.printAryByte("log data here print --  ",data);
             int Note_Value = data[j++];
             this.kind = Note_Value;
             // Values above 7 fall back to entry 0 so the lookups below stay in range; STR_LogNote

@@ -260,9 +260,9 @@ namespace VAS3000.PagesLevelII
         {
             int indexx = this.m_zonGroup.selZoneIndex;
             mCVASData.ClearZonedataWithIndex(indexx);
-            IPProcess.printAryByte("click first  " + mdata.Length + "  pagezoneindex " + indexx + "    --->" + mCVASData.m_RPMCover.m_rpmData[indexx].Length, mdata);
+            IPProces.printAryByte("click first  " + mdata.Length + "  pagezoneindex " + indexx + "    --->" + mCVASData.m_RPMCover.m_rpmData[indexx].Length, mdata);
             Array.Copy(mdata, 0, mCVASData.m_RPMCover.m_rpmData[indexx], 0, 50);
-            IPProcess.printAryByte("click ", mCVASData.m_RPMCover.m_rpmData[indexx]);
+            IPProces.printAryByte("click ", mCVASData.m_RPMCover.m_rpmData[indexx]);
         }
 
         void m_zonGroup_m_ZoneGroupClickEvent(int index, MouseButtonEventArgs e)
