@@ -1,4 +1,0 @@
-using System.Windows;
-
-// Default looks of this assembly's own controls: Themes/Generic.xaml.
-[assembly: ThemeInfo(ResourceDictionaryLocation.None, ResourceDictionaryLocation.SourceAssembly)]
