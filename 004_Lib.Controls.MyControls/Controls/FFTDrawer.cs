@@ -111,7 +111,9 @@ namespace Lib.Controls
                 double d = (handleOf(m_peaks[pk]) - px).Length;
                 if (d < best) { best = d; m_selected = pk; }
             }
-            m_dragging = m_selected >= 0 && CaptureMouse();
+            // Captured, so the release is reported even outside the control.
+            CaptureMouse();
+            m_dragging = m_selected >= 0;
             InvalidateVisual();
             if (onFFTMouseDownEvent != null) onFFTMouseDownEvent(px, e);
         }

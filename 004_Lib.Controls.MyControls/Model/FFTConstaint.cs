@@ -57,8 +57,8 @@ namespace Lib.Controls
         /// <summary>Gain index 36 is 0 dB, in 0.5 dB steps: -18 dB to +18 dB.</summary>
         public static double[] EqGain = table(73, i => (i - 36) * 0.5);
 
-        /// <summary>Q index 35 is 1.0, in 1/35 decade steps from 0.1.</summary>
-        public static double[] QFactorTable = table(81, i => Math.Round(0.1 * Math.Pow(10, i / 35.0), 2));
+        /// <summary>Q by Q index, 0.1 steps from 0.1 (the same values as VAS3000's StrValueTables.QVFactorTable).</summary>
+        public static double[] QFactorTable = table(256, i => (i + 1) / 10.0);
 
         /// <summary>
         /// The curve generator's filter code of a crossover type: order * 10 + family (0 for OFF).
