@@ -1,4 +1,4 @@
 using System.Windows;
 
-// Default looks of this assembly's own controls: Themes/Generic.xaml.
+// The controls' default looks are in Themes/Generic.xaml.
 [assembly: ThemeInfo(ResourceDictionaryLocation.None, ResourceDictionaryLocation.SourceAssembly)]
