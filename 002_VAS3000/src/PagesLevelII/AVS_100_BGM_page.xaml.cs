@@ -129,6 +129,7 @@ namespace VAS3000.PagesLevelII
 					// function index 0.
 					p.ComboBox3SelectedIndex = 24;
 					p.ComboBox3.IsEnabled = false;
+					p.ComboBoxChangedEvent += ControlInput_ComboBoxChangedEvent;
 
 					InputControlList.Add(p);
 				}

@@ -509,7 +509,7 @@ namespace VAS3000.PagesLevelII
                 CVASData.mCVASData.getDevNameFromPXECover();
                 loadFromData();
                 setProgress(true, false);
-                CVASData.mCVASData.send_AD40_Data(this.AppID, this.DeviceID, 0);
+                CVASData.mCVASData.send_PXE_Data(this.AppID, this.DeviceID, 0);
 
             }
         }

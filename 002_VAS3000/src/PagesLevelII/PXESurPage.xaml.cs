@@ -93,7 +93,7 @@ namespace VAS3000.PagesLevelII
         /// </summary>
         void Save_Tick(object sender, EventArgs e)
         {
-            Adapter.CVASData.mCVASData.sendCMD_LoadtoVas40D_Surveilance(CVASData.mCVASData.m_vaspxe, AppID, DeviceID);
+            Adapter.CVASData.mCVASData.sendCMD_LoadtoVasPXE_Surveilance(CVASData.mCVASData.m_vaspxe, AppID, DeviceID);
             if (timer_count > 5)
             {
                 SavetoD_senderTimer.Stop();

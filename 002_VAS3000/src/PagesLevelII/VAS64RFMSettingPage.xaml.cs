@@ -215,7 +215,7 @@ namespace VAS3000.PagesLevelII
             this.KeyFunction.Items.Clear();
             if (AppID == 39)
             {
-                for (int i = 0; i < 2; i++)
+                for (int i = 0; i < this.Str_Key_FunRFM.Length; i++)
                     this.KeyFunction.Items.Add(this.Str_Key_FunRFM[i]);
                 this.stkpanTalk.Visibility = System.Windows.Visibility.Collapsed;
             }

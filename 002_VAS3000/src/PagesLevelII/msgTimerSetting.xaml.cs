@@ -171,8 +171,8 @@ namespace VAS3000.PagesLevelII
         private void addNewMSGTimer(object sender, RoutedEventArgs e)
         {
             int timerlength = CVASData.mCVASData.m_MSGTimerList.Count;
-            // The list is capped at 200 timers. Add is refused once the count reaches the cap.
-            if (timerlength == 200)
+            // The list is capped at Max_MSGTimerRow, the rows CVASData sends. Add is refused at the cap.
+            if (timerlength >= CVASData.Max_MSGTimerRow)
             {
                 MessageBox.Show(LocalizationXamlManager.GetString("MSGBOX_Timer_limt"));
                 return;
@@ -418,7 +418,7 @@ namespace VAS3000.PagesLevelII
         private void load_from_deviceClick(object sender, RoutedEventArgs e)
         {
             if (MessageBox.Show(LocalizationXamlManager.GetString("MSGBOX_LFD_C"), LocalizationXamlManager.GetString("MSGBOX_LFD_T"), MessageBoxButton.YesNo) == MessageBoxResult.No) return;
-            _parentWin.setProgress(true, false);
+            _parentWin.setProgress(false, false);
             CVASData.mCVASData.sendCMD_recal3606MSTimerSet(appID, DeviceID);
         }
         private void load_fromlocal_Click(object sender, RoutedEventArgs e)//no use
@@ -454,7 +454,7 @@ namespace VAS3000.PagesLevelII
             }
             CVASData.mCVASData.convertMSGTimer_toArray();
             CVASData.mCVASData.sendCMD_LoadtoVas3606_MSTimerSet(appID, DeviceID,0);
-            _parentWin.setProgress(false,false);
+            _parentWin.setProgress(true,false);
         }
 
         private void save_tolist_click(object sender, RoutedEventArgs e)
