@@ -136,18 +136,18 @@ namespace VAS3000.MyPages
                 {
                     Array.Copy(alert, j * DanteDataLength, tempData[j], 0, DanteDataLength);
                 }
-                // The grid update runs on a separate thread, so the UI stays responsive while the
-                // loaded layout is applied.
-                new Thread(() =>
+                // The grid is a WPF control, so the loaded layout is applied on the page's dispatcher.
+                Dispatcher.BeginInvoke(new Action(() =>
                 {
                     deviceViewGrid.updateDanteWithData(tempData);
-                }).Start();
+                }));
             }
         }
 
         public void saveBtn_Click(object sender, RoutedEventArgs e)
         {
-            if (tempData == null)
+            byte[][] shown = deviceViewGrid.DataArray;
+            if (shown == null)
                 return;
             saveDialog.InitialDirectory = System.AppDomain.CurrentDomain.BaseDirectory;
             saveDialog.Filter = "DanteData File|*.DANTE";
@@ -159,12 +159,12 @@ namespace VAS3000.MyPages
                 String filename = saveDialog.FileName;
                 String justFileName = System.IO.Path.GetFileNameWithoutExtension(filename);
           
-                // Flattens the 45×45 table row by row into 2025 bytes, in the same layout that
-                // loadBtn_Click reads back.
+                // Flattens the routing the grid shows row by row into the 45×45 table of 2025
+                // bytes, in the same layout that loadBtn_Click reads back.
                 byte[] alert = new byte[DanteDataLength* DanteDataLength];
-                for (int i = 0; i < tempData[0].Length; i++)
+                for (int i = 0; i < shown.Length && i < DanteDataLength; i++)
                 {
-                    tempData[i].CopyTo(alert, i * DanteDataLength);
+                    Array.Copy(shown[i], 0, alert, i * DanteDataLength, Math.Min(shown[i].Length, DanteDataLength));
                 }
                 VersionInformation vi = new VersionInformation();
                 vi.ByteArrayData = alert;

@@ -189,11 +189,12 @@ namespace VAS3000.MyPages
         public bool CheckSameDID()
         {
             bool b = false;
+            AudioPage.DanteDeviceCount = 0;
             for (int i = 0; i < DeviceCollection.Count; i++)
             {
                 // && binds tighter than ||, so each term reads as online AND that MachineID.
-                // AudioPage.DanteDeviceCount grows for every matching device visited before an
-                // early return. It is not reset here, so repeated calls keep adding to it.
+                // AudioPage.DanteDeviceCount counts every matching device visited before an
+                // early return; each call counts afresh.
                 if (DeviceCollection[i].isOnLine && DeviceCollection[i].MachineID == 0x25 || DeviceCollection[i].isOnLine && DeviceCollection[i].MachineID == 0x26 || DeviceCollection[i].isOnLine && DeviceCollection[i].MachineID == 0x2e || DeviceCollection[i].isOnLine && DeviceCollection[i].MachineID == 0x30 || DeviceCollection[i].isOnLine && DeviceCollection[i].MachineID == 0x2f || DeviceCollection[i].isOnLine && DeviceCollection[i].MachineID == 0x2c || DeviceCollection[i].isOnLine && DeviceCollection[i].MachineID == 0x2d || DeviceCollection[i].isOnLine && DeviceCollection[i].MachineID == 0x31 || DeviceCollection[i].isOnLine && DeviceCollection[i].MachineID == 0x36 || DeviceCollection[i].isOnLine && DeviceCollection[i].MachineID == 0x38)
                     AudioPage.DanteDeviceCount++;
                 if (i + 2 < DeviceCollection.Count)

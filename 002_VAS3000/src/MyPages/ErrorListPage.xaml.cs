@@ -39,7 +39,7 @@ namespace VAS3000.MyPages
 
         public delegate void exportFinished();
 
-        private const int MaxListNum = 10;
+        private const int MaxListNum = 8;
         public event exportFinished OnExportFinished;
         public DispatcherTimer disable = new DispatcherTimer();
         public int appid = 37;
@@ -71,9 +71,6 @@ namespace VAS3000.MyPages
             // itself; rows reach the grid only through Query via the pager's PageChanged event.
             dataGrid.ItemsSource = this.ErrorsReulst.DevPageResultList;
             
-            // The pager pages by 8 rows, while updateTheStatusOfFootBart only shows it above
-            // MaxListNum (10) rows, so lists of 9 or 10 rows are split over two pages with no
-            // visible pager.
             footDB.PageSize = 8;
 
             ledWatcher.onUDPWahterEventChange += LedWatcher_onUDPWahterEventChange;
@@ -312,7 +309,7 @@ namespace VAS3000.MyPages
         }
 
         /// <summary>
-        /// The pager is hidden for 10 rows or fewer, but RaisePageChanged still runs so that Query
+        /// The pager is hidden for one page (MaxListNum rows) or fewer, but RaisePageChanged still runs so that Query
         /// loads the single page.
         /// </summary>
         private void updateTheStatusOfFootBart()

@@ -318,14 +318,13 @@ namespace VAS3000.MyPages
             CURDeviceID = pageDevice.devID;
         }
         /// <summary>
-        /// switch_toSelectModuleindex may change CDefine.modelSelindex, but selectedIndex has
-        /// already been copied from it on the line before. A match found there only takes effect on
-        /// the next load.
+        /// switch_toSelectModuleindex may change CDefine.modelSelindex (the double-clicked device),
+        /// so selectedIndex is copied from it afterwards.
         /// </summary>
         private void Page_Loaded(object sender, RoutedEventArgs e)
         {
-            selectedIndex = CDefine.modelSelindex;
             switch_toSelectModuleindex();
+            selectedIndex = CDefine.modelSelindex;
             // isFirstLoad is only ever set to false here.
             isFirstLoad = false;
             refreshPage();

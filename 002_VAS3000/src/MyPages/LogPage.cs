@@ -54,7 +54,7 @@ namespace VAS3000.MyPages
 
         Dictionary<string, LogData> keyValuePairs = new Dictionary<string, LogData>();
 
-        private const int MaxListNum = 10;
+        private const int MaxListNum = 8;
 
         public int deviceId = 256;
 
@@ -101,8 +101,7 @@ namespace VAS3000.MyPages
         /// </summary>
         private void updateTheStatusOfFootBart()
         {
-            // The pager is shown only when there are more than MaxListNum (10) entries. With
-            // exactly 10 entries it stays collapsed.
+            // The pager is shown only when there is more than one page (MaxListNum entries).
             footDB.Visibility = 
                 LogCollection.Count > MaxListNum ?
                 Visibility.Visible : Visibility.Collapsed;

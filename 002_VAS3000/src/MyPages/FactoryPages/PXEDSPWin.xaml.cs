@@ -478,9 +478,9 @@ namespace VAS3000.MyPages.FactoryPages
                 objcSpinner.valueTxt = Text;
 
 
-                // iTag indexes PXE_Gain directly here and is sent as the channel. The value sent
-                // is one above the spinner value.
-                CVASData.mCVASData.miOPXECover.PXE_Gain[iTag] = (byte)(objcSpinner.Value);
+                // As for a spinner click, iTag is the channel and PXE_Gain[iTag - 1] its gain. The
+                // value sent is one above the spinner value.
+                CVASData.mCVASData.miOPXECover.PXE_Gain[iTag - 1] = (byte)(objcSpinner.Value);
                 CVASData.mCVASData.sendCMD_40DGain(iTag, appID, devID, objcSpinner.Value + 1);
 
                 // Refreshes channel 0 whatever iTag was.
