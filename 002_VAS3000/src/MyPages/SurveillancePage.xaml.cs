@@ -411,7 +411,7 @@ namespace VAS3000.MyPages
                         {
                             mSurveillancePage.SavetoD_senderTimer.Stop();
                         }
-                        mSurveillancePage.setProgress(isMode);
+                        mSurveillancePage.setProgress(isMode, true);
                     }
                     break;
 
@@ -422,7 +422,7 @@ namespace VAS3000.MyPages
                             mExSurveillancePage.SavetoD_senderTimer.Stop();
                         }
                         //Refresh Center
-                        mExSurveillancePage.setProgress(isMode);
+                        mExSurveillancePage.setProgress(isMode, true);
                     }
                     break;
                 case CommandID.CMD_CODE_APP_64_R2_RFM:
@@ -431,7 +431,7 @@ namespace VAS3000.MyPages
                         {
                             m64Rfm_SurveillancePage.SavetoD_senderTimer.Stop();
                         }
-                        m64Rfm_SurveillancePage.setProgress(true);
+                        m64Rfm_SurveillancePage.setProgress(true, true);
                     }
                     break;
                 case CommandID.CMD_CODE_APP_64_R2_RPM:
@@ -440,7 +440,7 @@ namespace VAS3000.MyPages
                         {
                             m64Rpm_SurveillancePage.SavetoD_senderTimer.Stop();
                         }
-                        m64Rpm_SurveillancePage.setProgress(true);
+                        m64Rpm_SurveillancePage.setProgress(true, true);
                     }
                     break;
                 case CommandID.CMD_CODE_APP_AVS_100BGM:
@@ -449,7 +449,7 @@ namespace VAS3000.MyPages
                         {
                             AVS100BGMSurveillance.SavetoD_senderTimer.Stop();
                         }
-                        AVS100BGMSurveillance.setProgress(true);
+                        AVS100BGMSurveillance.setProgress(true, true);
                     }
                     break;
                 case CommandID.CMD_CODE_APP_AD40:
@@ -458,7 +458,7 @@ namespace VAS3000.MyPages
                         {
                             AD40.SavetoD_senderTimer.Stop();
                         }
-                        AD40.setProgress(true);
+                        AD40.setProgress(true, true);
                     }
                     break;
                 case CommandID.CMD_CODE_APP_PXE:
@@ -467,7 +467,7 @@ namespace VAS3000.MyPages
                         {
                             PXE60.SavetoD_senderTimer.Stop();
                         }
-                        PXE60.setProgress(true);
+                        PXE60.setProgress(true, true);
                     }
                     break;
             }
