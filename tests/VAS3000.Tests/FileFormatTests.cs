@@ -1,5 +1,7 @@
 using System.IO;
+using System.Runtime.Serialization.Formatters.Binary;
 using CSFileIO;
+using VAS3000.MyPages;
 using VersionLib;
 using Xunit;
 
@@ -17,6 +19,29 @@ namespace VAS3000.Tests
                 data[0] = 1; data[2024] = 7;
                 Assert.True(Serializer.SaveToBinary(new VersionInformation { ByteArrayData = data }, file));
                 Assert.Equal(data, Serializer.ReadFromBinary(file).ByteArrayData);
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+
+        [Fact]
+        public void ASavedRecordReadsBackTheWayThePagesReadIt()
+        {
+            // The covers are not in the build yet: a first-commit [Serializable] record stands in.
+            string file = Path.GetTempFileName();
+            try
+            {
+                var log = new LogData();
+                log.setBytetoLogData(new byte[] { 0x00, 0x2A, 0, 39, 23, 12, 31, 8, 30, 0, 2, 0, 0, 0, 0, 0 }, "1");
+                FileIOUtility.WriteToBinaryFile(file, log, false);
+                LogData back;
+                using (var stream = File.OpenRead(file))
+                    back = (LogData)new BinaryFormatter().Deserialize(stream);
+                Assert.Equal(new[] { log.DeviceID, log.DeviceName, log.Date, log.Time, log.Kind, log.Note, log.kind.ToString() },
+                    new[] { back.DeviceID, back.DeviceName, back.Date, back.Time, back.Kind, back.Note, back.kind.ToString() });
+                Assert.Equal(log.Kind, FileIOUtility.ReadFromBinaryFile<LogData>(file).Kind);
             }
             finally
             {
