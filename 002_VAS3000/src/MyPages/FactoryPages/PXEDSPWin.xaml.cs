@@ -16,7 +16,6 @@ using CommLibrary;
 using DanteLib;
 using DanteLib.UiUtils.Dante.Controls;
 using VAS3000.Adapter;
-using MyParam = VAS3000.Adapter.MyParam;
 using System.Windows.Media.Animation;
 using VAS3000.MyPages.FactoryPages;
 using System.Xml.Linq;
