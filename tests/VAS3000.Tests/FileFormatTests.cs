@@ -1,7 +1,8 @@
 using System.IO;
 using System.Runtime.Serialization.Formatters.Binary;
+using CommLibrary;
 using CSFileIO;
-using VAS3000.MyPages;
+using VAS3000.Adapter;
 using VersionLib;
 using Xunit;
 
@@ -27,21 +28,28 @@ namespace VAS3000.Tests
         }
 
         [Fact]
-        public void ASavedRecordReadsBackTheWayThePagesReadIt()
+        public void ASavedCoverReadsBackTheWayThePagesReadIt()
         {
-            // The covers are not in the build yet: a first-commit [Serializable] record stands in.
             string file = Path.GetTempFileName();
             try
             {
-                var log = new LogData();
-                log.setBytetoLogData(new byte[] { 0x00, 0x2A, 0, 39, 23, 12, 31, 8, 30, 0, 2, 0, 0, 0, 0, 0 }, "1");
-                FileIOUtility.WriteToBinaryFile(file, log, false);
-                LogData back;
+                var cover = new IOVAS3606();
+                cover.setDevName("Main Hall");
+                cover.setDevName_EX("Wing");
+                cover.SystemPriority = 3;
+                cover.AudioInputControlDatas[7].Name = UtilCover.stringToBytes("Mic 8", 16);
+                cover.AudioInputControlDatas[7].Priority = 2;
+                cover.EmergencyDatas[5].ZoneSelect = 9;
+                cover.NetAudioDatas[2].Input3 = 1;
+                cover.surveilanceData[37] = 1;
+                FileIOUtility.WriteToBinaryFile(file, cover, false);
+                // VASConfigPage: BinaryFormatter, then copy into the shown cover.
+                var back = new IOVAS3606();
                 using (var stream = File.OpenRead(file))
-                    back = (LogData)new BinaryFormatter().Deserialize(stream);
-                Assert.Equal(new[] { log.DeviceID, log.DeviceName, log.Date, log.Time, log.Kind, log.Note, log.kind.ToString() },
-                    new[] { back.DeviceID, back.DeviceName, back.Date, back.Time, back.Kind, back.Note, back.kind.ToString() });
-                Assert.Equal(log.Kind, FileIOUtility.ReadFromBinaryFile<LogData>(file).Kind);
+                    back.copy((IOVAS3606)new BinaryFormatter().Deserialize(stream));
+                Assert.Equal("Main Hall|Wing|3|Mic 8|2|9|1|1", string.Join("|", back.nameofDevice(), UtilCover.bytesToString(back.m_DeviceName_EX, 16), back.SystemPriority,
+                    back.AudioInputControlDatas[7].getStrName(), back.AudioInputControlDatas[7].Priority, back.EmergencyDatas[5].ZoneSelect, back.NetAudioDatas[2].Input3, back.surveilanceData[37]));
+                Assert.Equal("Main Hall", FileIOUtility.ReadFromBinaryFile<IOVAS3606>(file).nameofDevice());
             }
             finally
             {

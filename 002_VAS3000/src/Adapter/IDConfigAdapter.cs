@@ -82,14 +82,7 @@ namespace VAS3000.Adapter
             LCommand cmd = new LCommand(packageLength, CMD_SetDevID);
             cmd.ID_Machine = 37;
             cmd.Device_ID = 256;
-            byte[] cmdData = cmd.getPackage_withDataArray(data.ToArray(), false);
-            byte XOR_Check = cmdData[packageLength - 5];
-            for (int i = 0; i < packageLength; i++)
-            {
-                XOR_Check ^= cmdData[i];
-            }
-            cmdData[packageLength - 5] = XOR_Check;
-            CMDSender.sendData(cmdData, CVASData.client);
+            CMDSender.sendData(cmd.getPackage_withDataArray(data.ToArray(), false), CVASData.client);
         }
     }
 }
