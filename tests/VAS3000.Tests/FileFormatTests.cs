@@ -1,5 +1,8 @@
 using System.IO;
+using System.Runtime.Serialization.Formatters.Binary;
+using CommLibrary;
 using CSFileIO;
+using VAS3000.Adapter;
 using VersionLib;
 using Xunit;
 
@@ -17,6 +20,36 @@ namespace VAS3000.Tests
                 data[0] = 1; data[2024] = 7;
                 Assert.True(Serializer.SaveToBinary(new VersionInformation { ByteArrayData = data }, file));
                 Assert.Equal(data, Serializer.ReadFromBinary(file).ByteArrayData);
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+
+        [Fact]
+        public void ASavedCoverReadsBackTheWayThePagesReadIt()
+        {
+            string file = Path.GetTempFileName();
+            try
+            {
+                var cover = new IOVAS3606();
+                cover.setDevName("Main Hall");
+                cover.setDevName_EX("Wing");
+                cover.SystemPriority = 3;
+                cover.AudioInputControlDatas[7].Name = UtilCover.stringToBytes("Mic 8", 16);
+                cover.AudioInputControlDatas[7].Priority = 2;
+                cover.EmergencyDatas[5].ZoneSelect = 9;
+                cover.NetAudioDatas[2].Input3 = 1;
+                cover.surveilanceData[37] = 1;
+                FileIOUtility.WriteToBinaryFile(file, cover, false);
+                // VASConfigPage: BinaryFormatter, then copy into the shown cover.
+                var back = new IOVAS3606();
+                using (var stream = File.OpenRead(file))
+                    back.copy((IOVAS3606)new BinaryFormatter().Deserialize(stream));
+                Assert.Equal("Main Hall|Wing|3|Mic 8|2|9|1|1", string.Join("|", back.nameofDevice(), UtilCover.bytesToString(back.m_DeviceName_EX, 16), back.SystemPriority,
+                    back.AudioInputControlDatas[7].getStrName(), back.AudioInputControlDatas[7].Priority, back.EmergencyDatas[5].ZoneSelect, back.NetAudioDatas[2].Input3, back.surveilanceData[37]));
+                Assert.Equal("Main Hall", FileIOUtility.ReadFromBinaryFile<IOVAS3606>(file).nameofDevice());
             }
             finally
             {
