@@ -191,6 +191,16 @@ namespace VAS3000.ConfigWindows
             e.Cancel = true;
         }
 
+        // Each time the window is shown it lists the sub-devices of the current device list.
+        private void MetroWindow_IsVisibleChanged(object sender, DependencyPropertyChangedEventArgs e)
+        {
+            if (IsVisible)
+            {
+                CVASData.mCVASData.iDConfigAdapter.load();
+                DataContext = CVASData.mCVASData.iDConfigAdapter.Items;
+            }
+        }
+
         private void SaveBtn_Click(object sender, RoutedEventArgs e)
         {
             C_Save();
