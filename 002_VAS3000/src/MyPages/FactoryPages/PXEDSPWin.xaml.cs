@@ -24,8 +24,6 @@ using MahApps.Metro.Controls;
 using CSFileIO;
 using System.Xml.Serialization;
 using Lib.Controls;
-using VAS3000.Adapter;
-using DanteLib.UiUtils.Dante.Controls;
 using System.Threading.Tasks;
 
 namespace VAS3000.MyPages.FactoryPages
