@@ -46,14 +46,20 @@ namespace VAS3000.common
             client = NetUdpClient.netUdpClient;
         }
 
+        /// <summary>
+        /// The name is kept in 16 bytes before the cover goes to a file.
+        /// </summary>
         public void putDevNameToAH1504Cover()
         {
             m_DSS202Cover.setDevName_withByte(m_DSS202Cover.m_DeviceName);
         }
 
+        /// <summary>
+        /// The name a file brought is cut or padded to the 16 bytes the frame carries.
+        /// </summary>
         public void getDevNameFromAH1504Cover()
         {
-            Array.Copy(m_DSS202Cover.m_DeviceName, m_AH1504Cover.m_DeviceName_AH, IOCommon.LEN_DEVN);
+            m_DSS202Cover.setDevName_withByte(m_DSS202Cover.m_DeviceName);
         }
 
         public void sendCMD_recallAH1504(int appID, int deviceID)
