@@ -357,6 +357,30 @@ namespace VAS3000.Tests
         }
 
         [Fact]
+        public void SubDeviceIdsAreNumberedAndSentToTheMainUnitOnlyWhenValid()
+        {
+            CVASData v = Vas();
+            v.m_DevList.Clear();
+            v.AddToVASDevList("Main", 37, 0x100, "10.0.0.1");
+            v.AddToVASDevList("Desk", 39, 0x500, "10.0.0.2");
+            v.AddToVASDevList("Amp", 54, 0x700, "10.0.0.3");
+            IDConfigAdapter ids = v.iDConfigAdapter;
+            ids.load();
+            ids.Items[1].ID = "1";
+            byte[] f;
+            using (var d = new Device())
+            {
+                ids.Save();
+                Assert.False(ids.isSaveValid);
+                ids.Auto();
+                ids.Save();
+                f = d.Next();
+            }
+            Assert.True(ids.isSaveValid);
+            Assert.Equal(Frame(37, IDConfigAdapter.CMD_SetDevID, 0x100, 2, 0, 39, 5, 0, 2, 0, 0, 54, 7, 0, 3, 0), f);
+        }
+
+        [Fact]
         public void MessageTimersGoToTheirRowsAndBack()
         {
             CVASData v = Vas();

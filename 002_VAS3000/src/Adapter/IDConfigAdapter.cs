@@ -78,7 +78,7 @@ namespace VAS3000.Adapter
             }
             if (!isSaveValid)
                 return;
-            int packageLength = data.Count + 18;
+            int packageLength = data.Count + 16;
             LCommand cmd = new LCommand(packageLength, CMD_SetDevID);
             cmd.ID_Machine = 37;
             cmd.Device_ID = 256;
