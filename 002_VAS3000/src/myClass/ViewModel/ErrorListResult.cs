@@ -12,8 +12,13 @@ namespace VAS3000.myClass.ViewModel
     /// </summary>
     public class ErrorListResult : PropertyChangedModel
 	{
-        // Number of all records; the grid holds one page of them.
-        public int Total { get; set; }
+        // Number of all records; the grid holds one page of them. The pager binds to it.
+        private int _Total;
+        public int Total
+        {
+            get { return _Total; }
+            set { _Total = value; OnPropertyChanged("Total"); }
+        }
 
         private ObservableCollection<ExpandoObject> _DevPageResultList;
         public ObservableCollection<ExpandoObject> DevPageResultList
