@@ -54,7 +54,7 @@ namespace VAS3000
         public ReplyRouter(Dispatcher dispatcher)
         {
             m_dispatcher = dispatcher;
-            m_reader.FrameEvent += (addr, f) => m_dispatcher.BeginInvoke(new Action(() => dispatch(addr, f)));
+            m_reader.FrameEvent += (addr, f) => m_dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(() => dispatch(addr, f)));
         }
 
         public void Attach(Cilent client)
@@ -97,7 +97,16 @@ namespace VAS3000
                 case IDConfigAdapter.CMD_SetDevID: MessageManager.Send(IDSaved); break;
 
                 // Settings: recall, default (answered with the defaults in the recall layout),
-                // save (single frame, or split: see upload).
+                // save (single frame, or split: see upload). A recall may be answered in the save
+                // frame (0x5A): a frame longer than a 500-byte part holds data, as does a single-
+                // frame one long enough for a layout (at least 27 bytes); shorter ones acknowledge.
+                case 0x5A:
+                    if (n <= 500 && (vas || n < 27))
+                    {
+                        upload(f, vas ? (Action<int>)(k => v.send_VAS_3606_Data(app, dev, k)) : null, enumCommand.DATA_ALL_SAVE);
+                        break;
+                    }
+                    goto case 0x5B;
                 case 0x5B:
                 case 0xB4:
                     if (app == 37 || app == 38) v.iRead_recallVAS3606(f, true, app == 38);
@@ -106,14 +115,19 @@ namespace VAS3000
                     else if (app == 54) v.iRead_recallPXE(f, true);
                     else if (bgm) b.iRead_recall100BGM(f, true);
                     else if (app == CAHData.APPID_AH1504 || app == CAHData.APPID_DS02) CAHData.mCAHData.iRead_recallAH1504(f);
-                    refresh(cmd == 0x5B ? enumCommand.DATA_ALL_LOAD : enumCommand.DATA_ALL_DEFAULT);
+                    refresh(cmd == 0xB4 ? enumCommand.DATA_ALL_DEFAULT : enumCommand.DATA_ALL_LOAD);
                     DeviceNameRead?.Invoke();
                     break;
-                case 0x5A: upload(f, vas ? (Action<int>)(k => v.send_VAS_3606_Data(app, dev, k)) : null, enumCommand.DATA_ALL_SAVE); break;
                 case 0x57: if (bgm) b.iRead_3606ZonePreset(f, true); else v.iRead_3606ZonePreset(f, true); refresh(enumCommand.DATA_STATUS_CHANGE); break;
-                case 0x56: upload(f, k => { if (bgm) b.sendCMD_LoadtoVas3606_ZonePreset(app, dev, k); else v.sendCMD_LoadtoVas3606_ZonePreset(app, dev, k); }, enumCommand.DATA_STATUS_CHANGE); break;
+                case 0x56:
+                    if (n > 500)
+                        goto case 0x57;
+                    upload(f, k => { if (bgm) b.sendCMD_LoadtoVas3606_ZonePreset(app, dev, k); else v.sendCMD_LoadtoVas3606_ZonePreset(app, dev, k); }, enumCommand.DATA_STATUS_CHANGE); break;
                 case 0xA4: if (bgm) b.iRead_3606MSGTimerSet(f); else v.iRead_3606MSGTimerSet(f); refresh(enumCommand.DATA_ACTION_FINSIHED); break;
-                case 0xA5: upload(f, k => { if (bgm) b.sendCMD_LoadtoAVS100BGM_MSTimerSet(app, dev, k); else v.sendCMD_LoadtoVas3606_MSTimerSet(app, dev, k); }, enumCommand.DATA_ACTION_FINSIHED); break;
+                case 0xA5:
+                    if (n > 500)
+                        goto case 0xA4;
+                    upload(f, k => { if (bgm) b.sendCMD_LoadtoAVS100BGM_MSTimerSet(app, dev, k); else v.sendCMD_LoadtoVas3606_MSTimerSet(app, dev, k); }, enumCommand.DATA_ACTION_FINSIHED); break;
                 case 0xDC: b.iRead_BGMFilelistSet(f); refresh(enumCommand.DATA_ITEMLIST_FINSIHED); break;
                 case 0xDE: b.iRead_recall100RFL(f); refresh(enumCommand.DATA_AUDIOFILE_FINSIHED); break;
                 case 0xDF:
@@ -123,6 +137,8 @@ namespace VAS3000
                 case 0xC9: v.m_RPMCover.loadPacakge(f, true); refresh(enumCommand.DATA_RFM_ALL_LOAD); DeviceNameRead?.Invoke(); break;
                 // A split RPM upload goes on through its watcher.
                 case 0xC8:
+                    if (n > 500)
+                        goto case 0xC9;
                     if (n >= 22)
                         v.m_rpmLoaderWahter.setAckSegIndex(f[16]);
                     if (v.m_rpmLoaderWahter.gNeedProcesindex() < 0)
@@ -153,8 +169,8 @@ namespace VAS3000
                     break;
                 case 0x45:
                 case 0x46:
-                    if (app == 49) v.iRead_AD40DSPEQ(l);
-                    else if (vas) v.iRead_DSPEQ(l);
+                    if (app == 49 || app == 54) v.iRead_AD40DSPEQ(l);
+                    else v.iRead_DSPEQ(l);
                     if (!VasCMD.isEQRunning)
                         ConnectionModel.Instance.Messager.Send((int)IPAddrHead.AA_CONTROL, app == 49 ? 3 : (int)EnumDevice.DEV_MAIN, cmd, f);
                     break;
