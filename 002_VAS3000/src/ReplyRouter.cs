@@ -145,7 +145,8 @@ namespace VAS3000
                         refresh(enumCommand.DATA_RFM_ALL_SAVE);
                     break;
                 case 0xCC: refresh(enumCommand.DATA_RFM_ALL_DEFAULT); break;
-                case 0xD5: v.m_RVC100D.loadPacakge(f, true); refresh(enumCommand.DATA_STATUS_CHANGEmode); break;
+                // The scene carries the connected unit at bytes 11-12; it sizes the cover before the read.
+                case 0xD5: v.m_RVC100D.RESET(f[11] * 256 + f[12]); v.m_RVC100D.loadPacakge(f, true); refresh(enumCommand.DATA_STATUS_CHANGEmode); break;
 
                 // Supervision flags.
                 case 0x62:
