@@ -16,7 +16,6 @@ using CommLibrary;
 using DanteLib;
 using DanteLib.UiUtils.Dante.Controls;
 using VAS3000.Adapter;
-using MyParam = VAS3000.Adapter.MyParam;
 using System.Windows.Media.Animation;
 using VAS3000.MyPages.FactoryPages;
 using System.Xml.Linq;
@@ -24,8 +23,6 @@ using MahApps.Metro.Controls;
 using CSFileIO;
 using System.Xml.Serialization;
 using Lib.Controls;
-using VAS3000.Adapter;
-using DanteLib.UiUtils.Dante.Controls;
 using System.Threading.Tasks;
 
 namespace VAS3000.MyPages.FactoryPages
