@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Net;
 using System.Windows;
 using System.Windows.Controls;
@@ -7,7 +9,10 @@ using CommLibrary;
 using MahApps.Metro.Controls;
 using UIControlLib;
 using VAS3000.Adapter;
+using VAS3000.ConfigWindows;
 using VAS3000.Language;
+using VAS3000.MyPages;
+using VAS3000.MyPages.FactoryPages;
 
 namespace VAS3000
 {
@@ -19,25 +24,30 @@ namespace VAS3000
     {
         // The page on screen (showPage): 0 devices, 1 settings, 2 supervision, 3 faults, 4 Dante, 5 log.
         public static int pagetag;
-        public static int CurrentPageAppID;
-        public static int CurrentPageDevID;
+        // The device GeneralPage shows: only its replies refresh the page.
+        public static int CurrentPageAppID { get { return GeneralPage.CURAppID; } }
+        public static int CurrentPageDevID { get { return GeneralPage.CURDeviceID; } }
 
         private static MainWindow s_main;
+        private readonly DeviceListPage devListPage;
+        private readonly GeneralPage generalPage;
+        private readonly SurveillancePage survPage;
+        private readonly ErrorListPage errorPage;
+        private readonly AudioPage audioPage;
+        private readonly LogPage logPage;
+        private readonly Page[] pages;
+        private DeviceIdConfigWindow idWindow;
         private readonly NoticeWindow notice;
         private readonly DispatcherTimer comTimer = new DispatcherTimer { Interval = TimeSpan.FromMilliseconds(300) };
-
-        // Temporary: the parts that need the pages (MainWindow.Pages.cs, out of the build until they compile).
-        partial void joinPages();
-        partial void selectPage(int index);
-        partial void refreshDevices();
-        partial void openDeviceIds();
-        partial void exportFaults();
-        partial void exportLog();
 
         public MainWindow()
         {
             InitializeComponent();
             s_main = this;
+            pages = new Page[] { devListPage = new DeviceListPage(), generalPage = new GeneralPage(), survPage = new SurveillancePage(),
+                errorPage = new ErrorListPage(), audioPage = new AudioPage(), logPage = new LogPage() };
+            devListPage._parentWin = errorPage._parentWin = logPage._parentWin = this;
+            join(App.Router);
             Title = LocalizationXamlManager.Ini.IniReadvalue(CDefine.INI_sec, "WindowTitle") + " " + LocalizationXamlManager.Ini.IniReadvalue(CDefine.INI_sec, "Version");
             langBox.SelectedIndex = Array.IndexOf(LocalizationXamlManager.Languages, LocalizationXamlManager.CurrentLanguage);
             comTimer.Tick += (s, e) => { comLamp.Status = 0; comTimer.Stop(); };
@@ -48,7 +58,41 @@ namespace VAS3000
                 FaultIndicator = fault => faultLamp.Status = fault ? StatusControl.Light_fault : StatusControl.Light_on,
                 ConnectionIndicator = lost => conLamp.Status = lost ? StatusControl.Light_fault : StatusControl.Light_on,
             };
-            joinPages();
+            showPage(0);
+            refreshDevices();
+        }
+
+        /// <summary>
+        /// The reply path reaches the pages through these hooks (ReplyRouter).
+        /// </summary>
+        private void join(ReplyRouter router)
+        {
+            router.PageRefresh = generalPage.refreshCurrentPage;
+            router.EQFlatRead = (app, ch) =>
+            {
+                if (app == CommandID.CMD_CODE_APP_AD40)
+                    AD40DSPWin.isFlat = true;
+                else if (app == CommandID.CMD_CODE_APP_PXE)
+                    PXEDSPWin.isFlat = true;
+                else
+                    DSPWinPage.isFlat = true;
+                generalPage.update_dspWinIOEQPart(ch);
+            };
+            router.PasswordRead = generalPage.notePopPwd;
+            router.DeviceNameRead = () => { generalPage.refreshDevList(); devListPage.refreshDeviceNameList(); };
+            router.SurveillanceLoaded = survPage.refreshCurrentPage;
+            router.SurveillanceSaved = survPage.setSurveilanceProgress;
+            router.ErrorRecord = errorPage.iread_newErrorData;
+            router.ErrorCleared = () => { setRoteSpin(false); errorPage.clearFinished(); };
+            router.LogRecord = logPage.iread_newLogData;
+            router.LogCleared = logPage.clearFinished;
+            router.RoutingStatus = audioPage.setSingleStatus;
+            router.DanteDeviceList = audioPage.DanteDeviceList;
+            router.DeviceFound = (name, app, dev, ip, faults) =>
+            {
+                devListPage.addDevInfoTo_DbGridList(new ScanDeviceInfo { Name = name, MachineID = app, DeviceID = dev, IP = ip, FaultStringList = faults });
+                idWarning.Text = devListPage.CheckSameDID() ? LocalizationXamlManager.GetString("MSGBOX_WID") : "";
+            };
         }
 
         // Off while a fault or log read runs (ErrorListPage, LogPage).
@@ -62,14 +106,47 @@ namespace VAS3000
             s_main.pageBtnPanel.IsEnabled = false;
         }
 
+        /// <summary>
+        /// The settings and supervision pages build their device lists from the online devices
+        /// when shown; the settings page also asks the main unit whether it is locked (the
+        /// password prompt, GeneralPage.notePopPwd).
+        /// </summary>
         public void showPage(int index)
         {
-            selectPage(index);
+            if (mainFrame.Content == pages[index])
+                return;
+            List<ScanDeviceInfo> devs = devListPage.DeviceCollection.ToList();
+            if (index == 1)
+            {
+                generalPage.addNewDevList(devs);
+                CVASData.mCVASData.readPassword();
+            }
+            else if (index == 2)
+                survPage.refreshDevList(devs);
+            pagetag = index;
+            mainFrame.Content = pages[index];
         }
 
         public void setRoteSpin(bool on)
         {
             roteSpin.Visibility = on ? Visibility.Visible : Visibility.Collapsed;
+        }
+
+        public void clearSource()
+        {
+            devListPage.clearSource();
+        }
+
+        /// <summary>
+        /// Asks the main unit for its device list and the network for the devices online; the
+        /// replies fill DeviceListPage (ReplyRouter.DeviceFound).
+        /// </summary>
+        private void refreshDevices()
+        {
+            clearSource();
+            CVASData.mCVASData.sendCMD_readVAS3606InitialDevList();
+            CVASData.mCVASData.sendCMD_ScanSystemDevices();
+            CVASData.mCVASData.sendCMD_ScanOnlineDevices();
         }
 
         private void pageBtn_Click(object sender, RoutedEventArgs e)
@@ -99,19 +176,22 @@ namespace VAS3000
             scan.ShowDialog();
         }
 
+        // One window: it hides when closed.
         private void deviceId_Click(object sender, RoutedEventArgs e)
         {
-            openDeviceIds();
+            if (idWindow == null)
+                idWindow = new DeviceIdConfigWindow { Owner = this, _parentWin = this };
+            idWindow.ShowDialog();
         }
 
         private void exportFaults_Click(object sender, RoutedEventArgs e)
         {
-            exportFaults();
+            errorPage.saveError();
         }
 
         private void exportLog_Click(object sender, RoutedEventArgs e)
         {
-            exportLog();
+            logPage.saveLog();
         }
 
         private void langBox_SelectionChanged(object sender, SelectionChangedEventArgs e)
