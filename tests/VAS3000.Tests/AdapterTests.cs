@@ -361,9 +361,9 @@ namespace VAS3000.Tests
         {
             CVASData v = Vas();
             v.m_DevList.Clear();
-            v.AddToVASDevList("Main", 37, 0x100, "10.0.0.1");
-            v.AddToVASDevList("Desk", 39, 0x500, "10.0.0.2");
-            v.AddToVASDevList("Amp", 54, 0x700, "10.0.0.3");
+            v.AddToVASDevList("Main", 37, 0x100, "127.0.0.1");
+            v.AddToVASDevList("Desk", 39, 0x500, "127.0.0.2");
+            v.AddToVASDevList("Amp", 54, 0x700, "127.0.0.3");
             IDConfigAdapter ids = v.iDConfigAdapter;
             ids.load();
             ids.Items[1].ID = "1";

@@ -9,11 +9,11 @@ namespace VAS3000.Tests
         [Fact]
         public void BroadcastAndNetworkOfASubnet()
         {
-            var ip = IPAddress.Parse("10.1.2.3");
+            var ip = IPAddress.Parse("127.1.2.3");
             var mask = IPAddress.Parse("255.255.252.0");
-            Assert.Equal(IPAddress.Parse("10.1.3.255"), ip.GetBroadcastAddress(mask));
-            Assert.True(IPAddress.Parse("10.1.0.9").IsInSameSubnet(ip, mask));
-            Assert.False(IPAddress.Parse("10.1.4.9").IsInSameSubnet(ip, mask));
+            Assert.Equal(IPAddress.Parse("127.1.3.255"), ip.GetBroadcastAddress(mask));
+            Assert.True(IPAddress.Parse("127.1.0.9").IsInSameSubnet(ip, mask));
+            Assert.False(IPAddress.Parse("127.1.4.9").IsInSameSubnet(ip, mask));
         }
     }
 }
