@@ -169,8 +169,9 @@ namespace VAS3000
                     break;
                 case 0x45:
                 case 0x46:
-                    if (app == 49 || app == 54) v.iRead_AD40DSPEQ(l);
-                    else v.iRead_DSPEQ(l);
+                    // The PXE has no band parser (its window shows m_PXEChanelEdit, set by the edit).
+                    if (app == 49) v.iRead_AD40DSPEQ(l);
+                    else if (app != 54) v.iRead_DSPEQ(l);
                     if (!VasCMD.isEQRunning)
                         ConnectionModel.Instance.Messager.Send((int)IPAddrHead.AA_CONTROL, app == 49 ? 3 : (int)EnumDevice.DEV_MAIN, cmd, f);
                     break;
