@@ -1,8 +1,6 @@
-using System;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Threading;
 using CommLibrary;
 using VAS3000.Adapter;
 using VAS3000.Controls;
@@ -16,16 +14,9 @@ namespace VAS3000.PagesLevelII
     /// 3 audio inputs (name, priority, BGM bus), 3 network audio names, stand-by, system priority,
     /// zone and name; the DSP button opens AD40DSPWin, which GeneralPage refreshes through here.
     /// </summary>
-    public partial class AD40ConfigPage : Page
+    public partial class AD40ConfigPage : DeviceConfigPage
     {
-        public int AppID;
-        public int DeviceID;
-        public DispatcherTimer SavetoD_senderTimer = new DispatcherTimer();
-        public DispatcherTimer LoadfromD_senderTimer = new DispatcherTimer();
-        public DispatcherTimer Default_senderTimer = new DispatcherTimer();
         public AD40DSPWin dspwin;
-        private DispatcherTimer progressTimer = new DispatcherTimer();
-        private int timercount = 0;
         private const string fileFilter = "AD40 File(*.AD40)|*.AD40";
         private List<PortControl> AudioInputControlList = new List<PortControl>();
         private List<CheckBox> AudioInputCheckBoxControlList = new List<CheckBox>();
@@ -34,12 +25,6 @@ namespace VAS3000.PagesLevelII
         public AD40ConfigPage()
         {
             InitializeComponent();
-            progressTimer.Interval = new TimeSpan(0, 0, 2);
-            progressTimer.Tick += (s, e) => { progresses.Visibility = Visibility.Hidden; progressTimer.Stop(); };
-            SavetoD_senderTimer.Interval = LoadfromD_senderTimer.Interval = Default_senderTimer.Interval = new TimeSpan(0, 0, 3);
-            SavetoD_senderTimer.Tick += (s, e) => resend(SavetoD_senderTimer, () => CVASData.mCVASData.send_AD40_Data(AppID, DeviceID, 0));
-            LoadfromD_senderTimer.Tick += (s, e) => resend(LoadfromD_senderTimer, () => CVASData.mCVASData.sendCMD_recallAD40(AppID, DeviceID));
-            Default_senderTimer.Tick += (s, e) => resend(Default_senderTimer, () => CVASData.mCVASData.sendCMD_DefaultSetAD40(AppID, DeviceID));
 
             for (int i = 0; i < 3; i++)
             {
@@ -67,41 +52,22 @@ namespace VAS3000.PagesLevelII
             tbZone.SelectedIndex = 0;
         }
 
-        // Sends again on each tick, six times at most.
-        private void resend(DispatcherTimer timer, Action send)
+        protected override void sendSave()
         {
-            send();
-            if (++timercount > 5)
-                timer.Stop();
+            CVASData.mCVASData.send_AD40_Data(AppID, DeviceID, 0);
         }
 
-        private void Page_Loaded(object sender, RoutedEventArgs e)
+        protected override void sendRecall()
         {
-            reload();
+            CVASData.mCVASData.sendCMD_recallAD40(AppID, DeviceID);
         }
 
-        public void reload()
+        protected override void sendDefault()
         {
-            if (DeviceID != 0)
-            {
-                timercount = 0;
-                setProgress(false, false);
-                CVASData.mCVASData.sendCMD_recallAD40(AppID, DeviceID);
-                LoadfromD_senderTimer.Start();
-            }
+            CVASData.mCVASData.sendCMD_DefaultSetAD40(AppID, DeviceID);
         }
 
-        public void setProgress(bool isSaveMode, bool isFinished)
-        {
-            progresses.Visibility = Visibility.Visible;
-            finished.Visibility = isFinished ? Visibility.Visible : Visibility.Collapsed;
-            progressing.Visibility = isFinished ? Visibility.Collapsed : Visibility.Visible;
-            WarningMSG.Text = LocalizationXamlManager.GetString(isFinished ? (isSaveMode ? "Page_SE" : "Page_LE") : (isSaveMode ? "Page_save" : "Page_load"));
-            if (isFinished)
-                progressTimer.Start();
-        }
-
-        public void updateFromData()
+        public override void updateFromData()
         {
             IO40D cover = CVASData.mCVASData.miO40DCover;
             for (int i = 0; i < 3; i++)
@@ -116,26 +82,6 @@ namespace VAS3000.PagesLevelII
             tbZone.SelectedIndex = cover.ZoneSelectIndex75;
             DeviceName.Text = UtilCover.bytesToString(cover.m_DeviceName, 16).Trim();
             Title.Text = " Device Name :" + DeviceName.Text + "  Device ID :" + DeviceID.ToString("x2");
-        }
-
-        private void setDefault_click(object sender, RoutedEventArgs e)
-        {
-            if (!PageUtil.ask("MSGBOX_PAGE_RESET"))
-                return;
-            timercount = 0;
-            setProgress(false, false);
-            CVASData.mCVASData.sendCMD_DefaultSetAD40(AppID, DeviceID);
-            Default_senderTimer.Start();
-        }
-
-        private void LoadBtn_Click(object sender, RoutedEventArgs e)
-        {
-            if (!PageUtil.ask("MSGBOX_LFD"))
-                return;
-            timercount = 0;
-            setProgress(false, false);
-            CVASData.mCVASData.sendCMD_recallAD40(AppID, DeviceID);
-            LoadfromD_senderTimer.Start();
         }
 
         private void SaveBtn_Click(object sender, RoutedEventArgs e)
@@ -160,10 +106,7 @@ namespace VAS3000.PagesLevelII
             cover.SystemPriority = (byte)SystemPriority.SelectedIndex;
             cover.ZoneSelectIndex75 = (byte)tbZone.SelectedIndex;
             cover.setDevName(DeviceName.Text.Trim());
-            timercount = 0;
-            setProgress(true, false);
-            CVASData.mCVASData.send_AD40_Data(AppID, DeviceID, 0);
-            SavetoD_senderTimer.Start();
+            start(true, sendSave, SavetoD_senderTimer);
         }
 
         private void SaveToFile(object sender, RoutedEventArgs e)
@@ -171,16 +114,13 @@ namespace VAS3000.PagesLevelII
             PageUtil.saveFile(fileFilter, CVASData.mCVASData.miO40DCover);
         }
 
-        // As the sibling pages: the file's settings are shown and sent to the device at once.
         private void LoadFromFile(object sender, RoutedEventArgs e)
         {
             IO40D cover = PageUtil.loadFile<IO40D>(fileFilter);
             if (cover == null)
                 return;
             CVASData.mCVASData.miO40DCover = cover;
-            updateFromData();
-            setProgress(true, false);
-            CVASData.mCVASData.send_AD40_Data(AppID, DeviceID, 0);
+            showAndSend();
         }
 
         private void DSPSet(object sender, RoutedEventArgs e)

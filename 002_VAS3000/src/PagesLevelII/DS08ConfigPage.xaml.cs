@@ -1,8 +1,5 @@
-using System;
 using System.Collections.Generic;
 using System.Windows;
-using System.Windows.Controls;
-using System.Windows.Threading;
 using CommLibrary;
 using VAS3000.Adapter;
 using VAS3000.Controls;
@@ -15,15 +12,8 @@ namespace VAS3000.PagesLevelII
     /// 8 network audio names, stand-by, system priority, Dante control and the name. The zone bytes
     /// are kept as the device or file gave them.
     /// </summary>
-    public partial class DS08ConfigPage : Page
+    public partial class DS08ConfigPage : DeviceConfigPage
     {
-        public int AppID;
-        public int DeviceID;
-        public DispatcherTimer SavetoD_senderTimer = new DispatcherTimer();
-        public DispatcherTimer LoadfromD_senderTimer = new DispatcherTimer();
-        public DispatcherTimer Default_senderTimer = new DispatcherTimer();
-        private DispatcherTimer progressTimer = new DispatcherTimer();
-        private int timercount = 0;
         private const string fileFilter = "DS08 File(*.DS08)|*.DS08";
         private List<PortControl> AudioInputControlList = new List<PortControl>();
         private List<PortControl> NetAudioList = new List<PortControl>();
@@ -31,12 +21,6 @@ namespace VAS3000.PagesLevelII
         public DS08ConfigPage()
         {
             InitializeComponent();
-            progressTimer.Interval = new TimeSpan(0, 0, 2);
-            progressTimer.Tick += (s, e) => { progresses.Visibility = Visibility.Hidden; progressTimer.Stop(); };
-            SavetoD_senderTimer.Interval = LoadfromD_senderTimer.Interval = Default_senderTimer.Interval = new TimeSpan(0, 0, 3);
-            SavetoD_senderTimer.Tick += (s, e) => resend(SavetoD_senderTimer, () => CVASData.mCVASData.send_DS08_Data(AppID, DeviceID, 0));
-            LoadfromD_senderTimer.Tick += (s, e) => resend(LoadfromD_senderTimer, () => CVASData.mCVASData.sendCMD_recallDS08(AppID, DeviceID));
-            Default_senderTimer.Tick += (s, e) => resend(Default_senderTimer, () => CVASData.mCVASData.sendCMD_DefaultSetDS08(AppID, DeviceID));
 
             for (int i = 0; i < 8; i++)
             {
@@ -56,41 +40,22 @@ namespace VAS3000.PagesLevelII
             SystemPriority.SelectedIndex = 0;
         }
 
-        // Sends again on each tick, six times at most.
-        private void resend(DispatcherTimer timer, Action send)
+        protected override void sendSave()
         {
-            send();
-            if (++timercount > 5)
-                timer.Stop();
+            CVASData.mCVASData.send_DS08_Data(AppID, DeviceID, 0);
         }
 
-        private void Page_Loaded(object sender, RoutedEventArgs e)
+        protected override void sendRecall()
         {
-            reload();
+            CVASData.mCVASData.sendCMD_recallDS08(AppID, DeviceID);
         }
 
-        public void reload()
+        protected override void sendDefault()
         {
-            if (DeviceID != 0)
-            {
-                timercount = 0;
-                setProgress(false, false);
-                CVASData.mCVASData.sendCMD_recallDS08(AppID, DeviceID);
-                LoadfromD_senderTimer.Start();
-            }
+            CVASData.mCVASData.sendCMD_DefaultSetDS08(AppID, DeviceID);
         }
 
-        public void setProgress(bool isSaveMode, bool isFinished)
-        {
-            progresses.Visibility = Visibility.Visible;
-            finished.Visibility = isFinished ? Visibility.Visible : Visibility.Collapsed;
-            progressing.Visibility = isFinished ? Visibility.Collapsed : Visibility.Visible;
-            WarningMSG.Text = LocalizationXamlManager.GetString(isFinished ? (isSaveMode ? "Page_SE" : "Page_LE") : (isSaveMode ? "Page_save" : "Page_load"));
-            if (isFinished)
-                progressTimer.Start();
-        }
-
-        public void updateFromData()
+        public override void updateFromData()
         {
             IODSS808 cover = CVASData.mCVASData.m_DSS808Cover;
             for (int i = 0; i < 8; i++)
@@ -104,26 +69,6 @@ namespace VAS3000.PagesLevelII
             DanteControl.IsChecked = cover.IsDanteControl == 1;
             DeviceName.Text = UtilCover.bytesToString(cover.m_DeviceName, 16).Trim();
             Title.Text = " Device Name :" + DeviceName.Text + "  Device ID :" + DeviceID.ToString("x2");
-        }
-
-        private void setDefault_click(object sender, RoutedEventArgs e)
-        {
-            if (!PageUtil.ask("MSGBOX_PAGE_RESET"))
-                return;
-            timercount = 0;
-            setProgress(false, false);
-            CVASData.mCVASData.sendCMD_DefaultSetDS08(AppID, DeviceID);
-            Default_senderTimer.Start();
-        }
-
-        private void LoadBtn_Click(object sender, RoutedEventArgs e)
-        {
-            if (!PageUtil.ask("MSGBOX_LFD"))
-                return;
-            timercount = 0;
-            setProgress(false, false);
-            CVASData.mCVASData.sendCMD_recallDS08(AppID, DeviceID);
-            LoadfromD_senderTimer.Start();
         }
 
         private void SaveBtn_Click(object sender, RoutedEventArgs e)
@@ -147,10 +92,7 @@ namespace VAS3000.PagesLevelII
             cover.SystemPriority = (byte)SystemPriority.SelectedIndex;
             cover.IsDanteControl = (byte)(DanteControl.IsChecked == true ? 1 : 0);
             cover.setDevName(DeviceName.Text.Trim());
-            timercount = 0;
-            setProgress(true, false);
-            CVASData.mCVASData.send_DS08_Data(AppID, DeviceID, 0);
-            SavetoD_senderTimer.Start();
+            start(true, sendSave, SavetoD_senderTimer);
         }
 
         private void SaveToFile(object sender, RoutedEventArgs e)
@@ -158,16 +100,13 @@ namespace VAS3000.PagesLevelII
             PageUtil.saveFile(fileFilter, CVASData.mCVASData.m_DSS808Cover);
         }
 
-        // As the sibling pages: the file's settings are shown and sent to the device at once.
         private void LoadFromFile(object sender, RoutedEventArgs e)
         {
             IODSS808 cover = PageUtil.loadFile<IODSS808>(fileFilter);
             if (cover == null)
                 return;
             CVASData.mCVASData.m_DSS808Cover = cover;
-            updateFromData();
-            setProgress(true, false);
-            CVASData.mCVASData.send_DS08_Data(AppID, DeviceID, 0);
+            showAndSend();
         }
     }
 }
