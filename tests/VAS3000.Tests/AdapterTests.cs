@@ -43,6 +43,13 @@ namespace VAS3000.Tests
             }
         }
 
+        // What the device gets for each send, in turn.
+        static byte[][] Sent(params Action[] sends)
+        {
+            using (var d = new Device())
+                return sends.Select(send => { send(); return d.Next(); }).ToArray();
+        }
+
         static CVASData Vas()
         {
             CVASData.ShareData();
@@ -169,14 +176,8 @@ namespace VAS3000.Tests
             c.ControlOutputDatas[0].Function = 2;
             c.RecFileName = Name("rec01");
             byte[] saved = Fields(c);
-            byte[] f, rfl;
-            using (var d = new Device())
-            {
-                b.send_AVS_100_BGMData(45, 0x300, 0);
-                f = d.Next();
-                b.sendCMD_100RFLpageswitch(45, 0x300, 2);
-                rfl = d.Next();
-            }
+            byte[][] sent = Sent(() => b.send_AVS_100_BGMData(45, 0x300, 0), () => b.sendCMD_100RFLpageswitch(45, 0x300, 2));
+            byte[] f = sent[0], rfl = sent[1];
             Assert.Equal(new byte[] { 1, 0x20, 3, 1, 4, 0, 45, 0xFF, 0xFE, 0, 0x5A }, f.Take(11));
             Assert.Equal(new byte[] { 3, 0, 0xAA, 0x40 }, f.Skip(256));
             Assert.Equal(0, Xor(f));
@@ -258,12 +259,7 @@ namespace VAS3000.Tests
             c.BGMBusSaveEnable[1] = 1;
             c.zoneMapIndex = 5;
             byte[] saved = Fields(c);
-            byte[] f;
-            using (var d = new Device())
-            {
-                v.send_PXE_Data(54, 0x500, 0);
-                f = d.Next();
-            }
+            byte[] f = Sent(() => v.send_PXE_Data(54, 0x500, 0))[0];
             Assert.Equal(new byte[] { 1, 0x20, 3, 0, 0x67, 0, 54, 0xFF, 0xFE, 0, 0x5A }, f.Take(11));
             Assert.Equal(new byte[16], f.Skip(11).Take(16));
             Assert.Equal(5, f[97]);
@@ -284,14 +280,8 @@ namespace VAS3000.Tests
             c.BGMBusSaveEnable[2] = 1;
             c.ZoneSelectIndex75 = 7;
             byte[] saved = Fields(c);
-            byte[] recall, f;
-            using (var d = new Device())
-            {
-                v.sendCMD_recallAD40(49, 0x600);
-                recall = d.Next();
-                v.send_AD40_Data(49, 0x600, 0);
-                f = d.Next();
-            }
+            byte[][] sent = Sent(() => v.sendCMD_recallAD40(49, 0x600), () => v.send_AD40_Data(49, 0x600, 0));
+            byte[] recall = sent[0], f = sent[1];
             Assert.Equal(Frame(49, 0x5B, 0x600), recall);
             Assert.Equal(new byte[] { 0, 0x89, 0, 49 }, f.Skip(3).Take(4));
             Assert.Equal(7, f[131]);
@@ -312,14 +302,8 @@ namespace VAS3000.Tests
             c.ZoneIndex[15] = 3;
             c.IsDanteControl = 1;
             byte[] saved = Fields(c);
-            byte[] recall, f;
-            using (var d = new Device())
-            {
-                v.sendCMD_recallDS08(46, 0x700);
-                recall = d.Next();
-                v.send_DS08_Data(46, 0x700, 0);
-                f = d.Next();
-            }
+            byte[][] sent = Sent(() => v.sendCMD_recallDS08(46, 0x700), () => v.send_DS08_Data(46, 0x700, 0));
+            byte[] recall = sent[0], f = sent[1];
             Assert.Equal(Frame(46, 0x5B, 0x700), recall);
             Assert.Equal(new byte[] { 1, 0x3B, 0, 46 }, f.Skip(3).Take(4));
             Assert.Equal(new byte[] { 3, 1, 0, 7, 0, 0xAA, 0x40 }, f.Skip(308));
@@ -337,14 +321,8 @@ namespace VAS3000.Tests
             c.setDevName("RVC");
             c.m_ChanControlFlag[12] = 1;
             c.m_ChanControlName[12] = Encoding.ASCII.GetBytes("Zone 6".PadRight(20));
-            byte[] recall, f;
-            using (var d = new Device())
-            {
-                v.sendCMD_recallRPVC100urrence(41, 0x800);
-                recall = d.Next();
-                v.send_CMD_Save_RVC100DSence(41, 0x800);
-                f = d.Next();
-            }
+            byte[][] sent = Sent(() => v.sendCMD_recallRPVC100urrence(41, 0x800), () => v.send_CMD_Save_RVC100DSence(41, 0x800));
+            byte[] recall = sent[0], f = sent[1];
             Assert.Equal(Frame(41, 0xD5, 0x800), recall);
             // 16 + 21 * 13 scene bytes after the unit's app ID.
             Assert.Equal(new byte[] { 1, 0x33, 0, 41, 0xFF, 0xFE, 0, 0xD4, 0, 37 }, f.Skip(3).Take(10));
