@@ -32,12 +32,12 @@ namespace VAS3000
         public bool isOnLine;
         public int DeviceStatus;
         public int offLineFlag;
-        public Button Device;
+        public Button Device { get; set; }
         public List<string> FaultStringList = new List<string>();
         public AckTimer mAckTimer = new AckTimer();
         // One lamp under both names: the page lights it through Status and reads statusControl.
         public StatusControl statusControl;
-        public StatusControl Status;
+        public StatusControl Status { get; set; }
 
         public ScanDeviceInfo()
         {

@@ -668,6 +668,17 @@ namespace VAS3000.MyPages
             e.Row.Header = e.Row.GetIndex() + 1;
         }
 
+        private void dataGrid_AutoGeneratingColumn(object sender, DataGridAutoGeneratingColumnEventArgs e)
+        {
+            // Device (picture) and Status (lamp) are controls: show them, not their ToString().
+            if (typeof(UIElement).IsAssignableFrom(e.PropertyType))
+            {
+                FrameworkElementFactory cell = new FrameworkElementFactory(typeof(ContentPresenter));
+                cell.SetBinding(ContentPresenter.ContentProperty, new System.Windows.Data.Binding(e.PropertyName));
+                e.Column = new DataGridTemplateColumn { Header = e.Column.Header, CellTemplate = new DataTemplate { VisualTree = cell } };
+            }
+        }
+
         private void footDB_PageChanged(object sender, PageChangedEventArgs args)
         {
             // args.PageIndex is 1-based, as Query expects.
