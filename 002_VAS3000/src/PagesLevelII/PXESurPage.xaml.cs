@@ -245,8 +245,8 @@ namespace VAS3000.PagesLevelII
             speaker_CB.IsChecked = SPLF = (CVASData.mCVASData.m_vaspxe[5] > 0x00);
             ACPower_CB.IsChecked = MainPower = (CVASData.mCVASData.m_vaspxe[6] > 0x00);
             backupPower_CB.IsChecked = ACBackupPower = (CVASData.mCVASData.m_vaspxe[7] > 0x00);
-            fan_CB.IsChecked = FanC = (CVASData.mCVASData.m_vaspxe[8] > 0x00);
-            SpeakerEarth_CB.IsChecked = SpeakerEarth = (CVASData.mCVASData.m_vaspxe[9] > 0x00);
+            SpeakerEarth_CB.IsChecked = SpeakerEarth = (CVASData.mCVASData.m_vaspxe[8] > 0x00);
+            fan_CB.IsChecked = FanC = (CVASData.mCVASData.m_vaspxe[9] > 0x00);
             setProgress(false, true);
         }
 
