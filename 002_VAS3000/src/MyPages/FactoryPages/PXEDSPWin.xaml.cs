@@ -268,15 +268,14 @@ namespace VAS3000.MyPages.FactoryPages
             updateDynGainSlider_fromData(chindex);
             this.button.IsSelected = (CVASData.mCVASData.miOPXECover.isMute_pxe == 1);
 
-            // Stored PXE gains are kept one above the spinner value, so 1 is subtracted before
-            // display.
-            this.NAudiodB.Value = CVASData.mCVASData.miOPXECover.PXE_Gain[0] - 1;
-            double y = (CVASData.mCVASData.miOPXECover.PXE_Gain[0] - 1) * 0.5 - 60;
+            // Stored PXE gains are the spinner value (the reply parser already takes off the 1).
+            this.NAudiodB.Value = CVASData.mCVASData.miOPXECover.PXE_Gain[0];
+            double y = CVASData.mCVASData.miOPXECover.PXE_Gain[0] * 0.5 - 60;
             string Text = string.Format("{0}dB", y);//Text值
             NAudiodB.valueTxt = Text;
 
-            this.Input1dB.Value = CVASData.mCVASData.miOPXECover.PXE_Gain[1] - 1;
-            double z = (CVASData.mCVASData.miOPXECover.PXE_Gain[1] - 1) * 0.5 - 60;
+            this.Input1dB.Value = CVASData.mCVASData.miOPXECover.PXE_Gain[1];
+            double z = CVASData.mCVASData.miOPXECover.PXE_Gain[1] * 0.5 - 60;
             string text2 = string.Format("{0}dB", z);
             Input1dB.valueTxt = text2;
         }
