@@ -322,7 +322,8 @@ namespace VAS3000.Tests
             }
             Assert.Equal(Frame(46, 0x5B, 0x700), recall);
             Assert.Equal(new byte[] { 1, 0x3B, 0, 46 }, f.Skip(3).Take(4));
-            Assert.Equal(new byte[] { 3, 1, 0, 7, 0, 0xAA, 0x40 }, f.Skip(308));
+            Assert.Equal(new byte[] { 7, 0, 0xAA, 0x40 }, f.Skip(311));
+            Assert.Equal(0, Xor(f));
             v.m_DSS808Cover = new IODSS808();
             v.iRead_recallDS08(f, true);
             Assert.Equal(saved, Fields(v.m_DSS808Cover));

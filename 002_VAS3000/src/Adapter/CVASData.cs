@@ -1499,6 +1499,14 @@ namespace VAS3000.Adapter
             stream[312] = (byte)(deviceID % MAX_TIME); // destine prog addr
             stream[313] = 0xAA;
             stream[314] = 0x40;
+            // Same check as in send_AD40_Data.
+            byte check = stream[310];
+            for (int k = 0; k < dataLen; k++)
+            {
+                check ^= stream[k];
+            }
+
+            stream[310] = check;
             CMDSender.sendCMD_LoadtoAH(stream, client, index);
         }
 
