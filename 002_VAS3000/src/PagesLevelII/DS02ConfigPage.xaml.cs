@@ -673,16 +673,14 @@ namespace VAS3000.PagesLevelII
                     int selectIndex = tbZone_AH.SelectedIndex;
                     // Zone pair to device bytes: ZoneIndex holds k % 6 at entry k. Selecting entry
                     // 4 ("Zone 9-10") reads ZoneIndex[8] = 2 and ZoneIndex[9] = 3. It then stores
-                    // ZoneSelectIndex = 8 / 6 = 1 and ZoneSelectIndex2 = 10 / 6 = 1.
+                    // ZoneSelectIndex = 8 / 6 = 1 and ZoneSelectIndex2 = 9 / 6 = 1.
                     CAHData.mCAHData.m_DSS202Cover.ZoneIndex[0] = ZoneIndex[selectIndex * 2];
                     CAHData.mCAHData.m_DSS202Cover.ZoneIndex[1] = ZoneIndex[selectIndex * 2 + 1];
                     CAHData.mCAHData.m_DSS202Cover.ZoneIndex[2] = 0x00;
                     CAHData.mCAHData.m_DSS202Cover.ZoneIndex[3] = 0x00;
-                    // Integer division gives the six-entry block of the pair's first zone.
-                    // ZoneSelectIndex2 uses the index just past the pair, so selecting entry 2
-                    // gives 4 / 6 = 0 and 6 / 6 = 1.
+                    // Integer division gives the six-entry block of each zone of the pair.
                     CAHData.mCAHData.m_DSS202Cover.ZoneSelectIndex = (byte)(selectIndex * 2 / 6);
-                    CAHData.mCAHData.m_DSS202Cover.ZoneSelectIndex2 = (byte)((selectIndex * 2 + 2) / 6);
+                    CAHData.mCAHData.m_DSS202Cover.ZoneSelectIndex2 = (byte)((selectIndex * 2 + 1) / 6);
                     // The raw combo index is kept as well, so loadFromData can restore the
                     // selection directly from ZoneSelectIndex75.
                     CAHData.mCAHData.m_DSS202Cover.ZoneSelectIndex75 = (byte)selectIndex;
