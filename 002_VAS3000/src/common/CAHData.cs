@@ -163,19 +163,7 @@ namespace VAS3000.common
         {
             if (index < 0)
                 return;
-            int len = body.Count + 16;
-            byte[] stream = new byte[len];
-            byte[] head = { 0x01, 0x20, 0x03, (byte)(len / 256), (byte)(len % 256), (byte)(AppID / 256), (byte)(AppID % 256), 0xff, 0xfe, 0x00, 0x5a };
-            head.CopyTo(stream, 0);
-            body.CopyTo(stream, 11);
-            stream[len - 4] = (byte)(deviceID / 256);
-            stream[len - 3] = (byte)(deviceID % 256);
-            stream[len - 2] = 0x55;
-            stream[len - 1] = 0x40;
-            byte check = 0;
-            foreach (byte b in stream)
-                check ^= b;
-            stream[len - 5] = check;
+            byte[] stream = new LCommand(body.Count + 16, 0x5A) { ID_Machine = AppID, Device_ID = deviceID }.getPackage_withDataArray(body.ToArray(), true);
             CMDSender.sendCMD_LoadtoAH(stream, client, index);
         }
     }
