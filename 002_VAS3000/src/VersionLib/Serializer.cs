@@ -1,8 +1,7 @@
 // The maker's VersionLib library is not in the repository; written from its caller, AudioPage,
-// which keeps the Dante routing in .DANTE files.
+// which keeps the Dante routing in .DANTE files (BinaryFormatter, as CSFileIO.FileIOUtility).
 using System;
-using System.IO;
-using System.Runtime.Serialization.Formatters.Binary;
+using CSFileIO;
 
 namespace VersionLib
 {
@@ -19,10 +18,7 @@ namespace VersionLib
         {
             try
             {
-                using (Stream stream = File.Open(filename, FileMode.Create))
-                {
-                    new BinaryFormatter().Serialize(stream, vi);
-                }
+                FileIOUtility.WriteToBinaryFile(filename, vi);
                 return true;
             }
             catch (Exception)
@@ -34,17 +30,7 @@ namespace VersionLib
         /// <summary>Answers null when the file is not a saved VersionInformation.</summary>
         public static VersionInformation ReadFromBinary(string filename)
         {
-            try
-            {
-                using (Stream stream = File.Open(filename, FileMode.Open, FileAccess.Read))
-                {
-                    return (VersionInformation)new BinaryFormatter().Deserialize(stream);
-                }
-            }
-            catch (Exception)
-            {
-                return null;
-            }
+            return FileIOUtility.ReadFromBinaryFile<VersionInformation>(filename);
         }
     }
 }
