@@ -80,7 +80,6 @@ namespace VAS3000
             int app = f[5] * 256 + f[6], cmd = f[9] * 256 + f[10], dev = f[n - 4] * 256 + f[n - 3];
             CVASData v = CVASData.mCVASData;
             CAVS100Data b = CAVS100Data.mCAVS100Data;
-            List<byte> l = new List<byte>(f);
             bool bgm = app == CommandID.CMD_CODE_APP_AVS_100BGM, vas = app == 37 || app == 38;
             switch (cmd)
             {
@@ -171,18 +170,18 @@ namespace VAS3000
                 case 0x45:
                 case 0x46:
                     // The PXE has no band parser (its window shows m_PXEChanelEdit, set by the edit).
-                    if (app == 49) v.iRead_AD40DSPEQ(l);
-                    else if (app != 54) v.iRead_DSPEQ(l);
+                    if (app == 49) v.iRead_AD40DSPEQ(new List<byte>(f));
+                    else if (app != 54) v.iRead_DSPEQ(new List<byte>(f));
                     if (!VasCMD.isEQRunning)
                         ConnectionModel.Instance.Messager.Send((int)IPAddrHead.AA_CONTROL, app == 49 ? 3 : (int)EnumDevice.DEV_MAIN, cmd, f);
                     break;
                 case 0x47:
-                case 0x48: v.iRead_Compressor(l); ConnectionModel.Instance.Messager.Send(f[19] == 0 ? "DYNE" : "DYND"); refresh(enumCommand.DATA_REFRESH_AUDIOPAGE); break;
-                case 0x43: v.iRead_InputExpGate(l); refresh(enumCommand.DATA_REFRESH_AUDIOPAGE); break;
+                case 0x48: v.iRead_Compressor(new List<byte>(f)); ConnectionModel.Instance.Messager.Send(f[19] == 0 ? "DYNE" : "DYND"); refresh(enumCommand.DATA_REFRESH_AUDIOPAGE); break;
+                case 0x43: v.iRead_InputExpGate(new List<byte>(f)); refresh(enumCommand.DATA_REFRESH_AUDIOPAGE); break;
                 case 0x53:
                 case 0x54:
-                    if (app == 49) v.iRead_AD40DSPFlatEQ(l);
-                    else if (vas) v.iRead_DSPFlatEQ(l);
+                    if (app == 49) v.iRead_AD40DSPFlatEQ(new List<byte>(f));
+                    else if (vas) v.iRead_DSPFlatEQ(new List<byte>(f));
                     EQFlatRead?.Invoke(app, f[11] + (cmd == 0x54 ? 5 : 0));
                     break;
                 case 0x5E: ConnectionModel.Instance.Messager.Send("DYNF"); break;
