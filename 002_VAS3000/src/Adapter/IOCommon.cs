@@ -52,7 +52,7 @@ namespace VAS3000.Adapter
 
         protected static byte[] nameBytes(string name)
         {
-            return fixName(UtilCover.stringToBytes(name, LEN_DEVN) ?? new byte[0]);
+            return UtilCover.stringToBytes(name, LEN_DEVN) ?? new byte[LEN_DEVN];
         }
 
         protected static byte[] fixName(byte[] name)
