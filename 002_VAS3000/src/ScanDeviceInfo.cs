@@ -36,13 +36,8 @@ namespace VAS3000
         public List<string> FaultStringList = new List<string>();
         public AckTimer mAckTimer = new AckTimer();
         // One lamp under both names: the page lights it through Status and reads statusControl.
-        public StatusControl statusControl;
-        public StatusControl Status;
-
-        public ScanDeviceInfo()
-        {
-            Status = statusControl = new StatusControl();
-        }
+        public StatusControl statusControl = new StatusControl();
+        public StatusControl Status { get { return statusControl; } }
 
         public bool isSameDeviceWithOther(ScanDeviceInfo other)
         {
