@@ -55,7 +55,7 @@ namespace VAS3000.Adapter
             return UtilCover.stringToBytes(name, LEN_DEVN) ?? new byte[LEN_DEVN];
         }
 
-        protected static byte[] fixName(byte[] name)
+        public static byte[] fixName(byte[] name)
         {
             byte[] buf = new byte[LEN_DEVN];
             Array.Copy(name, buf, Math.Min(name.Length, LEN_DEVN));

@@ -76,15 +76,15 @@ namespace VAS3000.common
         {
             IODSS202 c = m_DSS202Cover;
             List<byte> body = new List<byte>();
-            add16(body, c.m_DeviceName);
+            body.AddRange(IOCommon.fixName(c.m_DeviceName));
             body.Add(c.SystemWorkingMode);
             body.Add(c.SystemPriority);
             foreach (var ac in c.AudioInputControlDatas_AH)
                 body.Add(ac.Priority);
             foreach (var ac in c.AudioInputControlDatas_AH)
-                add16(body, ac.Name);
+                body.AddRange(IOCommon.fixName(ac.Name));
             foreach (var na in c.NetAudioDatas_AH)
-                add16(body, na.Name);
+                body.AddRange(IOCommon.fixName(na.Name));
             body.AddRange(c.BGMBusSaveEnable);
             body.AddRange(c.ZoneSelectData);
             body.Add(c.ZoneSelectIndex75);
@@ -104,7 +104,7 @@ namespace VAS3000.common
                 return;
             }
             List<byte> body = new List<byte>();
-            add16(body, m_AH1504Cover.m_DeviceName_AH);
+            body.AddRange(IOCommon.fixName(m_AH1504Cover.m_DeviceName_AH));
             sendFrame(body, AppID, deviceID, index);
         }
 
@@ -147,13 +147,6 @@ namespace VAS3000.common
             Array.Copy(data, j, part, 0, count);
             j += count;
             return part;
-        }
-
-        private static void add16(List<byte> body, byte[] name)
-        {
-            byte[] field = new byte[16];
-            Array.Copy(name, field, Math.Min(name.Length, 16));
-            body.AddRange(field);
         }
 
         /// <summary>
