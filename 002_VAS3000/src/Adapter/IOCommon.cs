@@ -52,10 +52,10 @@ namespace VAS3000.Adapter
 
         protected static byte[] nameBytes(string name)
         {
-            return fixName(UtilCover.stringToBytes(name, LEN_DEVN) ?? new byte[0]);
+            return UtilCover.stringToBytes(name, LEN_DEVN) ?? new byte[LEN_DEVN];
         }
 
-        protected static byte[] fixName(byte[] name)
+        public static byte[] fixName(byte[] name)
         {
             byte[] buf = new byte[LEN_DEVN];
             Array.Copy(name, buf, Math.Min(name.Length, LEN_DEVN));

@@ -76,15 +76,15 @@ namespace VAS3000.common
         {
             IODSS202 c = m_DSS202Cover;
             List<byte> body = new List<byte>();
-            add16(body, c.m_DeviceName);
+            body.AddRange(IOCommon.fixName(c.m_DeviceName));
             body.Add(c.SystemWorkingMode);
             body.Add(c.SystemPriority);
             foreach (var ac in c.AudioInputControlDatas_AH)
                 body.Add(ac.Priority);
             foreach (var ac in c.AudioInputControlDatas_AH)
-                add16(body, ac.Name);
+                body.AddRange(IOCommon.fixName(ac.Name));
             foreach (var na in c.NetAudioDatas_AH)
-                add16(body, na.Name);
+                body.AddRange(IOCommon.fixName(na.Name));
             body.AddRange(c.BGMBusSaveEnable);
             body.AddRange(c.ZoneSelectData);
             body.Add(c.ZoneSelectIndex75);
@@ -104,7 +104,7 @@ namespace VAS3000.common
                 return;
             }
             List<byte> body = new List<byte>();
-            add16(body, m_AH1504Cover.m_DeviceName_AH);
+            body.AddRange(IOCommon.fixName(m_AH1504Cover.m_DeviceName_AH));
             sendFrame(body, AppID, deviceID, index);
         }
 
@@ -149,13 +149,6 @@ namespace VAS3000.common
             return part;
         }
 
-        private static void add16(List<byte> body, byte[] name)
-        {
-            byte[] field = new byte[16];
-            Array.Copy(name, field, Math.Min(name.Length, 16));
-            body.AddRange(field);
-        }
-
         /// <summary>
         /// Wraps body in the 0x5A frame (header, checksum, device ID, 55 40) and sends it.
         /// </summary>
@@ -163,19 +156,7 @@ namespace VAS3000.common
         {
             if (index < 0)
                 return;
-            int len = body.Count + 16;
-            byte[] stream = new byte[len];
-            byte[] head = { 0x01, 0x20, 0x03, (byte)(len / 256), (byte)(len % 256), (byte)(AppID / 256), (byte)(AppID % 256), 0xff, 0xfe, 0x00, 0x5a };
-            head.CopyTo(stream, 0);
-            body.CopyTo(stream, 11);
-            stream[len - 4] = (byte)(deviceID / 256);
-            stream[len - 3] = (byte)(deviceID % 256);
-            stream[len - 2] = 0x55;
-            stream[len - 1] = 0x40;
-            byte check = 0;
-            foreach (byte b in stream)
-                check ^= b;
-            stream[len - 5] = check;
+            byte[] stream = new LCommand(body.Count + 16, 0x5A) { ID_Machine = AppID, Device_ID = deviceID }.getPackage_withDataArray(body.ToArray(), true);
             CMDSender.sendCMD_LoadtoAH(stream, client, index);
         }
     }
