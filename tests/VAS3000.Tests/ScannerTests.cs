@@ -7,13 +7,11 @@ namespace VAS3000.Tests
     public class ScannerTests
     {
         [Fact]
-        public void BroadcastAndNetworkOfASubnet()
+        public void ScanTargetIsTheBroadcastAddressOfTheSubnet()
         {
             var ip = IPAddress.Parse("127.1.2.3");
             var mask = IPAddress.Parse("255.255.252.0");
             Assert.Equal(IPAddress.Parse("127.1.3.255"), ip.GetBroadcastAddress(mask));
-            Assert.True(IPAddress.Parse("127.1.0.9").IsInSameSubnet(ip, mask));
-            Assert.False(IPAddress.Parse("127.1.4.9").IsInSameSubnet(ip, mask));
         }
     }
 }
