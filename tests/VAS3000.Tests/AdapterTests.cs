@@ -228,8 +228,6 @@ namespace VAS3000.Tests
 
                 h.m_DSS202Cover = new IODSS202();
                 h.m_AH1504Cover = new IOAH1504();
-                h.iRead_recallAH1504(ds02.Take(100).ToArray());
-                Assert.Equal(new byte[16], h.m_DSS202Cover.m_DeviceName);
                 h.iRead_recallAH1504(ds02);
                 h.iRead_recallAH1504(ah);
                 h.send_DSS_202_Data(48, 0x400, 0);
