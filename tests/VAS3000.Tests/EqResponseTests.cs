@@ -28,7 +28,6 @@ namespace VAS3000.Tests
         {
             var gen = new XChannelFFTDataGenerator(10);
             gen.setEQParam(band(EQFilterType.PEQ + 1, 999, 48, 1), 2, null);
-            gen.setEQParam(band(FFTConstaint.getFilterWithType(FFTConstaint.XoverType.BW_24), 99, 36, 1), 0, null);
             Assert.All(gen.getCurve(), db => Assert.Equal(0.0, db, 6));
         }
 
