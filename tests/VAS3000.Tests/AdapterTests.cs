@@ -268,7 +268,7 @@ namespace VAS3000.Tests
         }
 
         [Fact]
-        public void Ad40RecallAndSaveFrameRecallsTheCover()
+        public void Ad40RecallDefaultAndSaveFrameRecallsTheCover()
         {
             CVASData v = Vas();
             IO40D c = v.miO40DCover = new IO40D();
@@ -278,9 +278,10 @@ namespace VAS3000.Tests
             c.BGMBusSaveEnable[2] = 1;
             c.ZoneSelectIndex75 = 7;
             byte[] saved = Fields(c);
-            byte[][] sent = Sent(() => v.sendCMD_recallAD40(49, 0x600), () => v.send_AD40_Data(49, 0x600, 0));
-            byte[] recall = sent[0], f = sent[1];
+            byte[][] sent = Sent(() => v.sendCMD_recallAD40(49, 0x600), () => v.sendCMD_DefaultSetAD40(49, 0x600), () => v.send_AD40_Data(49, 0x600, 0));
+            byte[] recall = sent[0], f = sent[2];
             Assert.Equal(Frame(49, 0x5B, 0x600), recall);
+            Assert.Equal(Frame(49, 0xB4, 0x600), sent[1]);
             Assert.Equal(new byte[] { 0, 0x89, 0, 49 }, f.Skip(3).Take(4));
             Assert.Equal(7, f[131]);
             Assert.Equal(0, Xor(f));
