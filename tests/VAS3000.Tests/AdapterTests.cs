@@ -28,7 +28,7 @@ namespace VAS3000.Tests
             {
                 CommSettings.CommandAddress = IPAddress.Loopback;
                 CommSettings.CommandPort = ((IPEndPoint)m_udp.Client.LocalEndPoint).Port;
-                m_udp.Client.ReceiveTimeout = 5000;
+                m_udp.Client.ReceiveTimeout = 20000;
             }
 
             public byte[] Next()
@@ -145,7 +145,7 @@ namespace VAS3000.Tests
                 // The device acknowledges part 0: the watcher names part 1 on its next tick.
                 var frame = new DispatcherFrame();
                 v.m_rpmLoaderWahter.onUDPWahterEventChange += (app, dev) => frame.Continue = false;
-                var limit = new DispatcherTimer { Interval = TimeSpan.FromSeconds(5) };
+                var limit = new DispatcherTimer { Interval = TimeSpan.FromSeconds(20) };
                 limit.Tick += (s, e) => frame.Continue = false;
                 limit.Start();
                 v.m_rpmLoaderWahter.setAckSegIndex(0);

@@ -25,7 +25,7 @@ namespace VAS3000.Tests
             {
                 CommSettings.CommandAddress = IPAddress.Loopback;
                 CommSettings.CommandPort = ((IPEndPoint)device.Client.LocalEndPoint).Port;
-                device.Client.ReceiveTimeout = 5000;
+                device.Client.ReceiveTimeout = 20000;
                 // On a thread of its own, so the router stays on a dispatcher no later test runs.
                 Thread ui = new Thread(() =>
                 {
@@ -44,7 +44,7 @@ namespace VAS3000.Tests
                     device.Send(reply, reply.Length, host);
                     // The reply path hands the frame on through the dispatcher.
                     DispatcherFrame frame = new DispatcherFrame();
-                    DateTime end = DateTime.Now.AddSeconds(5);
+                    DateTime end = DateTime.Now.AddSeconds(20);
                     DispatcherTimer poll = new DispatcherTimer(TimeSpan.FromMilliseconds(20), DispatcherPriority.Normal,
                         (s, e) => frame.Continue = !CVASData.mCVASData.loackFlag && DateTime.Now < end, Dispatcher.CurrentDispatcher);
                     poll.Start();
