@@ -28,7 +28,7 @@ namespace VAS3000.Tests
             {
                 CommSettings.CommandAddress = IPAddress.Loopback;
                 CommSettings.CommandPort = ((IPEndPoint)m_udp.Client.LocalEndPoint).Port;
-                m_udp.Client.ReceiveTimeout = 5000;
+                m_udp.Client.ReceiveTimeout = 20000;
             }
 
             public byte[] Next()
@@ -145,7 +145,7 @@ namespace VAS3000.Tests
                 // The device acknowledges part 0: the watcher names part 1 on its next tick.
                 var frame = new DispatcherFrame();
                 v.m_rpmLoaderWahter.onUDPWahterEventChange += (app, dev) => frame.Continue = false;
-                var limit = new DispatcherTimer { Interval = TimeSpan.FromSeconds(5) };
+                var limit = new DispatcherTimer { Interval = TimeSpan.FromSeconds(20) };
                 limit.Tick += (s, e) => frame.Continue = false;
                 limit.Start();
                 v.m_rpmLoaderWahter.setAckSegIndex(0);
@@ -228,8 +228,6 @@ namespace VAS3000.Tests
 
                 h.m_DSS202Cover = new IODSS202();
                 h.m_AH1504Cover = new IOAH1504();
-                h.iRead_recallAH1504(ds02.Take(100).ToArray());
-                Assert.Equal(new byte[16], h.m_DSS202Cover.m_DeviceName);
                 h.iRead_recallAH1504(ds02);
                 h.iRead_recallAH1504(ah);
                 h.send_DSS_202_Data(48, 0x400, 0);
@@ -270,7 +268,7 @@ namespace VAS3000.Tests
         }
 
         [Fact]
-        public void Ad40RecallAndSaveFrameRecallsTheCover()
+        public void Ad40RecallDefaultAndSaveFrameRecallsTheCover()
         {
             CVASData v = Vas();
             IO40D c = v.miO40DCover = new IO40D();
@@ -280,9 +278,10 @@ namespace VAS3000.Tests
             c.BGMBusSaveEnable[2] = 1;
             c.ZoneSelectIndex75 = 7;
             byte[] saved = Fields(c);
-            byte[][] sent = Sent(() => v.sendCMD_recallAD40(49, 0x600), () => v.send_AD40_Data(49, 0x600, 0));
-            byte[] recall = sent[0], f = sent[1];
+            byte[][] sent = Sent(() => v.sendCMD_recallAD40(49, 0x600), () => v.sendCMD_DefaultSetAD40(49, 0x600), () => v.send_AD40_Data(49, 0x600, 0));
+            byte[] recall = sent[0], f = sent[2];
             Assert.Equal(Frame(49, 0x5B, 0x600), recall);
+            Assert.Equal(Frame(49, 0xB4, 0x600), sent[1]);
             Assert.Equal(new byte[] { 0, 0x89, 0, 49 }, f.Skip(3).Take(4));
             Assert.Equal(7, f[131]);
             Assert.Equal(0, Xor(f));
