@@ -39,6 +39,8 @@ namespace VAS3000
         private DeviceIdConfigWindow idWindow;
         private readonly NoticeWindow notice;
         private readonly DispatcherTimer comTimer = new DispatcherTimer { Interval = TimeSpan.FromMilliseconds(300) };
+        // A listed device shows online from its second answer (DeviceListPage), so the online scan goes on.
+        private readonly DispatcherTimer scanTimer = new DispatcherTimer { Interval = TimeSpan.FromSeconds(3) };
 
         public MainWindow()
         {
@@ -60,6 +62,8 @@ namespace VAS3000
             };
             showPage(0);
             refreshDevices();
+            scanTimer.Tick += (s, e) => CVASData.mCVASData.sendCMD_ScanOnlineDevices();
+            scanTimer.Start();
         }
 
         /// <summary>
@@ -135,6 +139,9 @@ namespace VAS3000
         public void clearSource()
         {
             devListPage.clearSource();
+            // The device-ID window and the AVS-100 sub-zone window read these lists: rebuilt from the answers.
+            CVASData.mCVASData.m_DevList.Clear();
+            CAVS100Data.mCAVS100Data.m_DevList.Clear();
         }
 
         /// <summary>

@@ -70,7 +70,16 @@ namespace CommLibrary
                 while (true)
                 {
                     IPEndPoint from = null;
-                    byte[] data = udp.Receive(ref from);
+                    byte[] data;
+                    try
+                    {
+                        data = udp.Receive(ref from);
+                    }
+                    catch (SocketException ex) when (ex.SocketErrorCode == SocketError.ConnectionReset)
+                    {
+                        // Windows reports here that an earlier datagram found no one: the channel goes on.
+                        continue;
+                    }
                     onReceive(from.Address.ToString(), data, data.Length);
                 }
             }

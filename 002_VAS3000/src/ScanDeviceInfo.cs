@@ -45,11 +45,12 @@ namespace VAS3000
         }
 
         /// <summary>
-        /// Takes the scan state of src; keeps this entry's Index, faults and reply count.
+        /// Takes the scan state and faults of src; keeps this entry's Index and reply count.
         /// </summary>
         public void copyFromSrc(ScanDeviceInfo src)
         {
             Name = src.Name;
+            FaultStringList = src.FaultStringList;
             IP = src.IP;
             PositionInfo = src.PositionInfo;
             isOnLine = src.isOnLine;

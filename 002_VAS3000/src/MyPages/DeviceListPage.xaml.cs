@@ -267,8 +267,8 @@ namespace VAS3000.MyPages
                     DeviceCollection[i].mAckTimer.handshakeTime++;
 
                     // An offline entry is replaced: it is removed and the scanned object is
-                    // appended. isFound is cleared, so the not-found branch below also runs. After
-                    // the removal, DeviceCollection[i] refers to whatever now sits at index i.
+                    // appended, and i points at it again. isFound is cleared, so the not-found
+                    // branch below also runs.
                     if (!devTmp.isOnLine)
                     {
                         Debug.WriteLine("revmove appid {0} device id {1} ", devTmp.MachineID.ToString("X2"), devTmp.DeviceID.ToString("X2"));
@@ -280,6 +280,7 @@ namespace VAS3000.MyPages
                         devTmp.DeviceStatus = ScanDeviceInfo.newDevice;
                         devTmp.Status.Status = StatusControl.Light_on;
                         addDevInfoToCollection(deviceInfo);
+                        i = DeviceCollection.IndexOf(deviceInfo);
                         isFound = false;
                     }
                     DeviceCollection[i].isOnLine = true;
