@@ -378,6 +378,9 @@ namespace VAS3000.MyPages
                     dm.isSelected = false;
                 }
                 module.isSelected = true;
+                // The entry shown is the current device: only its replies refresh the page.
+                CURAppID = module.appID;
+                CURDeviceID = module.devID;
                 // appIDs with no case leave the frame's previous content in place.
                 switch (module.appID)
                 {

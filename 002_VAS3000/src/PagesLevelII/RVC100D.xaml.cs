@@ -47,6 +47,11 @@ namespace VAS3000.PagesLevelII
             SaveBtn.IsEnabled = scene.len_sence > 0;
         }
 
+        private void Page_Loaded(object sender, RoutedEventArgs e)
+        {
+            ReLoad();
+        }
+
         private void LoadBtn_Click(object sender, RoutedEventArgs e)
         {
             ReLoad();

@@ -51,6 +51,7 @@ namespace VAS3000.PagesLevelII
         public void InitUI()
         {
             this.MaxZoneSetSpin.Minimum = 1;
+            this.MaxZoneSetSpin.Maximum = mCVASData.m_RPMCover.m_rpmData.Length;
             this.MaxZoneSetSpin.onSpinValueClickChangeEvent += new SpinnerControl.spinValueClickChange(onSpinChangeHandle);
 
             this.m_zonGroup.m_ZoneGroupClickEvent += new ZoneGroup.OnZoneGrupSelectEvent(m_zonGroup_m_ZoneGroupClickEvent);
@@ -423,6 +424,7 @@ namespace VAS3000.PagesLevelII
             if (cindex > 10) { cindex = mCVASData.m_RPMCover.keyFunction[selindex] = 0;  }
             KeyFunction.setSelectindex((int)cindex);
             setOtherDatasfromDevice();
+            updateAllZoneName();
             checkRowZoneTurn(false);
             this.m_rowZone.refreshAllSingPorts();
             mCVASData.loadKeyFunc_MsgSel_toTempSave();

@@ -344,18 +344,20 @@ namespace VAS3000.MyPages.FactoryPages
         }
         private void MUTE_Click(object sender, RoutedEventArgs e)  //MUTEKEY
         {
-            // The toggle follows the stored mute state, not the switch's own state. The switch is
-            // updated at once, before the device answers.
+            // The toggle follows the stored mute state, not the switch's own state, and stores
+            // the state it sends. The switch is updated at once, before the device answers.
             if (CVASData.mCVASData.miOPXECover.isMute_pxe == 0)
             {
                 var CButton = (CSwitcher)sender;
                 CButton.IsSelected = true;
+                CVASData.mCVASData.miOPXECover.isMute_pxe = 1;
                 CVASData.mCVASData.sendCMD_40D_mute(appID, devID, 1);
             }
             else
             {
                 var CButton = (CSwitcher)sender;
                 CButton.IsSelected = false;
+                CVASData.mCVASData.miOPXECover.isMute_pxe = 0;
                 CVASData.mCVASData.sendCMD_40D_mute(appID, devID, 0);
             }
 
