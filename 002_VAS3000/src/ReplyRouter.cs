@@ -129,11 +129,13 @@ namespace VAS3000
                     upload(f, k => { if (bgm) b.sendCMD_LoadtoAVS100BGM_MSTimerSet(app, dev, k); else v.sendCMD_LoadtoVas3606_MSTimerSet(app, dev, k); }, enumCommand.DATA_ACTION_FINSIHED); break;
                 case 0xDC: b.iRead_BGMFilelistSet(f); refresh(enumCommand.DATA_ITEMLIST_FINSIHED); break;
                 case 0xDE: b.iRead_recall100RFL(f); refresh(enumCommand.DATA_AUDIOFILE_FINSIHED); break;
+                // The play echo holds the play tag at 13 (sendCMD_RECplay); a stop ends the playing.
                 case 0xDF:
-                case 0xE0: refresh(enumCommand.DATA_RECORDSTATUS_FINSIHED); break;
+                case 0xE0: b.m_Avs_100BGM.isRECplay = cmd == 0xDF ? f[13] : (byte)0; refresh(enumCommand.DATA_RECORDSTATUS_FINSIHED); break;
                 case 0xE1: refresh(enumCommand.DATA_REFRESH_ReCHCURVE); break;
-                // RPM/RFM: the recall answers in the layout send_RPM_Data_toDevice writes.
-                case 0xC9: v.m_RPMCover.loadPacakge(f, true); refresh(enumCommand.DATA_RFM_ALL_LOAD); DeviceNameRead?.Invoke(); break;
+                // RPM/RFM: the recall and the default (0xCC) answer in the layout send_RPM_Data_toDevice writes.
+                case 0xC9:
+                case 0xCC: v.m_RPMCover.loadPacakge(f, true); refresh(cmd == 0xCC ? enumCommand.DATA_RFM_ALL_DEFAULT : enumCommand.DATA_RFM_ALL_LOAD); DeviceNameRead?.Invoke(); break;
                 // A split RPM upload goes on through its watcher.
                 case 0xC8:
                     if (n > 500)
@@ -143,7 +145,6 @@ namespace VAS3000
                     if (v.m_rpmLoaderWahter.gNeedProcesindex() < 0)
                         refresh(enumCommand.DATA_RFM_ALL_SAVE);
                     break;
-                case 0xCC: refresh(enumCommand.DATA_RFM_ALL_DEFAULT); break;
                 // The scene carries the connected unit at bytes 11-12; it sizes the cover before the read.
                 case 0xD5: v.m_RVC100D.RESET(f[11] * 256 + f[12]); v.m_RVC100D.loadPacakge(f, true); refresh(enumCommand.DATA_STATUS_CHANGEmode); break;
 
@@ -256,6 +257,7 @@ namespace VAS3000
                 faults = info.strList;
             }
             CVASData.mCVASData.AddToVASDevList(name, app, dev, addr);
+            CAVS100Data.mCAVS100Data.AddToVASDevList(name, app, dev, addr);
             DeviceFound?.Invoke(name, app, dev, addr, faults);
         }
 
