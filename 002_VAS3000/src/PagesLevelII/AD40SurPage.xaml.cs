@@ -8,6 +8,7 @@ namespace VAS3000.PagesLevelII
     {
         public bool isRFM = false;
         public int timer_count = 0;
+        private int save_count = 0;
         public DispatcherTimer SavetoD_senderTimer = new DispatcherTimer();
         public DispatcherTimer LoadfromD_senderTimer = new DispatcherTimer();
         private DispatcherTimer progressTimer = new DispatcherTimer();
@@ -47,7 +48,7 @@ namespace VAS3000.PagesLevelII
         }
 
         /// <summary>
-        /// Resends the recall every 5 s and shares timer_count with Save_Tick. From a count of 0 it
+        /// Resends the recall every 5 s, counting in timer_count. From a count of 0 it
         /// sends on ticks 1 to 7 and stops on the seventh, when the count is 6. Adding the caller's
         /// first send, that is 8 requests over about 35 s.
         /// </summary>
@@ -65,18 +66,19 @@ namespace VAS3000.PagesLevelII
         }
 
         /// <summary>
-        /// Same retry rule as Load_Tick, resending the whole m_vas40d buffer each time.
+        /// Same retry rule as Load_Tick on its own count, resending the whole m_vas40d buffer each
+        /// time.
         /// </summary>
         private void Save_Tick(object sender, System.EventArgs e)
         {
             Adapter.CVASData.mCVASData.sendCMD_LoadtoVas40D_Surveilance(Adapter.CVASData.mCVASData.m_vas40d, AppID, DeviceID);
-            if (timer_count > 5)
+            if (save_count > 5)
             {
                 SavetoD_senderTimer.Stop();
             }
             else
             {
-                ++timer_count;
+                ++save_count;
             }
         }
 
@@ -132,7 +134,7 @@ namespace VAS3000.PagesLevelII
 
         private void SaveBtn_Click(object sender, System.Windows.RoutedEventArgs e)
         {
-            timer_count = 0;
+            save_count = 0;
             if (System.Windows.MessageBox.Show(LocalizationXamlManager.GetString("MSGBOX_STD_C"),
             LocalizationXamlManager.GetString("MSGBOX_STD_T"), System.Windows.MessageBoxButton.YesNo) == System.Windows.MessageBoxResult.No)
                 return;

@@ -21,10 +21,11 @@ namespace VAS3000.PagesLevelII
 
         #region flags
         /// <summary>
-        /// Shared retry counter for both sender timers. Any Save, Load or page reload resets it,
-        /// which also lengthens a run already in progress.
+        /// Retry counters of the load and the save sender timers. A Load or page reload resets
+        /// the first, which also lengthens a run already in progress; a Save resets the second.
         /// </summary>
         public int timer_count = 0;
+        private int save_count = 0;
         public int DeviceID = 0;
         public int AppID = 0;
         /// <summary>
@@ -94,12 +95,12 @@ namespace VAS3000.PagesLevelII
         void Save_Tick(object sender, EventArgs e)
         {
             Adapter.CVASData.mCVASData.sendCMD_LoadtoVasPXE_Surveilance(CVASData.mCVASData.m_vaspxe, AppID, DeviceID);
-            if (timer_count > 5)
+            if (save_count > 5)
             {
                 SavetoD_senderTimer.Stop();
             }
             else
-            { timer_count++; }
+            { save_count++; }
         }
 
         #region 
@@ -155,7 +156,7 @@ namespace VAS3000.PagesLevelII
         private void SaveBtn_Click(object sender, RoutedEventArgs e)
         {
             // Reset before the prompt, so it also happens when the user answers No.
-            timer_count = 0;
+            save_count = 0;
             if (MessageBox.Show(VAS3000.Language.LocalizationXamlManager.GetString("MSGBOX_STD_C"), VAS3000.Language.LocalizationXamlManager.GetString("MSGBOX_STD_T"), MessageBoxButton.YesNo) == System.Windows.MessageBoxResult.No)
                 return;
             // The byte is 1 when on and 0 when off. The flags are copied only after the user

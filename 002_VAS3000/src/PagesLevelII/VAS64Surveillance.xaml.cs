@@ -8,6 +8,7 @@ namespace VAS3000.PagesLevelII
     {
         public bool isRFM = false;
         public int timer_count = 0;
+        private int save_count = 0;
         public DispatcherTimer SavetoD_senderTimer = new DispatcherTimer();
         public DispatcherTimer LoadfromD_senderTimer = new DispatcherTimer();
         private DispatcherTimer progressTimer = new DispatcherTimer();
@@ -45,7 +46,7 @@ namespace VAS3000.PagesLevelII
         }
 
         /// <summary>
-        /// Resends the recall every 5 s and shares timer_count with Save_Tick. From a count of 0 it
+        /// Resends the recall every 5 s, counting in timer_count. From a count of 0 it
         /// sends on ticks 1 to 7 and stops when the count has reached 6. With the caller's first
         /// send, that is 8 requests over about 35 s.
         /// </summary>
@@ -63,18 +64,19 @@ namespace VAS3000.PagesLevelII
         }
 
         /// <summary>
-        /// Same retry rule as Load_Tick, resending the whole m_vas64RPM buffer each time.
+        /// Same retry rule as Load_Tick on its own count, resending the whole m_vas64RPM buffer each
+        /// time.
         /// </summary>
         private void Save_Tick(object sender, System.EventArgs e)
         {
             Adapter.CVASData.mCVASData.sendCMD_LoadtoVas64_Surveilance(Adapter.CVASData.mCVASData.m_vas64RPM, AppID, DeviceID);
-            if (timer_count > 5)
+            if (save_count > 5)
             {
                 SavetoD_senderTimer.Stop();
             }
             else
             {
-                ++timer_count;
+                ++save_count;
             }
         }
 
@@ -124,7 +126,7 @@ namespace VAS3000.PagesLevelII
 
         private void SaveBtn_Click(object sender, System.Windows.RoutedEventArgs e)
         {
-            timer_count = 0;
+            save_count = 0;
             if (System.Windows.MessageBox.Show(LocalizationXamlManager.GetString("MSGBOX_STD_C"),
             LocalizationXamlManager.GetString("MSGBOX_STD_T"), System.Windows.MessageBoxButton.YesNo) == System.Windows.MessageBoxResult.No)
                 return;
@@ -198,8 +200,7 @@ namespace VAS3000.PagesLevelII
         public void RELoaded()
         {
             timer_count = 0;
-            // isRFM must be set before the page loads. Collapsed removes the speaker row from the
-            // layout, while Hidden keeps its space blank.
+            // isRFM must be set before the page loads. An RFM has no speaker row; the RPM shows it.
             if (isRFM)
             {
                 MicName_RPM.Visibility = System.Windows.Visibility.Hidden;
@@ -210,7 +211,7 @@ namespace VAS3000.PagesLevelII
             {
                 MicName_RPM.Visibility = System.Windows.Visibility.Visible;
                 MicName_RFM.Visibility = System.Windows.Visibility.Hidden;
-                Communication.Visibility = System.Windows.Visibility.Hidden;
+                Communication.Visibility = System.Windows.Visibility.Visible;
             }
             // x2 gives at least two lowercase hex digits: ID 10 shows as 0a, 300 as 12c.
             showName.Text = " Device Name :" + deviceName.Trim() + "        Device ID :" + DeviceID.ToString("x2");
