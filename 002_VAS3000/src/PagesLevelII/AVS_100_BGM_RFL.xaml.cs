@@ -43,6 +43,8 @@ namespace VAS3000.PagesLevelII
         /// </summary>
         int selectindex = 1;
         private byte playtag;
+        // The files the last play and stop were sent for; their resends go to the same file.
+        private int playindex, stopindex;
         bool islock = false;
         /// <summary>
         /// 播放状态
@@ -96,7 +98,8 @@ namespace VAS3000.PagesLevelII
         private void RFL_Recall_T(object sender, EventArgs e)
         {
             // First send happens in the click handler. This tick resends up to 4 more times, 5 s
-            // apart, then resets the counter so the next page switch starts over.
+            // apart, then resets the counter so the next page switch starts over and frees the
+            // buttons disbtn locked.
             if (timer_RFL_Recall_count < 4)
             {
                 timer_RFL_Recall_count++;
@@ -106,6 +109,7 @@ namespace VAS3000.PagesLevelII
             {
                 timer_RFL_Recall_count = 0;
                 RFL_Recall.Stop();
+                Undisbtn();
             }
         }
         /// <summary>
@@ -115,12 +119,11 @@ namespace VAS3000.PagesLevelII
         /// <param name="e"></param>
         private void RFL_Play_T(object sender, EventArgs e)
         {
-            // Resends the last play or pause up to 4 times, 3 s apart. playtag and selectindex are
-            // read at tick time, so a new selection changes what gets resent.
+            // Resends the last play or pause up to 4 times, 3 s apart, for the file it was sent for.
             if (timer_RFL_Play_count < 4)
             {
                 timer_RFL_Play_count++;
-                CAVS100Data.mCAVS100Data.sendCMD_RFLPlay(appID, DeviceID, selectindex, playtag);
+                CAVS100Data.mCAVS100Data.sendCMD_RFLPlay(appID, DeviceID, playindex, playtag);
             }
             else
             {
@@ -135,11 +138,11 @@ namespace VAS3000.PagesLevelII
         /// <param name="e"></param>
         private void RFL_Stop_T(object sender, EventArgs e)
         {
-            // Resends stop up to 4 times, 3 s apart, for the file selected when each tick fires.
+            // Resends stop up to 4 times, 3 s apart, for the file it was sent for.
             if (timer_RFL_Stop_count < 4)
             {
                 timer_RFL_Stop_count++;
-                CAVS100Data.mCAVS100Data.sendCMD_RFLStop(appID, DeviceID, selectindex);
+                CAVS100Data.mCAVS100Data.sendCMD_RFLStop(appID, DeviceID, stopindex);
             }
             else
             {
@@ -153,10 +156,11 @@ namespace VAS3000.PagesLevelII
         public void refresh()
         {
             // Any data arriving counts as the device's answer, so every pending resend timer is
-            // stopped before the list is rebuilt.
+            // stopped, its count reset, before the list is rebuilt.
             if (RFL_Recall.IsEnabled) RFL_Recall.Stop();
             if (RFL_Play.IsEnabled) RFL_Play.Stop();
             if (RFL_Stop.IsEnabled) RFL_Stop.Stop();
+            timer_RFL_Recall_count = timer_RFL_Play_count = timer_RFL_Stop_count = 0;
             Undisbtn();
             CAVS100Data.mCAVS100Data.m_Avs_100BGM.resolvefile();//整理数据到类中
             filelist.Clear();
@@ -199,6 +203,7 @@ namespace VAS3000.PagesLevelII
             // Ignores the click when the selected file lies on an earlier page than the one shown,
             // for example selectindex 0 after a page switch (0 - 7 - 1 < 0 on page 2).
             if (selectindex - ((CAVS100Data.mCAVS100Data.m_Avs_100BGM.RECFilePageIndex - 1) * 7) - 1 < 0) return;
+            playindex = selectindex;
             if (!isplay)
             {
                 isplay = true;
@@ -227,6 +232,7 @@ namespace VAS3000.PagesLevelII
             // Same page guard as Play_Click, so no stop command goes out for a file on an earlier
             // page or with no row picked.
             if (selectindex - ((CAVS100Data.mCAVS100Data.m_Avs_100BGM.RECFilePageIndex - 1) * 7) - 1 < 0) return;
+            stopindex = selectindex;
             CAVS100Data.mCAVS100Data.sendCMD_RFLStop(appID, DeviceID, selectindex);
             RFL_Stop.Start();
         }
