@@ -266,7 +266,7 @@ namespace VAS3000.PagesLevelII
         /// <summary>
         /// This is MSGTimer_Recall's tick, and it resends the timer-set recall. The first request
         /// goes out from load_from_deviceClick. After that, up to four resends follow at 5 s
-        /// intervals, and the fifth tick stops the timer and resets the count.
+        /// intervals, and the fifth tick stops the timer, resets the count and frees the buttons.
         /// </summary>
         private void BGMList_Recall_Tick(object sender, System.EventArgs e)
         {
@@ -280,12 +280,13 @@ namespace VAS3000.PagesLevelII
 
                 timer_MSG_recall_count = 0;
                 MSGTimer_Recall.Stop();
+                Undisallbtn();
             }
         }
 
         /// <summary>
         /// This is MSGTimer_Save's tick. It resends the save command up to four times, 15 s apart,
-        /// after the first send.
+        /// after the first send, then frees the buttons.
         /// </summary>
         private void MSGTimer_saveTimer_Tick(object sender, System.EventArgs e)
         {
@@ -299,6 +300,7 @@ namespace VAS3000.PagesLevelII
 
                 timer_MSG_save_count = 0;
                 MSGTimer_Save.Stop();
+                Undisallbtn();
             }
 
         }
@@ -440,17 +442,18 @@ namespace VAS3000.PagesLevelII
 
             this.editingIndex = this.TimerDataGrid.SelectedIndex;
 
-            beginEditMSGTimer(VAS3000.Adapter.CAVS100Data.mCAVS100Data.m_MSGTimerList[this.editingIndex]);
+            // The pair is edited in copies; saveMSGTimer puts them in the list once the times pass.
+            beginEditMSGTimer(CopyTimer(VAS3000.Adapter.CAVS100Data.mCAVS100Data.m_MSGTimerList[this.editingIndex]));
             // Timers are kept in on/off pairs at list positions 2k and 2k+1, so an odd position's
             // partner is the entry before it. Example: row 5 pairs with row 4, and row 4 pairs
             // with row 5. This relies on the list holding an even number of entries.
             if ((editingIndex + 1) % 2 == 0)
             {
-                editingTimercoop = VAS3000.Adapter.CAVS100Data.mCAVS100Data.m_MSGTimerList[this.editingIndex - 1];
+                editingTimercoop = CopyTimer(VAS3000.Adapter.CAVS100Data.mCAVS100Data.m_MSGTimerList[this.editingIndex - 1]);
             }
             else
             {
-                editingTimercoop = VAS3000.Adapter.CAVS100Data.mCAVS100Data.m_MSGTimerList[this.editingIndex + 1];
+                editingTimercoop = CopyTimer(VAS3000.Adapter.CAVS100Data.mCAVS100Data.m_MSGTimerList[this.editingIndex + 1]);
             }
             
         }
@@ -528,12 +531,13 @@ namespace VAS3000.PagesLevelII
             // SecondIndex holds seconds in steps of 10 (0 to 50), so dividing by 10 gives the
             // Second combo index.
             Second.SelectedIndex = msgTimer.SecondIndex / 10;
+            // Function first: its handler resets the song, message and GPIO boxes set below.
+            Function.SelectedIndex = msgTimer.FunctionIndex;
             SongIndex.SelectedIndex = msgTimer.SongNoIndex;
             MSGIndex.SelectedIndex = msgTimer.MessageNoIndex;
             PlayStop.SelectedIndex = msgTimer.PlayStatusIndex;
             PlayMode.SelectedIndex = msgTimer.PlayModeIndex;
             GPIO.SelectedIndex = msgTimer.GPIO;
-            Function.SelectedIndex = msgTimer.FunctionIndex;
             ZoneSelect.SelectedIndex = msgTimer.ZoneSelectIndex;
 
         }
@@ -796,6 +800,9 @@ namespace VAS3000.PagesLevelII
             }
 
             TimerNO.SelectedIndex = VAS3000.Adapter.CAVS100Data.mCAVS100Data.m_MSGTimerList.Count;
+            // The deleted pair is no longer edited, so a later save cannot write it back.
+            editingTimer = null;
+            editingTimercoop = null;
         }
 
 
@@ -900,7 +907,7 @@ namespace VAS3000.PagesLevelII
             {
                 return;
             }
-            // The buttons are re-enabled by refreshDataGrid.
+            // The buttons are re-enabled by refreshDataGrid, or when the resends give up.
             disallbtn();
             VAS3000.Adapter.CAVS100Data.mCAVS100Data.sendCMD_recal3606MSTimerSet(appID, DeviceID);
             MSGTimer_Recall.Start();
@@ -911,8 +918,8 @@ namespace VAS3000.PagesLevelII
         }
 
         /// <summary>
-        /// Stopping all three retry timers here ends any pending resends. The retry counters are
-        /// not reset by this.
+        /// Stopping all three retry timers here ends any pending resends; their counters start
+        /// again from 0.
         /// </summary>
         public void refreshDataGrid()
         {
@@ -923,6 +930,7 @@ namespace VAS3000.PagesLevelII
 
             if (MSGTimer_Save.IsEnabled)
                 MSGTimer_Save.Stop();
+            timer_MSG_recall_count = timer_BGM_recall_count = timer_MSG_save_count = 0;
             isSaved = true;
             Undisallbtn();
             int msgtimer_count = 0;
@@ -996,7 +1004,7 @@ namespace VAS3000.PagesLevelII
                 System.Windows.MessageBox.Show(VAS3000.Language.LocalizationXamlManager.GetString("MSGBOX_Timer_PScheck"));
                 return;
             }
-            // The buttons stay disabled until refreshDataGrid calls Undisallbtn.
+            // The buttons stay disabled until refreshDataGrid calls Undisallbtn, or the resends give up.
             disallbtn();
 
             // The timer list is converted to the device array before the send command uses it.
