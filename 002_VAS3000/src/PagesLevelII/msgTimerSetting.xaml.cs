@@ -345,6 +345,8 @@ namespace VAS3000.PagesLevelII
             // The timer is removed from both collections at the same index to keep them aligned.
             CVASData.mCVASData.m_MSGTimerList.RemoveAt(editingIndex);
             gridTimers.RemoveAt(editingIndex);
+            // The deleted timer is no longer edited, so a later save cannot write it back.
+            editingTimer = null;
             // This points the timer number at the next free slot after the removal.
             TimerNo.SelectedIndex = CVASData.mCVASData.m_MSGTimerList.Count;
             resortFromIndex(editingIndex);
@@ -352,20 +354,22 @@ namespace VAS3000.PagesLevelII
 
         private void resortFromIndex(int index)
         {
-            // Every row is renumbered from 1 regardless of the index passed in. Only the grid's
-            // TimerNo text changes; the MSGTimer objects are not touched.
+            // Every row is renumbered from 1 and every TimerNoIndex from 0, regardless of the
+            // index passed in.
             for (int i = 0; i < gridTimers.Count; i++)
             {
                 dynamic temp = gridTimers[i];
                 temp.TimerNo = (i + 1).ToString();
+                CVASData.mCVASData.m_MSGTimerList[i].TimerNoIndex = i;
             }
         }
 
         private void copyBtn_Click(object sender, RoutedEventArgs e)
         {
-            if (editingIndex > CVASData.mCVASData.m_MSGTimerList.Count - 1 || editingIndex < 0)
+            // A copy is a new timer, so the cap of addNewMSGTimer holds for it too.
+            if (editingIndex > CVASData.mCVASData.m_MSGTimerList.Count - 1 || editingIndex < 0 || CVASData.mCVASData.m_MSGTimerList.Count >= CVASData.Max_MSGTimerRow)
                 return;
-            common.MSGTimer copytimer = CVASData.mCVASData.m_MSGTimerList[editingIndex];
+            common.MSGTimer copytimer = CVASData.mCVASData.m_MSGTimerList[editingIndex].Copy();
             int newIndex = CVASData.mCVASData.m_MSGTimerList.Count;
             copytimer.TimerNoIndex = newIndex;
             CVASData.mCVASData.m_MSGTimerList.Add(copytimer);

@@ -48,6 +48,14 @@ namespace VAS3000.common
         {
             Debug.WriteLine("timer " + TimerNo + " zone: " + ZoneSelectStr);
         }
+
+        /// <summary>
+        /// A separate timer with the same values.
+        /// </summary>
+        public MSGTimer Copy()
+        {
+            return (MSGTimer)MemberwiseClone();
+        }
     }
 
     /// <summary>
