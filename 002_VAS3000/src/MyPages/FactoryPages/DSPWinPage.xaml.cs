@@ -34,6 +34,8 @@ namespace VAS3000.MyPages.FactoryPages
         public int devID;
 
         private int EQflat = 0;
+        // The channel the flat was pressed on; the resends go to it.
+        private int EQflatCh = 0;
         public System.Windows.Threading.DispatcherTimer EQflatTimer = new System.Windows.Threading.DispatcherTimer();
 
         public DSPWinPage()
@@ -80,7 +82,7 @@ namespace VAS3000.MyPages.FactoryPages
             // counter resets for the next flat.
             if (EQflat <= 3 && !isFlat)
             {
-                CVASData.mCVASData.sendCMD_EQFlat(activeChindex,appID,devID);
+                CVASData.mCVASData.sendCMD_EQFlat(EQflatCh,appID,devID);
                 EQflat++;
             }
             else
@@ -179,6 +181,7 @@ namespace VAS3000.MyPages.FactoryPages
                 }
                 isFlat = false;
                 CVASData.mCVASData.sendCMD_EQFlat(tmpindex, appID, devID);
+                EQflatCh = tmpindex;
                 EQflatTimer.Start();
             }
             else
@@ -197,8 +200,9 @@ namespace VAS3000.MyPages.FactoryPages
 
         public void updateSingleEQFFTControl_fromData(int chindex, int eqindex, bool isRefresh = true)
         {
-            // Only band indexes 0 to 9 are applied. Anything else leaves the control untouched.
-            if (eqindex >= 0 && eqindex < 10)
+            // Only band indexes 0 to 9 of the channel shown are applied. Anything else leaves the
+            // control untouched.
+            if (eqindex >= 0 && eqindex < 10 && chindex == activeChindex)
             {
                 eqControl.m_eqEdit[eqindex].copyEQ(CVASData.mCVASData.m_ChanelEdit[chindex].m_eqEdit[eqindex]);
                 eqControl.mEntireByPass = CVASData.mCVASData.m_ChanelEdit[chindex].eqAll_bypas;
@@ -457,6 +461,8 @@ namespace VAS3000.MyPages.FactoryPages
 
         public void updateWholeEQControl_fromData(int chindex)
         {
+            // A flat reply for a channel other than the one shown leaves the control as it is.
+            if (chindex != activeChindex) return;
             // Only bands 0 to 6 are copied into the control here.
             for (int i = 0; i < 7; i++)
             {
