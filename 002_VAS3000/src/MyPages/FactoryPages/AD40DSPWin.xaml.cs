@@ -374,18 +374,19 @@ namespace VAS3000.MyPages.FactoryPages
 
         private void MUTE_Click(object sender, RoutedEventArgs e)
         {
-            // isMute_40 is not written here, so the next click decides from whatever value it
-            // holds then. Only the switch and the device are changed.
+            // The toggle follows the stored mute state and stores the state it sends.
             if (CVASData.mCVASData.miO40DCover.isMute_40 == 0)
             {
                 CSwitcher muteses = (CSwitcher)sender;
                 muteses.IsSelected = true;
+                CVASData.mCVASData.miO40DCover.isMute_40 = 1;
                 CVASData.mCVASData.sendCMD_40D_mute(appID, devID, 1);
             }
             else
             {
                 CSwitcher muteses = (CSwitcher)sender;
                 muteses.IsSelected = false;
+                CVASData.mCVASData.miO40DCover.isMute_40 = 0;
                 CVASData.mCVASData.sendCMD_40D_mute(appID, devID, 0);
             }
         }
@@ -467,8 +468,8 @@ namespace VAS3000.MyPages.FactoryPages
 
         private void MetroWindow_Loaded(object sender, RoutedEventArgs e)
         {
-            // The scene is read once at load and then every two seconds by the timer. The meter
-            // stream is turned on here and off again on unload.
+            // The scene is read once at load and then every two seconds by the timer. The timer
+            // and the meter stream are turned on here and off again on unload.
             CVASData.mCVASData.sendCMD_recallDSPCurrentSence(appID, devID);
             DSPRecall_senderTimer.Start();
             CVASData.mCVASData.sendCMD_recallMeter(appID, devID, 1);//界面启动接受电平表数据
@@ -477,6 +478,7 @@ namespace VAS3000.MyPages.FactoryPages
         //新增代码 窗口关闭事件窗口
         private void MetroWindow_UnLoaded(object sender, RoutedEventArgs e)
         {
+            DSPRecall_senderTimer.Stop();
             CVASData.mCVASData.sendCMD_recallMeter(appID, devID, 0);//界面关闭停止接受电平表数据
         }
 
