@@ -121,7 +121,7 @@ namespace VAS3000.MyPages.FactoryPages
         /// </summary>
         public void updateChName()
         {
-            for (int i = 0; i < 6; i++)
+            for (int i = 0; i < max_chanl; i++)
             {
                 updateSingleChName(i);
             }
@@ -332,9 +332,8 @@ namespace VAS3000.MyPages.FactoryPages
         public void edChanelDoubleClick(object sender, MouseButtonEventArgs e)
         {
             System.Windows.Controls.TextBox ed = sender as System.Windows.Controls.TextBox;
-            // Editing starts from an empty box, so pressing Enter without typing leaves it empty
-            // because the parse fails.
-            ed.Clear();
+            // The value is selected, not cleared, so typing replaces it and leaving keeps it.
+            ed.SelectAll();
             ed.IsReadOnly = false;
             ed.Background = System.Windows.Media.Brushes.White;
             ed.Focus();
