@@ -79,8 +79,11 @@ namespace VAS3000
                 NetCilent newCilent = new NetCilent();
                 // A placeholder name goes in first, so the device is listed even if it never
                 // answers. A later reply overwrites it.
-                dictionary[rpinfo.RouterAddr] = LocalizationManager.ResourceManager.GetString("Unkown");
-                clients[rpinfo.RouterAddr] = newCilent;
+                lock (dictionary)
+                {
+                    dictionary[rpinfo.RouterAddr] = LocalizationManager.ResourceManager.GetString("Unkown");
+                    clients[rpinfo.RouterAddr] = newCilent;
+                }
                 newCilent.checkSwitch = true;
                 // Handlers are attached before connect so an early reply is not missed.
                 newCilent.ConnectExceptionEvent += new NetCilent.onConnectException(Cilent_ConnectExceptionEvent);
@@ -96,9 +99,13 @@ namespace VAS3000
 
         private void ReceiveDeviceByte(string addr, byte[] m_rData, int dlen, EventArgs e)
         {
-            for (int iData = 0; iData < dlen; iData++)
+            // Each device's client calls this on its own thread; one read is parsed before the next.
+            lock (m_receiveData)
             {
-                recByte(m_rData[iData], addr);
+                for (int iData = 0; iData < dlen; iData++)
+                {
+                    recByte(m_rData[iData], addr);
+                }
             }
         }
 
@@ -129,10 +136,15 @@ namespace VAS3000
                     // 0x00 0x63 gives 99. The frame is only checked once 18 bytes have arrived.
                     int count = m_receiveData[3] * 256 + m_receiveData[4];
                     // A frame is complete only when the buffer reaches the declared length and its
-                    // last byte is 0x40. Otherwise bytes keep collecting.
+                    // last byte is 0x40. Until that length bytes keep collecting.
                     if (m_receiveData.Count() == count && m_receiveData[count - 1] == 0x40)
                     {
                         convertData(m_receiveData, ip);
+                        m_receiveData.Clear();
+                    }
+                    // A length under 18, or no 0x40 at that length: not a frame, start again.
+                    else if (m_receiveData.Count() >= count)
+                    {
                         m_receiveData.Clear();
                     }
                 }
@@ -155,7 +167,8 @@ namespace VAS3000
             if (Opcode == 6 && State == 0 && length.Equals(0x58))
             {
                 string devicename = Encoding.UTF8.GetString(data, 11, 8);
-                receiveInfo(devicename, ip,clients[ip]);
+                lock (dictionary)
+                    receiveInfo(devicename, ip,clients[ip]);
             }  
         }
         
@@ -172,12 +185,15 @@ namespace VAS3000
             NameBox.Items.Clear();
             IPBox.Items.Clear();
 
-            foreach (KeyValuePair<string, string> kvp in dictionary)
+            lock (dictionary)
             {
-                if (!string.IsNullOrEmpty(kvp.Value) && !string.IsNullOrEmpty(kvp.Key))
+                foreach (KeyValuePair<string, string> kvp in dictionary)
                 {
-                    NameBox.Items.Add(kvp.Value);
-                    IPBox.Items.Add(kvp.Key);
+                    if (!string.IsNullOrEmpty(kvp.Value) && !string.IsNullOrEmpty(kvp.Key))
+                    {
+                        NameBox.Items.Add(kvp.Value);
+                        IPBox.Items.Add(kvp.Key);
+                    }
                 }
             }
             pbar.IsIndeterminate = false;
