@@ -25,7 +25,7 @@ namespace VAS3000.ZoneControl
         public byte[] m_singleZoneByte;//one byte represent one device
 
         public static readonly DependencyProperty RowindexProperty = DependencyProperty.Register(
-           "SubRowindex", typeof(int), typeof(RowZoneUnit),
+           "SubRowindex", typeof(int), typeof(SubRowZoneUnit),
            new FrameworkPropertyMetadata(DefaultRindex, FrameworkPropertyMetadataOptions.None, new PropertyChangedCallback(onRowIndexChange)));
 
 
@@ -140,7 +140,7 @@ namespace VAS3000.ZoneControl
         private static void onRowIndexChange(DependencyObject obj, DependencyPropertyChangedEventArgs args)
         {
 
-            RowZoneUnit dataControl = obj as RowZoneUnit;
+            SubRowZoneUnit dataControl = obj as SubRowZoneUnit;
             if (dataControl != null)
             {
                 int index = (int)args.NewValue;
