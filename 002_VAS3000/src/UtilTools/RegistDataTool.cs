@@ -11,14 +11,13 @@ namespace VAS3000.UtilTools
         {
             string registData;
             RegistryKey hkml = Registry.LocalMachine;
-            // Opening HKLM keys with write access needs administrator rights, even when only
-            // reading.
-            RegistryKey software = hkml.OpenSubKey("SOFTWARE", true);
-            RegistryKey aimdir = software.OpenSubKey("CSPRO", true);
+            // Opened read-only: write access to HKLM keys needs administrator rights.
+            RegistryKey software = hkml.OpenSubKey("SOFTWARE", false);
+            RegistryKey aimdir = software.OpenSubKey("CSPRO", false);
             // Returns null when the CSPRO key, its language subkey or the named value is absent.
             if (aimdir == null)
                 return null;
-            RegistryKey language = aimdir.OpenSubKey("language", true);
+            RegistryKey language = aimdir.OpenSubKey("language", false);
             if (language == null)
                 return null;
             object value = language.GetValue(name);
