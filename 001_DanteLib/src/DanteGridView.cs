@@ -77,6 +77,8 @@ namespace DanteLib
             get { return _ItemsSource; }
             set
             {
+                if (_ItemsSource != null)
+                    _ItemsSource.CollectionChanged -= _ItemsSource_CollectionChanged;
                 _ItemsSource = value;
                 _ItemsSource.CollectionChanged += _ItemsSource_CollectionChanged;
             }
