@@ -70,7 +70,7 @@ namespace VAS3000.MyPages
         /// least as many entries as the largest value passed in.
         /// </summary>
         public List<string> m_noteList = new List<string>();
-        public static string note_SpiLineToEarth = "Ground fault caused in a speaker connected to the ";
+        public static string note_SpiLineToEarth = "Ground fault caused in a speaker connected to the {0}.";
         public static string note_SpiLineFault = "Speaker Line {0} of the {1} is short-circuited or Open circuit.";
         public static string note_EOLModuleNFault = "Failure detected in the speaker line {0} connected to the {1}.";
         public static string note_mainAMPFault = "The main Amplifier has blown";
