@@ -30,6 +30,7 @@ namespace VAS3000.ConfigWindows
 
         public static string Message_C_Success;
         System.Timers.Timer saveAckTimer = new System.Timers.Timer();
+        private int saveCount = 0;
 
         private Thread SaveSuccessThread;
 
@@ -80,7 +81,7 @@ namespace VAS3000.ConfigWindows
 
         /// <summary>
         /// The window is disabled and the resend timer started only when the adapter accepts the
-        /// save. The timer keeps resending every 5 s until C_Success stops it.
+        /// save. The timer resends every 5 s until C_Success stops it, six times at most.
         /// </summary>
         public void C_Save()
         {
@@ -90,6 +91,7 @@ namespace VAS3000.ConfigWindows
             {
 
                 SetStatus(false);
+                saveCount = 0;
                 saveAckTimer.Start();
                 _parentWin.clearSource();
                 CVASData.mCVASData.isOffLineDevOpen = true;
@@ -259,6 +261,16 @@ namespace VAS3000.ConfigWindows
         {
             Debug.WriteLine("Save iDConfigAdapter");
             CVASData.mCVASData.iDConfigAdapter.Save();
+            // No answer after six resends: stop, as the settings pages do, and free the window.
+            if (++saveCount > 5)
+            {
+                saveAckTimer.Stop();
+                Dispatcher.BeginInvoke(DispatcherPriority.Normal, new ThreadStart(() =>
+                {
+                    IsEnabled = true;
+                    progresses.Visibility = Visibility.Hidden;
+                }));
+            }
         }
 
         private void TextBox_PreviewTouchUp(object sender, TouchEventArgs e)
