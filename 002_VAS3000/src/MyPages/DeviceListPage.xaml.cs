@@ -298,8 +298,8 @@ namespace VAS3000.MyPages
                     break;
                 }
             }
-            // This branch only adds devices that are not in m_DevBiaozhunList. A listed device
-            // that is missing here can only appear through the offline placeholders below.
+            // A device not yet listed is added online; one missing from m_DevBiaozhunList is
+            // marked new.
             if (!isFound)
             {
                 //未知设备的显示位置
@@ -316,11 +316,11 @@ namespace VAS3000.MyPages
                 {
                     deviceInfo.Index = DeviceCollection.Count + 1;
                     deviceInfo.DeviceStatus = ScanDeviceInfo.newDevice;
-                    addDevInfoToCollection(deviceInfo);
-                    deviceInfo.isOnLine = true;
-
-                   
                 }
+                else
+                    deviceInfo.Status.Status = StatusControl.Light_on;
+                addDevInfoToCollection(deviceInfo);
+                deviceInfo.isOnLine = true;
 
             }
             else
@@ -432,15 +432,20 @@ namespace VAS3000.MyPages
                 if (CVASData.mCVASData.m_appidRefresh == info.MachineID && CVASData.mCVASData.m_devidRefresh == info.DeviceID)
                 {
                     string tmp = UtilCover.bytesToString(CVASData.mCVASData.m_Vas3606Cover.m_DeviceName, 32).Trim();
+                    string extmp = UtilCover.bytesToString(CVASData.mCVASData.m_Vas3606Cover.m_DeviceName_EX, 32).Trim();
                     string aptmps = UtilCover.bytesToString(CAHData.mCAHData.m_AH1504Cover.m_DeviceName_AH, 32).Trim();
                     string rpmtmp = UtilCover.bytesToString(CVASData.mCVASData.m_RPMCover.m_DeviceName, 16);
                     string rvctmp = UtilCover.bytesToString(CVASData.mCVASData.m_RVC100D.m_DeviceName, 16);
                     string dstmp = UtilCover.bytesToString(CVASData.mCVASData.m_DSS808Cover.m_DeviceName, 16);
                     string dssr3 = UtilCover.bytesToString(CAHData.mCAHData.m_DSS202Cover.m_DeviceName, 32);
                     string bgmtmp = UtilCover.bytesToString(CAVS100Data.mCAVS100Data.m_Avs_100BGM.m_DeviceName, 16);
+                    string ad40tmp = UtilCover.bytesToString(CVASData.mCVASData.miO40DCover.m_DeviceName, 16);
+                    string pxetmp = UtilCover.bytesToString(CVASData.mCVASData.miOPXECover.m_DeviceName, 16);
                     
-                    if (info.MachineID == 0x25 || info.MachineID == 0x26)
+                    if (info.MachineID == 0x25)
                         info.Name = tmp;
+                    else if (info.MachineID == 0x26)
+                        info.Name = extmp;
                     else if (info.MachineID == 0x2c)
                         info.Name = aptmps;
                     else if (info.MachineID == 0x29)
@@ -449,6 +454,12 @@ namespace VAS3000.MyPages
                         info.Name = bgmtmp;
                     else if (info.MachineID == 0x2e)
                         info.Name = dstmp;
+                    else if (info.MachineID == 0x30)
+                        info.Name = dssr3;
+                    else if (info.MachineID == 0x31)
+                        info.Name = ad40tmp;
+                    else if (info.MachineID == 0x36)
+                        info.Name = pxetmp;
                     else
                         info.Name = rpmtmp;
                     break;
