@@ -194,7 +194,7 @@ namespace VAS3000.MyPages
 
         private void Page_Loaded(object sender, System.Windows.RoutedEventArgs e)
         {
-            clearErrorListData();
+            resetData();
             startRoteSpin();
             Refresh.IsEnabled = false;
             Refresh.Foreground = new SolidColorBrush(Colors.Gray);
@@ -214,9 +214,7 @@ namespace VAS3000.MyPages
         private void Button_Click(object sender, RoutedEventArgs e)
         {
             startRoteSpin();
-            // errors is not cleared on Refresh, so stored records from earlier requests are kept
-            // and come back after a language change.
-            ErrorCollection.Clear();
+            resetData();
             keyValuePairs.Clear();
             Refresh.IsEnabled = false;
             Refresh.Foreground = new SolidColorBrush(Colors.Gray);
@@ -241,8 +239,9 @@ namespace VAS3000.MyPages
         public void clearFinished()
         {
             MessageBox.Show(LocalizationXamlManager.GetString("MSGBOX_ERRORDF"));
-            ErrorCollection.Clear();
+            resetData();
             keyValuePairs.Clear();
+            updateTheStatusOfFootBart();
             CVASData.mCVASData.sendGetErrorFromDevice(appid, deviceId);
         }
 

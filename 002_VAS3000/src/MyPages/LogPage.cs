@@ -176,7 +176,7 @@ namespace VAS3000.MyPages
         private void Page_Loaded(object sender, RoutedEventArgs e)
         {
             // Existing entries are cleared before the request, so the replies are numbered from 1.
-            LogCollection.Clear();
+            resetData();
 
             keyValuePairs.Clear();
             this.roteSpin.Visibility = System.Windows.Visibility.Visible;
@@ -352,7 +352,7 @@ namespace VAS3000.MyPages
         {
             // This clears the display and the key map, greys out Refresh and disables the main
             // window's page buttons until the timer fires, then asks the device again.
-            LogCollection.Clear();
+            resetData();
 
             keyValuePairs.Clear();
             Refresh.IsEnabled = false;
@@ -391,9 +391,10 @@ namespace VAS3000.MyPages
         public void clearFinished()
         {
             MessageBox.Show(LocalizationXamlManager.GetString("MSGBOX_LOGDF"));
-            LogCollection.Clear();
+            resetData();
 
             keyValuePairs.Clear();
+            updateTheStatusOfFootBart();
             // After the device reports the log cleared, it is read again so the page shows what
             // remains.
             CVASData.mCVASData.sendLogFromDevice(37, deviceId);
@@ -407,8 +408,7 @@ namespace VAS3000.MyPages
         {
             if(LogCollection != null)
                 LogCollection.Clear();
-            // Unlike the other clears on this page, this also empties logs, so a later language
-            // change has nothing left to rebuild.
+            // logs feeds the rebuild on a language change.
             logs.Clear();
         }
 
