@@ -83,9 +83,7 @@ namespace VAS3000.MyPages
                 {
                     if (DevListPanel.Children.Count>0)
                     {
-                        // selectedIndex is not range-checked here. It must stay below the child
-                        // count, which addNewDevList can shrink, or this indexer throws on the
-                        // dispatcher thread.
+                        // addNewDevList and Page_Loaded keep selectedIndex below the child count.
                         NewDeviceModule pageDevice = (NewDeviceModule)DevListPanel.Children[selectedIndex];
                         switch (pageDevice.appID)
                         {
@@ -325,6 +323,8 @@ namespace VAS3000.MyPages
         {
             switch_toSelectModuleindex();
             selectedIndex = CDefine.modelSelindex;
+            if (selectedIndex < 0 || selectedIndex >= DevListPanel.Children.Count)
+                selectedIndex = 0;
             // isFirstLoad is only ever set to false here.
             isFirstLoad = false;
             refreshPage();
@@ -339,8 +339,6 @@ namespace VAS3000.MyPages
             if (devs == null)
                 return;
             int index = 0;
-            // Clearing can leave selectedIndex past the new end. Callers that index by
-            // selectedIndex afterwards rely on the list not shrinking under them.
             DevListPanel.Children.Clear();
             foreach (ScanDeviceInfo info in devs) {
                 if (info.isOnLine) {
@@ -358,6 +356,9 @@ namespace VAS3000.MyPages
                     index ++;
                 }
             }
+            // A shorter list moves a selection past its end to the first entry.
+            if (selectedIndex >= index)
+                selectedIndex = 0;
         }
         /// <summary>
         /// Puts the page for the selected entry into the frame without calling reload. An empty
@@ -370,8 +371,7 @@ namespace VAS3000.MyPages
             }
             else
             {
-                // selectedIndex comes from CDefine.modelSelindex on load. A stored index at or
-                // past the current count throws here.
+                // selectedIndex comes from CDefine.modelSelindex on load, kept within the list.
                 NewDeviceModule module = (NewDeviceModule)DevListPanel.Children[selectedIndex];
                 foreach (NewDeviceModule dm in DevListPanel.Children)
                 {
@@ -521,13 +521,8 @@ namespace VAS3000.MyPages
             this.Dispatcher.BeginInvoke(DispatcherPriority.Normal,
                                   new ThreadStart(delegate
                                   {
-                                      // DATA_ON_RESET skips the empty-list guard. With no entries,
-                                      // the indexer below then throws inside the dispatcher
-                                      // callback.
-                                      if (cmd != (int)enumCommand.DATA_ON_RESET) {
-                                          if (DevListPanel.Children.Count <= 0)
-                                              return;
-                                      }
+                                      if (DevListPanel.Children.Count <= 0)
+                                          return;
                                       NewDeviceModule pageDevice = (NewDeviceModule)DevListPanel.Children[selectedIndex];
                                       System.Diagnostics.Debug.WriteLine("dispatch refresh current page now.......generalpage ..here ..appid {0} ,devid {1}  command {2}",
                                           pageDevice.appID.ToString("x2"), pageDevice.devID.ToString("x2"),cmd.ToString("X2"));
