@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using DataGridPageControl;
+using VAS3000.PagesLevelII;
 using Xunit;
 
 namespace VAS3000.Tests
@@ -15,6 +17,18 @@ namespace VAS3000.Tests
             Assert.Equal(1, PageMath.PageCount(0, 8));
             Assert.Equal(2, PageMath.ClampIndex(3, 2));
             Assert.Equal(1, PageMath.ClampIndex(0, 2));
+        }
+
+        // The surveillance view steps through its devices: the name shown follows each step.
+        [Fact]
+        public void SteppingToTheNextDeviceShowsItsName()
+        {
+            SurveillancePageViewModel vm = new SurveillancePageViewModel();
+            List<string> changed = new List<string>();
+            vm.PropertyChanged += (s, e) => changed.Add(e.PropertyName);
+            vm.NextSurveillanceItemCommand.Execute(null);
+            Assert.Contains("SurveillanceItemName", changed);
+            Assert.Equal("SurveillanceItem2", vm.SurveillanceItemName);
         }
     }
 }

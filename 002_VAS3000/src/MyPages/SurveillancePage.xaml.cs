@@ -180,8 +180,7 @@ namespace VAS3000.MyPages
             deviceModule.isSelected = true;
 
             // modelSelindex stores the module's list position (iTag), not a device ID.
-            // refreshDevList rebuilds the list, so after a rebuild the index can point at a
-            // different device.
+            // refreshDevList moves it to the device's position in the rebuilt list.
             CDefine.modelSelindex = deviceModule.iTag;
             CURAppID = deviceModule.appID;
             CURDeviceID = deviceModule.devID;
@@ -254,6 +253,10 @@ namespace VAS3000.MyPages
         public void refreshDevList(List<ScanDeviceInfo> devs)
         {
             int num = 0;
+            // The device at the stored position keeps its selection; gone, nothing is selected.
+            NewDeviceModule selected = CDefine.modelSelindex >= 0 && CDefine.modelSelindex < this.devListPanel.Children.Count ? (NewDeviceModule)this.devListPanel.Children[CDefine.modelSelindex] : null;
+            if (selected != null)
+                CDefine.modelSelindex = -1;
             // Clearing drops the old modules and their click handlers, so each rebuild subscribes
             // deviceClick exactly once per module.
             this.devListPanel.Children.Clear();
@@ -270,6 +273,8 @@ namespace VAS3000.MyPages
                     };
 
                     device.iTag = num;
+                    if (selected != null && selected.appID == info.MachineID && selected.devID == info.DeviceID)
+                        CDefine.modelSelindex = num;
                     device.DevAddr = info.DeviceID.ToString("x2");
 
                     device.onclickEvent += new NewDeviceModule.onClick(this.deviceClick);

@@ -57,6 +57,8 @@ namespace VAS3000.PagesLevelII
 
                 _SurveillanceItemIndex = value;
                 OnPropertyChanged(() => SurveillanceItemIndex);
+                // The name is read at the index; -1 has none.
+                if (value != -1) OnPropertyChanged(() => SurveillanceItemName);
             }
         }
 
