@@ -487,17 +487,17 @@ namespace VAS3000.PagesLevelII
             {
                 try
                 {
-                    Stream fileStream;
                     // FileShare.None keeps other processes from opening the file while it is being
                     // read.
-                    fileStream = new FileStream(filePath, FileMode.Open, FileAccess.Read, FileShare.None);
-                    IFormatter formatter = new BinaryFormatter();
-                    // The binder limits which types the formatter may create while reading a
-                    // settings file.
-                    formatter.Binder = new ConfigFileBinder();
-                    IODSS202 obj = (IODSS202)formatter.Deserialize(fileStream);
-                    fileStream.Close();
-                    return obj;
+                    using (Stream fileStream = new FileStream(filePath, FileMode.Open, FileAccess.Read, FileShare.None))
+                    {
+                        IFormatter formatter = new BinaryFormatter();
+                        // The binder limits which types the formatter may create while reading a
+                        // settings file.
+                        formatter.Binder = new ConfigFileBinder();
+                        IODSS202 obj = (IODSS202)formatter.Deserialize(fileStream);
+                        return obj;
+                    }
                 }
                 catch (Exception)
                 {
@@ -507,37 +507,6 @@ namespace VAS3000.PagesLevelII
             else
             {
                 return null;
-            }
-        }
-
-        private sealed class ConfigFileBinder : SerializationBinder
-        {
-            public override Type BindToType(string assemblyName, string typeName)
-            {
-                // An unresolvable or disallowed type raises SerializationException. ReadFromBinary
-                // catches it and returns null.
-                Type type = Type.GetType(typeName + ", " + assemblyName, false);
-                if (type == null || !IsAllowed(type))
-                    throw new SerializationException("Type not allowed: " + typeName);
-                return type;
-            }
-
-            /// <summary>
-            /// Allowed types are any type from the assembly that defines IODSS202, primitives,
-            /// enums, string, decimal and DateTime. Arrays and System.Collections.Generic types are
-            /// allowed only when their element or type arguments are allowed, checked recursively.
-            /// </summary>
-            private static bool IsAllowed(Type type)
-            {
-                if (type.IsArray)
-                    return IsAllowed(type.GetElementType());
-                if (type.Assembly == typeof(IODSS202).Assembly)
-                    return true;
-                if (type.IsPrimitive || type.IsEnum || type == typeof(string) || type == typeof(decimal) || type == typeof(DateTime))
-                    return true;
-                if (type.IsGenericType && type.Namespace == "System.Collections.Generic")
-                    return type.GetGenericArguments().All(IsAllowed);
-                return false;
             }
         }
 

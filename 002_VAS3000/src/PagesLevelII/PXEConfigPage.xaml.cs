@@ -452,13 +452,13 @@ namespace VAS3000.PagesLevelII
                 try
                 {
                     IFormatter formatter = new BinaryFormatter();
-                    Stream stream = new FileStream(filePath, FileMode.Open,
-                    FileAccess.Read, FileShare.None);
-
-                    IOPXE temp = (IOPXE)formatter.Deserialize(stream);
-                    stream.Close();
-
-                    return temp;
+                    formatter.Binder = new ConfigFileBinder();
+                    using (Stream stream = new FileStream(filePath, FileMode.Open,
+                    FileAccess.Read, FileShare.None))
+                    {
+                        IOPXE temp = (IOPXE)formatter.Deserialize(stream);
+                        return temp;
+                    }
                 }
                 catch (Exception)
                 {

@@ -712,11 +712,13 @@ namespace VAS3000.PagesLevelII
             {
                 try
                 {
-                    System.IO.Stream stream = new System.IO.FileStream(filePath, System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.None);
-                    System.Runtime.Serialization.IFormatter formatter = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
-                    var obj = (Adapter.IOVAS3606)(formatter.Deserialize(stream));
-                    stream.Close();
-                    return obj;
+                    using (System.IO.Stream stream = new System.IO.FileStream(filePath, System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.None))
+                    {
+                        System.Runtime.Serialization.IFormatter formatter = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
+                        formatter.Binder = new CSFileIO.ConfigFileBinder();
+                        var obj = (Adapter.IOVAS3606)(formatter.Deserialize(stream));
+                        return obj;
+                    }
                 }
                 catch (Exception)
                 {
