@@ -123,6 +123,8 @@ namespace VAS3000.MyPages
             {
                 String filename = openDialog.FileName;
                 VersionInformation vi =Serializer.ReadFromBinary(filename);
+                if (vi == null)
+                    return;
                 // The file is read before the confirmation prompt, so cancelling discards data
                 // that has already been read.
                 if (System.Windows.MessageBox.Show(WPFLocalization.LocalizationManager.ResourceManager.GetString("MSGDanteData"), "Warning",MessageBoxButton.OKCancel) != MessageBoxResult.OK)

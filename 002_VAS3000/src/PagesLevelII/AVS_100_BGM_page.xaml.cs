@@ -574,10 +574,11 @@ namespace VAS3000.PagesLevelII
 			{
 				string fileName = dialog.FileName;
 
-				// dev is null when the file cannot be read or holds a disallowed type, and it is
-				// passed on to copy unchecked.
+				// dev is null when the file cannot be read or holds a disallowed type; then nothing
+				// changes.
 				IOAVS_100BGM dev = ReadFromBinary(fileName);
-
+				if (dev == null)
+					return;
 				CAVS100Data.mCAVS100Data.m_Avs_100BGM.copy(dev);
 				CAVS100Data.mCAVS100Data.getDevNameFrom100BGM();
 			}

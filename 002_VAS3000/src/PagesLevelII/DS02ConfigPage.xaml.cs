@@ -533,6 +533,8 @@ namespace VAS3000.PagesLevelII
             {
                 string filePath = ofd.FileName;
                 IODSS202 obj = ReadFromBinary(filePath);
+                if (obj == null)
+                    return;
                 // The order is copy into the cover, pull the device name, refresh the controls,
                 // then send the loaded settings.
                 CAHData.mCAHData.m_DSS202Cover.copy(obj);

@@ -505,6 +505,8 @@ namespace VAS3000.PagesLevelII
                 string filename = opfd.FileName;
 
                 IOPXE temp = ReadFromBinary(filename);
+                if (temp == null)
+                    return;
                 CVASData.mCVASData.miOPXECover.copy(temp);
                 CVASData.mCVASData.getDevNameFromPXECover();
                 loadFromData();

@@ -620,6 +620,8 @@ namespace VAS3000.PagesLevelII
                 if (MessageBox.Show(WPFLocalization.LocalizationManager.ResourceManager.GetString("MSGDanteData"), "Warning", MessageBoxButton.OKCancel) == MessageBoxResult.OK)
                 {
                     IORFM rfmobject = FileIOUtility.ReadFromBinaryFile<IORFM>(fileName);
+                    if (rfmobject == null)
+                        return;
                     mCVASData.m_RPMCover.copyFrom(rfmobject);
                     setProgress(true, false);
                     mCVASData.send_RPM_Data_toDevice(AppID, DeviceID, 0);

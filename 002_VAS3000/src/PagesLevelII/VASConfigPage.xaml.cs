@@ -744,6 +744,8 @@ namespace VAS3000.PagesLevelII
             {
                 string path = _dialog.FileName;
                 var obj = ReadFromBinary(path);
+                if (obj == null)
+                    return;
                 Adapter.CVASData.mCVASData.m_Vas3606Cover.copy(obj);
                 Adapter.CVASData.mCVASData.getDevNameFromVas3606Cover();
                 loadFromData();
