@@ -188,6 +188,8 @@ namespace VAS3000.PagesLevelII
 
 			setRecFile();
 			setSystemSubPriority();
+			setRECSTART();
+			setRECSTOP();
 
 			setRECMode();
 		}

@@ -309,8 +309,6 @@ namespace VAS3000.PagesLevelII
             string tmp=pctl.portname.Trim();
             if (tmp.Length<1)
                 isNeedStop = true;
-            else
-                isNeedStop = false;
             // The name is padded with NUL to 16 characters and encoded with the system ANSI code
             // page. PadRight never shortens, so a longer name keeps its full length.
             return Encoding.Default.GetBytes(tmp.PadRight(16, '\0'));

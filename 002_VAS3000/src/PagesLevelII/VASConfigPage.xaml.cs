@@ -302,7 +302,7 @@ namespace VAS3000.PagesLevelII
                 else
                 {
                     portControl.ComboBox3.IsEnabled = true;
-                    portControl.ComboBox3SelectedIndex = Adapter.CVASData.mCVASData.m_Vas3606Cover.EmergencyDatas[iTag].Function;
+                    portControl.ComboBox3SelectedIndex = Adapter.CVASData.mCVASData.m_Vas3606Cover.EmergencyDatas[iTag].ZoneSelect;
                 }
             }
             else
