@@ -452,13 +452,13 @@ namespace VAS3000.PagesLevelII
                 try
                 {
                     IFormatter formatter = new BinaryFormatter();
-                    Stream stream = new FileStream(filePath, FileMode.Open,
-                    FileAccess.Read, FileShare.None);
-
-                    IOPXE temp = (IOPXE)formatter.Deserialize(stream);
-                    stream.Close();
-
-                    return temp;
+                    formatter.Binder = new ConfigFileBinder();
+                    using (Stream stream = new FileStream(filePath, FileMode.Open,
+                    FileAccess.Read, FileShare.None))
+                    {
+                        IOPXE temp = (IOPXE)formatter.Deserialize(stream);
+                        return temp;
+                    }
                 }
                 catch (Exception)
                 {
@@ -505,6 +505,8 @@ namespace VAS3000.PagesLevelII
                 string filename = opfd.FileName;
 
                 IOPXE temp = ReadFromBinary(filename);
+                if (temp == null)
+                    return;
                 CVASData.mCVASData.miOPXECover.copy(temp);
                 CVASData.mCVASData.getDevNameFromPXECover();
                 loadFromData();

@@ -302,7 +302,7 @@ namespace VAS3000.PagesLevelII
                 else
                 {
                     portControl.ComboBox3.IsEnabled = true;
-                    portControl.ComboBox3SelectedIndex = Adapter.CVASData.mCVASData.m_Vas3606Cover.EmergencyDatas[iTag].Function;
+                    portControl.ComboBox3SelectedIndex = Adapter.CVASData.mCVASData.m_Vas3606Cover.EmergencyDatas[iTag].ZoneSelect;
                 }
             }
             else
@@ -712,11 +712,13 @@ namespace VAS3000.PagesLevelII
             {
                 try
                 {
-                    System.IO.Stream stream = new System.IO.FileStream(filePath, System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.None);
-                    System.Runtime.Serialization.IFormatter formatter = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
-                    var obj = (Adapter.IOVAS3606)(formatter.Deserialize(stream));
-                    stream.Close();
-                    return obj;
+                    using (System.IO.Stream stream = new System.IO.FileStream(filePath, System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.None))
+                    {
+                        System.Runtime.Serialization.IFormatter formatter = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
+                        formatter.Binder = new CSFileIO.ConfigFileBinder();
+                        var obj = (Adapter.IOVAS3606)(formatter.Deserialize(stream));
+                        return obj;
+                    }
                 }
                 catch (Exception)
                 {
@@ -742,6 +744,8 @@ namespace VAS3000.PagesLevelII
             {
                 string path = _dialog.FileName;
                 var obj = ReadFromBinary(path);
+                if (obj == null)
+                    return;
                 Adapter.CVASData.mCVASData.m_Vas3606Cover.copy(obj);
                 Adapter.CVASData.mCVASData.getDevNameFromVas3606Cover();
                 loadFromData();
