@@ -601,7 +601,7 @@ namespace VAS3000.PagesLevelII
 					using (Stream s = new FileStream(filePath, FileMode.Open, FileAccess.Read, FileShare.None))
 					{
 						IFormatter fm = new BinaryFormatter();
-						fm.Binder = new ConfigFileBinder();
+						fm.Binder = new PresetTypeBinder();
 						IOAVS_100BGM dev = (IOAVS_100BGM)fm.Deserialize(s);
 						return dev;
 					}
@@ -613,6 +613,66 @@ namespace VAS3000.PagesLevelII
 			return null;
 		}
 
+		// Only lets preset files resolve to types of this application and to plain value and collection types of the core library
+		private sealed class PresetTypeBinder : SerializationBinder
+		{
+			public override Type BindToType(string assemblyName, string typeName)
+			{
+				// Resolution is by assembly-qualified name without throwing; an unresolvable name
+				// and a disallowed type both end in the same SerializationException, which
+				// ReadFromBinary swallows and turns into null.
+				Type type = Type.GetType(typeName + ", " + assemblyName, false);
+				if (type == null || !IsAllowed(type))
+					throw new SerializationException("Type not allowed in preset file: " + typeName);
+				return type;
+			}
+
+			private static bool IsAllowed(Type type)
+			{
+				// Arrays, pointers and by-ref types are judged by their element type, so an array
+				// of an allowed type is allowed and an array of anything else is not.
+				if (type.HasElementType)
+					return IsAllowed(type.GetElementType());
+				// Any type from this application's assembly passes the assembly check; types from
+				// the core library must also pass IsAllowedCoreType, and every other assembly is
+				// refused.
+				if (type.Assembly != typeof(IOAVS_100BGM).Assembly)
+				{
+					if (type.Assembly != typeof(object).Assembly || !IsAllowedCoreType(type))
+						return false;
+				}
+				// Generic type arguments are checked recursively, so a List of an allowed type
+				// passes but a Dictionary holding a disallowed value type is refused.
+				if (type.IsGenericType)
+				{
+					foreach (Type arg in type.GetGenericArguments())
+					{
+						if (!IsAllowed(arg))
+							return false;
+					}
+				}
+				return true;
+			}
+
+			private static bool IsAllowedCoreType(Type type)
+			{
+				// Delegates are refused before the other checks, since the collection-namespace
+				// rule below would otherwise admit nothing of the kind but primitives and enums
+				// would not catch them either.
+				if (typeof(Delegate).IsAssignableFrom(type))
+					return false;
+				if (type.IsPrimitive || type.IsEnum)
+					return true;
+				if (type == typeof(string) || type == typeof(decimal) || type == typeof(DateTime)
+					|| type == typeof(TimeSpan) || type == typeof(Guid))
+					return true;
+				if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(Nullable<>))
+					return true;
+				// Whole collection namespaces are admitted; the element types of generic
+				// collections are still checked by IsAllowed.
+				return type.Namespace == "System.Collections.Generic" || type.Namespace == "System.Collections";
+			}
+		}
 		#endregion
 
 
