@@ -387,5 +387,42 @@ namespace VAS3000.Tests
             MSGTimer_100BGM t1 = b.m_MSGTimerList.Single();
             Assert.Equal(new[] { "12", "07:00:00", "1", "5" }, new[] { t1.SongNo, t1.Time, t1.FunctionIndex.ToString(), t1.GPIO.ToString() });
         }
+
+        [Fact]
+        public void ScenePackageReadsBackEveryChannelWithLongAttacks()
+        {
+            CAVS100Data.ShareData();
+            CVASData v = Vas();
+            // The AVS-100 package holds channels 0-6, the VAS one channels 0-4.
+            foreach (var (chs, count, get, set) in new (Lib.Controls.CHEdit[], int, Func<byte[]>, Action<byte[]>)[]
+            {
+                (CAVS100Data.mCAVS100Data.m_ChanelEdit, 7, CAVS100Data.mCAVS100Data.getPackageOfCurrentScene, CAVS100Data.mCAVS100Data.setPackageOfCurrentScene),
+                (v.m_ChanelEdit, 5, v.getPackageOfCurrentScene, v.setPackageOfCurrentScene),
+            })
+            {
+                for (int i = 0; i < 7; i++)
+                {
+                    var c = chs[i] = new Lib.Controls.CHEdit(10);
+                    c.invert = 1;
+                    c.eqAll_bypas = (byte)(i + 1);
+                    if (i < 5)
+                        c.gateExpData.limit_attack = 300 + i;
+                    c.dynLimitData.limit_attack = 1250 + i;
+                    c.dynLimitData.limit_gain = (byte)(i + 2);
+                    for (int j = 0; j < 10; j++)
+                    {
+                        c.m_eqEdit[j].eq_Filterindex = (byte)(j < 8 ? j : 2);
+                        c.m_eqEdit[j].eq_freqindex = 100 * j + i + 20;
+                        c.m_eqEdit[j].eq_gainindex = (byte)(30 + j);
+                    }
+                }
+                byte[] saved = Fields(chs.Take(count).ToArray());
+                byte[] package = get();
+                for (int i = 0; i < 7; i++)
+                    chs[i] = new Lib.Controls.CHEdit(10);
+                set(package);
+                Assert.Equal(saved, Fields(chs.Take(count).ToArray()));
+            }
+        }
     }
 }

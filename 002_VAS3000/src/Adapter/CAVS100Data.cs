@@ -539,7 +539,7 @@ namespace VAS3000.Adapter {
                 package[index++] = m_ChanelEdit[i].eqAll_bypas;
                 string hexStr = CommLibrary.UtilCover.byteToHexStr(package, index - 7, index);
                 Debug.WriteLine("data " + hexStr);
-                for (int j = 0; j < 10; j++) {
+                for (int j = 8; j < 10; j++) {
                     filterIndex = m_ChanelEdit[i].m_eqEdit[j].eq_Filterindex;
                     if (filterIndex >= 1 && filterIndex < 21) filterIndex += 3;
                     package[index++] = filterIndex;
@@ -570,7 +570,7 @@ namespace VAS3000.Adapter {
             }
 
             index = 1068;
-            for (int i = 12; i < 7; i++) {
+            for (int i = 5; i < 7; i++) {
                 package[index++] = m_ChanelEdit[i].invert;
                 package[index++] = m_ChanelEdit[i].eqAll_bypas;
                 for (int j = 8; j < 10; j++) {
@@ -616,7 +616,7 @@ namespace VAS3000.Adapter {
                 Debug.WriteLine("data " + hexStr);
                 m_ChanelEdit[chIndex].invert = data[index++];
                 m_ChanelEdit[chIndex].gateExpData.limit_threshold = data[index++];
-                m_ChanelEdit[chIndex].gateExpData.limit_attack = (byte)(data[index++] * 100 + data[index++]);
+                m_ChanelEdit[chIndex].gateExpData.limit_attack = data[index++] * 100 + data[index++];
                 m_ChanelEdit[chIndex].gateExpData.limit_release = data[index++] * 100 + data[index++];
                 m_ChanelEdit[chIndex].gateExpData.limit_ratio = data[index++];
                 m_ChanelEdit[chIndex].gateExpData.limit_bypas = data[index++];
@@ -642,7 +642,7 @@ namespace VAS3000.Adapter {
                     m_ChanelEdit[chIndex].m_eqEdit[j].eq_byPass = data[index++];
                 }
                 m_ChanelEdit[chIndex].dynLimitData.limit_threshold = data[index++];
-                m_ChanelEdit[chIndex].dynLimitData.limit_attack = (byte)(data[index++] * 100 + data[index++]);
+                m_ChanelEdit[chIndex].dynLimitData.limit_attack = data[index++] * 100 + data[index++];
                 m_ChanelEdit[chIndex].dynLimitData.limit_release = data[index++] * 100 + data[index++];
                 m_ChanelEdit[chIndex].dynLimitData.limit_ratio = data[index++];
                 m_ChanelEdit[chIndex].dynLimitData.limit_gain = data[index++];
@@ -650,7 +650,7 @@ namespace VAS3000.Adapter {
             }
 
             index = 1068;
-            chIndex = 12;
+            chIndex = 5;
             for (; chIndex < 7; chIndex++) {
                 m_ChanelEdit[chIndex].invert = data[index++];
                 m_ChanelEdit[chIndex].eqAll_bypas = data[index++];
@@ -675,7 +675,7 @@ namespace VAS3000.Adapter {
                     m_ChanelEdit[chIndex].m_eqEdit[j].eq_byPass = data[index++];
                 }
                 m_ChanelEdit[chIndex].dynLimitData.limit_threshold = data[index++];
-                m_ChanelEdit[chIndex].dynLimitData.limit_attack = (byte)(data[index++] * 100 + data[index++]);
+                m_ChanelEdit[chIndex].dynLimitData.limit_attack = data[index++] * 100 + data[index++];
                 m_ChanelEdit[chIndex].dynLimitData.limit_release = 100 * data[index++] + data[index++];
                 m_ChanelEdit[chIndex].dynLimitData.showLimitInformation(chIndex);
                 m_ChanelEdit[chIndex].dynLimitData.limit_ratio = data[index++];

@@ -709,8 +709,8 @@ namespace VAS3000.Adapter
         }
 
         /// <summary>
-        /// Writes 125 bytes for each of channels 0–4, 625 in all. Each block is 9 header bytes, 10
-        /// bands of 6, bands 0–7 again with the +1 mapping, then 8 limiter bytes. The rest of the
+        /// Writes 77 bytes for each of channels 0–4, 385 in all. Each block is 9 header bytes, bands
+        /// 8 and 9, bands 0–7 with the +1 mapping, then 8 limiter bytes. The rest of the
         /// 2432-byte package stays zero. Times and frequency indexes are split as value / 100 and
         /// value % 100, so 1250 goes out as 12 and 50.
         /// </summary>
@@ -734,7 +734,7 @@ namespace VAS3000.Adapter
 
                 string cc = UtilCover.byteToHexStr(package, count - 7, count);
                 Debug.WriteLine("data " + cc);
-                for (int i = 0; i < 10; i++)
+                for (int i = 8; i < 10; i++)
                 {
                     kByte = m_ChanelEdit[ss].m_eqEdit[i].eq_Filterindex;
                     // Filter indexes 1–20 go out three higher. 0, and 21 and above, go out
@@ -755,7 +755,7 @@ namespace VAS3000.Adapter
                     package[count++] = m_ChanelEdit[ss].m_eqEdit[i].eq_byPass;
                 }
 
-                // Bands 0–7 are written a second time here, each with its filter index plus 1.
+                // Bands 0–7 follow, each with its filter index plus 1.
                 for (int i = 0; i < 8; i++)
                 {
                     kByte = m_ChanelEdit[ss].m_eqEdit[i].eq_Filterindex;
@@ -2007,7 +2007,7 @@ namespace VAS3000.Adapter
 
                 m_ChanelEdit[i].invert = data[count++];
                 m_ChanelEdit[i].gateExpData.limit_threshold = data[count++];
-                m_ChanelEdit[i].gateExpData.limit_attack = (byte)(data[count++] * 100 + data[count++]);
+                m_ChanelEdit[i].gateExpData.limit_attack = data[count++] * 100 + data[count++];
                 m_ChanelEdit[i].gateExpData.limit_release = data[count++] * 100 + data[count++];
                 m_ChanelEdit[i].gateExpData.limit_ratio = data[count++];
                 m_ChanelEdit[i].gateExpData.limit_bypas = data[count++];
@@ -2044,7 +2044,7 @@ namespace VAS3000.Adapter
                 }
 
                 m_ChanelEdit[i].dynLimitData.limit_threshold = data[count++];
-                m_ChanelEdit[i].dynLimitData.limit_attack = (byte)(data[count++] * 100 + data[count++]);
+                m_ChanelEdit[i].dynLimitData.limit_attack = data[count++] * 100 + data[count++];
                 m_ChanelEdit[i].dynLimitData.limit_release = data[count++] * 100 + data[count++];
                 m_ChanelEdit[i].dynLimitData.limit_ratio = data[count++];
                 m_ChanelEdit[i].dynLimitData.limit_gain = data[count++];
