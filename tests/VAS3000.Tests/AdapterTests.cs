@@ -424,5 +424,34 @@ namespace VAS3000.Tests
                 Assert.Equal(saved, Fields(chs.Take(count).ToArray()));
             }
         }
+
+        [Fact]
+        public void DspEchoesKeepLongAttacksAndSceneKeepsOutputBandTypes()
+        {
+            CAVS100Data.ShareData();
+            CAVS100Data b = CAVS100Data.mCAVS100Data;
+            CVASData v = Vas();
+            v.m_ChanelEdit[0].dynLimitData.limit_attack = 300;
+            v.m_ChanelEdit[1].gateExpData.limit_attack = 1250;
+            byte[][] sent = Sent(() => v.sendCMD_Compressor(0, 37, 0x100), () => { v.isReady = true; v.sendCMD_InputGateExp(1, 37, 0x100); });
+            // The scene: output channel 5 (from 331) with a crossover of type 0 on band 0 and a
+            // peak of type 3, sent as 4, on band 3.
+            byte[] scene = new byte[424];
+            scene[331 - 11 + 2 + 3 * 6] = 4;
+            b.iRead_DspCurrentScene(Frame(37, 0x61, 0x100, scene));
+            Assert.Equal(new byte[] { 0, 3 }, new[] { b.m_ChanelEdit[5].m_eqEdit[0].eq_Filterindex, b.m_ChanelEdit[5].m_eqEdit[3].eq_Filterindex });
+            // The device echoes compressor and gate settings; both stores read them back.
+            foreach (var (chs, compressor, gate) in new (Lib.Controls.CHEdit[], Action<System.Collections.Generic.List<byte>>, Action<System.Collections.Generic.List<byte>>)[]
+            {
+                (v.m_ChanelEdit, v.iRead_Compressor, v.iRead_InputExpGate),
+                (b.m_ChanelEdit, b.iRead_Compressor, b.iRead_InputExpGate),
+            })
+            {
+                chs[0].dynLimitData.limit_attack = chs[1].gateExpData.limit_attack = 0;
+                compressor(sent[0].ToList());
+                gate(sent[1].ToList());
+                Assert.Equal(new[] { 300, 1250 }, new[] { chs[0].dynLimitData.limit_attack, chs[1].gateExpData.limit_attack });
+            }
+        }
     }
 }

@@ -1934,7 +1934,7 @@ namespace VAS3000.Adapter {
                 m_ChanelEdit[i].eqAll_bypas = data[tempCounIdx++];
                 for (int j = 0; j < 7; j++) {
                     filterIndex = data[tempCounIdx++];
-                    if (filterIndex >= 4) filterIndex -= 3; else filterIndex--;
+                    if (j >= 2) filterIndex--; else if (filterIndex >= 4 && filterIndex < 24) filterIndex -= 3;
                     m_ChanelEdit[i].m_eqEdit[j].eq_Filterindex = filterIndex;
                     m_ChanelEdit[i].m_eqEdit[j].eq_gainindex = data[tempCounIdx++];
                     m_ChanelEdit[i].m_eqEdit[j].eq_qfactorindex = data[tempCounIdx++];
@@ -1964,7 +1964,7 @@ namespace VAS3000.Adapter {
             
             byte threshold = m_ChanelEdit[dataBgn].dynLimitData.limit_threshold = data[tempCounIdx++];
             System.Diagnostics.Debug.WriteLine("sing compressor receive  chindex -------------------   {0}  threshold  {1}",dataBgn, threshold);
-            m_ChanelEdit[dataBgn].dynLimitData.limit_attack = (byte)(data[tempCounIdx++] * 100 + data[tempCounIdx++]);
+            m_ChanelEdit[dataBgn].dynLimitData.limit_attack = data[tempCounIdx++] * 100 + data[tempCounIdx++];
             m_ChanelEdit[dataBgn].dynLimitData.limit_release = data[tempCounIdx++] * 100 + data[tempCounIdx++];
             m_ChanelEdit[dataBgn].dynLimitData.limit_ratio = data[tempCounIdx++];
             m_ChanelEdit[dataBgn].dynLimitData.limit_gain = data[tempCounIdx++];
@@ -2053,7 +2053,7 @@ namespace VAS3000.Adapter {
             m_ChanelEdit[chindex].gateExpData.limit_bypas = data[tempCounIdx++];
             m_ChanelEdit[chindex].gateExpData.limit_threshold = data[tempCounIdx++];
             m_ChanelEdit[chindex].gateExpData.limit_ratio = data[tempCounIdx++];
-            m_ChanelEdit[chindex].gateExpData.limit_attack = (byte)(data[tempCounIdx++] * 100 + data[tempCounIdx++]);
+            m_ChanelEdit[chindex].gateExpData.limit_attack = data[tempCounIdx++] * 100 + data[tempCounIdx++];
             m_ChanelEdit[chindex].gateExpData.limit_release = data[tempCounIdx++] * 100 + data[tempCounIdx++];
         }
 

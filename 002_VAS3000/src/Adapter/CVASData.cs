@@ -2574,7 +2574,7 @@ namespace VAS3000.Adapter
                 return;
             byte limit_threshold = m_ChanelEdit[chindex].dynLimitData.limit_threshold = data[i++];
             Debug.WriteLine("sing compressor receive  chindex -------------------   {0}  threshold  {1}", chindex, limit_threshold);
-            m_ChanelEdit[chindex].dynLimitData.limit_attack = (byte)(data[i++] * 100 + data[i++]);
+            m_ChanelEdit[chindex].dynLimitData.limit_attack = data[i++] * 100 + data[i++];
             m_ChanelEdit[chindex].dynLimitData.limit_release = data[i++] * 100 + data[i++];
             m_ChanelEdit[chindex].dynLimitData.limit_ratio = data[i++];
             m_ChanelEdit[chindex].dynLimitData.limit_gain = data[i++];
@@ -2654,12 +2654,11 @@ namespace VAS3000.Adapter
                 for (int j = 0; j < 7; j++)
                 {
                     kByte = data[count++];
-                    // Band types on the output channels: 4 and above drop by 3, lower values drop
-                    // by 1. A 0 byte wraps to 255 under the default unchecked byte arithmetic.
-                    if (kByte >= 4)
-                        kByte -= 3;
-                    else
+                    // Decoded as on channels 0–4.
+                    if (j >= 2)
                         kByte--;
+                    else if (kByte >= 4 && kByte < 24)
+                        kByte -= 3;
                     m_ChanelEdit[i].m_eqEdit[j].eq_Filterindex = kByte;
                     m_ChanelEdit[i].m_eqEdit[j].eq_gainindex = data[count++];
                     m_ChanelEdit[i].m_eqEdit[j].eq_qfactorindex = data[count++];
@@ -2971,7 +2970,7 @@ namespace VAS3000.Adapter
             m_ChanelEdit[chIndex].gateExpData.limit_bypas = data[i++];
             m_ChanelEdit[chIndex].gateExpData.limit_threshold = data[i++];
             m_ChanelEdit[chIndex].gateExpData.limit_ratio = data[i++];
-            m_ChanelEdit[chIndex].gateExpData.limit_attack = (byte)(data[i++] * 100 + data[i++]);
+            m_ChanelEdit[chIndex].gateExpData.limit_attack = data[i++] * 100 + data[i++];
             m_ChanelEdit[chIndex].gateExpData.limit_release = data[i++] * 100 + data[i++];
         }
 
