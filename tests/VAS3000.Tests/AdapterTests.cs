@@ -426,6 +426,19 @@ namespace VAS3000.Tests
         }
 
         [Fact]
+        public void Avs100SendsItsOwnPagingMicData()
+        {
+            CAVS100Data.ShareData();
+            CAVS100Data b = CAVS100Data.mCAVS100Data;
+            Vas().m_RPMCover = new IORFM { m_maxZoneSetting = 1 };
+            b.m_RPMCover = new IORFM { m_maxZoneSetting = 1 };
+            b.m_RPMCover.setDevName("Desk 2");
+            byte[] f = Sent(() => b.send_RPM_Data_toDevice(39, 0x200, 0))[0];
+            byte[] package = b.m_RPMCover.getPacakgeOfData();
+            Assert.Equal(package, f.Skip(11).Take(package.Length));
+        }
+
+        [Fact]
         public void DspEchoesKeepLongAttacksAndSceneKeepsOutputBandTypes()
         {
             CAVS100Data.ShareData();

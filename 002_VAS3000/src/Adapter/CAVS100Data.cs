@@ -1445,8 +1445,8 @@ namespace VAS3000.Adapter {
         }
 
         public void send_RPM_Data_toDevice(int AppID, int deviceID, int index) {
-            int maxpage = CVASData.mCVASData.m_RPMCover.m_maxZoneSetting;
-            byte[] zoneData = CVASData.mCVASData.m_RPMCover.getPacakgeOfData();
+            int maxpage = m_RPMCover.m_maxZoneSetting;
+            byte[] zoneData = m_RPMCover.getPacakgeOfData();
             Debug.WriteLine("will send rpm data length is {0}  maxzone setting is {1}",
                     zoneData.Length, maxpage);
             if (maxpage < 4) {
