@@ -167,11 +167,11 @@ namespace VAS3000.Adapter {
         }
 
         public void getDevNameFromVas3606Cover() {
-            Array.Copy(m_Vas3606Cover.m_DeviceName, m_Vas3606Cover.m_DeviceName, 16);
+            Array.Copy(m_Vas3606Cover.m_DeviceName, m_DeviceName, 16);
         }
 
         public void getDevNameFrom100BGM() {
-            Array.Copy(m_Avs_100BGM.m_DeviceName, m_Avs_100BGM.m_DeviceName, 16);
+            Array.Copy(m_Avs_100BGM.m_DeviceName, m_DeviceName, 16);
         }
         
         public void convertMSGTimer_toArray(){

@@ -392,7 +392,7 @@ namespace VAS3000.Adapter
 
         public void getDevNameFromVas3606Cover()
         {
-            Array.Copy(m_Vas3606Cover.m_DeviceName, m_Vas3606Cover.m_DeviceName, 16);
+            Array.Copy(m_Vas3606Cover.m_DeviceName, m_DeviceName, 16);
         }
 
         /// <summary>
@@ -569,7 +569,7 @@ namespace VAS3000.Adapter
 
         public void getDevNameFromDS08Cover()
         {
-            Array.Copy(m_DSS808Cover.m_DeviceName, m_DSS808Cover.m_DeviceName, 16);
+            Array.Copy(m_DSS808Cover.m_DeviceName, m_DeviceName, 16);
         }
 
         public void putDevNameToAD40Cover()
@@ -579,7 +579,7 @@ namespace VAS3000.Adapter
 
         public void getDevNameFromAD40Cover()
         {
-            Array.Copy(miO40DCover.m_DeviceName, miO40DCover.m_DeviceName, 16);
+            Array.Copy(miO40DCover.m_DeviceName, m_DeviceName, 16);
         }
 
         public void putDevNameToPXECover()
@@ -589,7 +589,7 @@ namespace VAS3000.Adapter
 
         public void getDevNameFromPXECover()
         {
-            Array.Copy(miOPXECover.m_DeviceName, miOPXECover.m_DeviceName, 16);
+            Array.Copy(miOPXECover.m_DeviceName, m_DeviceName, 16);
         }
 
         /// <summary>
