@@ -387,5 +387,84 @@ namespace VAS3000.Tests
             MSGTimer_100BGM t1 = b.m_MSGTimerList.Single();
             Assert.Equal(new[] { "12", "07:00:00", "1", "5" }, new[] { t1.SongNo, t1.Time, t1.FunctionIndex.ToString(), t1.GPIO.ToString() });
         }
+
+        [Fact]
+        public void ScenePackageReadsBackEveryChannelWithLongAttacks()
+        {
+            CAVS100Data.ShareData();
+            CVASData v = Vas();
+            // The AVS-100 package holds channels 0-6, the VAS one channels 0-4.
+            foreach (var (chs, count, get, set) in new (Lib.Controls.CHEdit[], int, Func<byte[]>, Action<byte[]>)[]
+            {
+                (CAVS100Data.mCAVS100Data.m_ChanelEdit, 7, CAVS100Data.mCAVS100Data.getPackageOfCurrentScene, CAVS100Data.mCAVS100Data.setPackageOfCurrentScene),
+                (v.m_ChanelEdit, 5, v.getPackageOfCurrentScene, v.setPackageOfCurrentScene),
+            })
+            {
+                for (int i = 0; i < 7; i++)
+                {
+                    var c = chs[i] = new Lib.Controls.CHEdit(10);
+                    c.invert = 1;
+                    c.eqAll_bypas = (byte)(i + 1);
+                    if (i < 5)
+                        c.gateExpData.limit_attack = 300 + i;
+                    c.dynLimitData.limit_attack = 1250 + i;
+                    c.dynLimitData.limit_gain = (byte)(i + 2);
+                    for (int j = 0; j < 10; j++)
+                    {
+                        c.m_eqEdit[j].eq_Filterindex = (byte)(j < 8 ? j : 2);
+                        c.m_eqEdit[j].eq_freqindex = 100 * j + i + 20;
+                        c.m_eqEdit[j].eq_gainindex = (byte)(30 + j);
+                    }
+                }
+                byte[] saved = Fields(chs.Take(count).ToArray());
+                byte[] package = get();
+                for (int i = 0; i < 7; i++)
+                    chs[i] = new Lib.Controls.CHEdit(10);
+                set(package);
+                Assert.Equal(saved, Fields(chs.Take(count).ToArray()));
+            }
+        }
+
+        [Fact]
+        public void Avs100SendsItsOwnPagingMicData()
+        {
+            CAVS100Data.ShareData();
+            CAVS100Data b = CAVS100Data.mCAVS100Data;
+            Vas().m_RPMCover = new IORFM { m_maxZoneSetting = 1 };
+            b.m_RPMCover = new IORFM { m_maxZoneSetting = 1 };
+            b.m_RPMCover.setDevName("Desk 2");
+            byte[] f = Sent(() => b.send_RPM_Data_toDevice(39, 0x200, 0))[0];
+            byte[] package = b.m_RPMCover.getPacakgeOfData();
+            Assert.Equal(package, f.Skip(11).Take(package.Length));
+        }
+
+        [Fact]
+        public void DspEchoesKeepLongAttacksAndSceneKeepsOutputBandTypes()
+        {
+            CAVS100Data.ShareData();
+            CAVS100Data b = CAVS100Data.mCAVS100Data;
+            CVASData v = Vas();
+            v.m_ChanelEdit[0].dynLimitData.limit_attack = 300;
+            v.m_ChanelEdit[1].gateExpData.limit_attack = 1250;
+            byte[][] sent = Sent(() => v.sendCMD_Compressor(0, 37, 0x100), () => { v.isReady = true; v.sendCMD_InputGateExp(1, 37, 0x100); });
+            // The scene: output channel 5 (from 331) with a crossover of type 0 on band 0 and a
+            // peak of type 3, sent as 4, on band 3.
+            byte[] scene = new byte[424];
+            scene[331 - 11 + 2 + 3 * 6] = 4;
+            b.iRead_DspCurrentScene(Frame(37, 0x61, 0x100, scene));
+            Assert.Equal(new byte[] { 0, 3 }, new[] { b.m_ChanelEdit[5].m_eqEdit[0].eq_Filterindex, b.m_ChanelEdit[5].m_eqEdit[3].eq_Filterindex });
+            // The device echoes compressor and gate settings; both stores read them back.
+            foreach (var (chs, compressor, gate) in new (Lib.Controls.CHEdit[], Action<System.Collections.Generic.List<byte>>, Action<System.Collections.Generic.List<byte>>)[]
+            {
+                (v.m_ChanelEdit, v.iRead_Compressor, v.iRead_InputExpGate),
+                (b.m_ChanelEdit, b.iRead_Compressor, b.iRead_InputExpGate),
+            })
+            {
+                chs[0].dynLimitData.limit_attack = chs[1].gateExpData.limit_attack = 0;
+                compressor(sent[0].ToList());
+                gate(sent[1].ToList());
+                Assert.Equal(new[] { 300, 1250 }, new[] { chs[0].dynLimitData.limit_attack, chs[1].gateExpData.limit_attack });
+            }
+        }
     }
 }

@@ -167,11 +167,11 @@ namespace VAS3000.Adapter {
         }
 
         public void getDevNameFromVas3606Cover() {
-            Array.Copy(m_Vas3606Cover.m_DeviceName, m_Vas3606Cover.m_DeviceName, 16);
+            Array.Copy(m_Vas3606Cover.m_DeviceName, m_DeviceName, 16);
         }
 
         public void getDevNameFrom100BGM() {
-            Array.Copy(m_Avs_100BGM.m_DeviceName, m_Avs_100BGM.m_DeviceName, 16);
+            Array.Copy(m_Avs_100BGM.m_DeviceName, m_DeviceName, 16);
         }
         
         public void convertMSGTimer_toArray(){
@@ -539,7 +539,7 @@ namespace VAS3000.Adapter {
                 package[index++] = m_ChanelEdit[i].eqAll_bypas;
                 string hexStr = CommLibrary.UtilCover.byteToHexStr(package, index - 7, index);
                 Debug.WriteLine("data " + hexStr);
-                for (int j = 0; j < 10; j++) {
+                for (int j = 8; j < 10; j++) {
                     filterIndex = m_ChanelEdit[i].m_eqEdit[j].eq_Filterindex;
                     if (filterIndex >= 1 && filterIndex < 21) filterIndex += 3;
                     package[index++] = filterIndex;
@@ -570,7 +570,7 @@ namespace VAS3000.Adapter {
             }
 
             index = 1068;
-            for (int i = 12; i < 7; i++) {
+            for (int i = 5; i < 7; i++) {
                 package[index++] = m_ChanelEdit[i].invert;
                 package[index++] = m_ChanelEdit[i].eqAll_bypas;
                 for (int j = 8; j < 10; j++) {
@@ -616,7 +616,7 @@ namespace VAS3000.Adapter {
                 Debug.WriteLine("data " + hexStr);
                 m_ChanelEdit[chIndex].invert = data[index++];
                 m_ChanelEdit[chIndex].gateExpData.limit_threshold = data[index++];
-                m_ChanelEdit[chIndex].gateExpData.limit_attack = (byte)(data[index++] * 100 + data[index++]);
+                m_ChanelEdit[chIndex].gateExpData.limit_attack = data[index++] * 100 + data[index++];
                 m_ChanelEdit[chIndex].gateExpData.limit_release = data[index++] * 100 + data[index++];
                 m_ChanelEdit[chIndex].gateExpData.limit_ratio = data[index++];
                 m_ChanelEdit[chIndex].gateExpData.limit_bypas = data[index++];
@@ -642,7 +642,7 @@ namespace VAS3000.Adapter {
                     m_ChanelEdit[chIndex].m_eqEdit[j].eq_byPass = data[index++];
                 }
                 m_ChanelEdit[chIndex].dynLimitData.limit_threshold = data[index++];
-                m_ChanelEdit[chIndex].dynLimitData.limit_attack = (byte)(data[index++] * 100 + data[index++]);
+                m_ChanelEdit[chIndex].dynLimitData.limit_attack = data[index++] * 100 + data[index++];
                 m_ChanelEdit[chIndex].dynLimitData.limit_release = data[index++] * 100 + data[index++];
                 m_ChanelEdit[chIndex].dynLimitData.limit_ratio = data[index++];
                 m_ChanelEdit[chIndex].dynLimitData.limit_gain = data[index++];
@@ -650,7 +650,7 @@ namespace VAS3000.Adapter {
             }
 
             index = 1068;
-            chIndex = 12;
+            chIndex = 5;
             for (; chIndex < 7; chIndex++) {
                 m_ChanelEdit[chIndex].invert = data[index++];
                 m_ChanelEdit[chIndex].eqAll_bypas = data[index++];
@@ -675,7 +675,7 @@ namespace VAS3000.Adapter {
                     m_ChanelEdit[chIndex].m_eqEdit[j].eq_byPass = data[index++];
                 }
                 m_ChanelEdit[chIndex].dynLimitData.limit_threshold = data[index++];
-                m_ChanelEdit[chIndex].dynLimitData.limit_attack = (byte)(data[index++] * 100 + data[index++]);
+                m_ChanelEdit[chIndex].dynLimitData.limit_attack = data[index++] * 100 + data[index++];
                 m_ChanelEdit[chIndex].dynLimitData.limit_release = 100 * data[index++] + data[index++];
                 m_ChanelEdit[chIndex].dynLimitData.showLimitInformation(chIndex);
                 m_ChanelEdit[chIndex].dynLimitData.limit_ratio = data[index++];
@@ -1445,8 +1445,8 @@ namespace VAS3000.Adapter {
         }
 
         public void send_RPM_Data_toDevice(int AppID, int deviceID, int index) {
-            int maxpage = CVASData.mCVASData.m_RPMCover.m_maxZoneSetting;
-            byte[] zoneData = CVASData.mCVASData.m_RPMCover.getPacakgeOfData();
+            int maxpage = m_RPMCover.m_maxZoneSetting;
+            byte[] zoneData = m_RPMCover.getPacakgeOfData();
             Debug.WriteLine("will send rpm data length is {0}  maxzone setting is {1}",
                     zoneData.Length, maxpage);
             if (maxpage < 4) {
@@ -1934,7 +1934,7 @@ namespace VAS3000.Adapter {
                 m_ChanelEdit[i].eqAll_bypas = data[tempCounIdx++];
                 for (int j = 0; j < 7; j++) {
                     filterIndex = data[tempCounIdx++];
-                    if (filterIndex >= 4) filterIndex -= 3; else filterIndex--;
+                    if (j >= 2) filterIndex--; else if (filterIndex >= 4 && filterIndex < 24) filterIndex -= 3;
                     m_ChanelEdit[i].m_eqEdit[j].eq_Filterindex = filterIndex;
                     m_ChanelEdit[i].m_eqEdit[j].eq_gainindex = data[tempCounIdx++];
                     m_ChanelEdit[i].m_eqEdit[j].eq_qfactorindex = data[tempCounIdx++];
@@ -1964,7 +1964,7 @@ namespace VAS3000.Adapter {
             
             byte threshold = m_ChanelEdit[dataBgn].dynLimitData.limit_threshold = data[tempCounIdx++];
             System.Diagnostics.Debug.WriteLine("sing compressor receive  chindex -------------------   {0}  threshold  {1}",dataBgn, threshold);
-            m_ChanelEdit[dataBgn].dynLimitData.limit_attack = (byte)(data[tempCounIdx++] * 100 + data[tempCounIdx++]);
+            m_ChanelEdit[dataBgn].dynLimitData.limit_attack = data[tempCounIdx++] * 100 + data[tempCounIdx++];
             m_ChanelEdit[dataBgn].dynLimitData.limit_release = data[tempCounIdx++] * 100 + data[tempCounIdx++];
             m_ChanelEdit[dataBgn].dynLimitData.limit_ratio = data[tempCounIdx++];
             m_ChanelEdit[dataBgn].dynLimitData.limit_gain = data[tempCounIdx++];
@@ -2053,7 +2053,7 @@ namespace VAS3000.Adapter {
             m_ChanelEdit[chindex].gateExpData.limit_bypas = data[tempCounIdx++];
             m_ChanelEdit[chindex].gateExpData.limit_threshold = data[tempCounIdx++];
             m_ChanelEdit[chindex].gateExpData.limit_ratio = data[tempCounIdx++];
-            m_ChanelEdit[chindex].gateExpData.limit_attack = (byte)(data[tempCounIdx++] * 100 + data[tempCounIdx++]);
+            m_ChanelEdit[chindex].gateExpData.limit_attack = data[tempCounIdx++] * 100 + data[tempCounIdx++];
             m_ChanelEdit[chindex].gateExpData.limit_release = data[tempCounIdx++] * 100 + data[tempCounIdx++];
         }
 

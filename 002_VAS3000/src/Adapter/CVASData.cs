@@ -392,7 +392,7 @@ namespace VAS3000.Adapter
 
         public void getDevNameFromVas3606Cover()
         {
-            Array.Copy(m_Vas3606Cover.m_DeviceName, m_Vas3606Cover.m_DeviceName, 16);
+            Array.Copy(m_Vas3606Cover.m_DeviceName, m_DeviceName, 16);
         }
 
         /// <summary>
@@ -569,7 +569,7 @@ namespace VAS3000.Adapter
 
         public void getDevNameFromDS08Cover()
         {
-            Array.Copy(m_DSS808Cover.m_DeviceName, m_DSS808Cover.m_DeviceName, 16);
+            Array.Copy(m_DSS808Cover.m_DeviceName, m_DeviceName, 16);
         }
 
         public void putDevNameToAD40Cover()
@@ -579,7 +579,7 @@ namespace VAS3000.Adapter
 
         public void getDevNameFromAD40Cover()
         {
-            Array.Copy(miO40DCover.m_DeviceName, miO40DCover.m_DeviceName, 16);
+            Array.Copy(miO40DCover.m_DeviceName, m_DeviceName, 16);
         }
 
         public void putDevNameToPXECover()
@@ -589,7 +589,7 @@ namespace VAS3000.Adapter
 
         public void getDevNameFromPXECover()
         {
-            Array.Copy(miOPXECover.m_DeviceName, miOPXECover.m_DeviceName, 16);
+            Array.Copy(miOPXECover.m_DeviceName, m_DeviceName, 16);
         }
 
         /// <summary>
@@ -709,8 +709,8 @@ namespace VAS3000.Adapter
         }
 
         /// <summary>
-        /// Writes 125 bytes for each of channels 0–4, 625 in all. Each block is 9 header bytes, 10
-        /// bands of 6, bands 0–7 again with the +1 mapping, then 8 limiter bytes. The rest of the
+        /// Writes 77 bytes for each of channels 0–4, 385 in all. Each block is 9 header bytes, bands
+        /// 8 and 9, bands 0–7 with the +1 mapping, then 8 limiter bytes. The rest of the
         /// 2432-byte package stays zero. Times and frequency indexes are split as value / 100 and
         /// value % 100, so 1250 goes out as 12 and 50.
         /// </summary>
@@ -734,7 +734,7 @@ namespace VAS3000.Adapter
 
                 string cc = UtilCover.byteToHexStr(package, count - 7, count);
                 Debug.WriteLine("data " + cc);
-                for (int i = 0; i < 10; i++)
+                for (int i = 8; i < 10; i++)
                 {
                     kByte = m_ChanelEdit[ss].m_eqEdit[i].eq_Filterindex;
                     // Filter indexes 1–20 go out three higher. 0, and 21 and above, go out
@@ -755,7 +755,7 @@ namespace VAS3000.Adapter
                     package[count++] = m_ChanelEdit[ss].m_eqEdit[i].eq_byPass;
                 }
 
-                // Bands 0–7 are written a second time here, each with its filter index plus 1.
+                // Bands 0–7 follow, each with its filter index plus 1.
                 for (int i = 0; i < 8; i++)
                 {
                     kByte = m_ChanelEdit[ss].m_eqEdit[i].eq_Filterindex;
@@ -2007,7 +2007,7 @@ namespace VAS3000.Adapter
 
                 m_ChanelEdit[i].invert = data[count++];
                 m_ChanelEdit[i].gateExpData.limit_threshold = data[count++];
-                m_ChanelEdit[i].gateExpData.limit_attack = (byte)(data[count++] * 100 + data[count++]);
+                m_ChanelEdit[i].gateExpData.limit_attack = data[count++] * 100 + data[count++];
                 m_ChanelEdit[i].gateExpData.limit_release = data[count++] * 100 + data[count++];
                 m_ChanelEdit[i].gateExpData.limit_ratio = data[count++];
                 m_ChanelEdit[i].gateExpData.limit_bypas = data[count++];
@@ -2044,7 +2044,7 @@ namespace VAS3000.Adapter
                 }
 
                 m_ChanelEdit[i].dynLimitData.limit_threshold = data[count++];
-                m_ChanelEdit[i].dynLimitData.limit_attack = (byte)(data[count++] * 100 + data[count++]);
+                m_ChanelEdit[i].dynLimitData.limit_attack = data[count++] * 100 + data[count++];
                 m_ChanelEdit[i].dynLimitData.limit_release = data[count++] * 100 + data[count++];
                 m_ChanelEdit[i].dynLimitData.limit_ratio = data[count++];
                 m_ChanelEdit[i].dynLimitData.limit_gain = data[count++];
@@ -2574,7 +2574,7 @@ namespace VAS3000.Adapter
                 return;
             byte limit_threshold = m_ChanelEdit[chindex].dynLimitData.limit_threshold = data[i++];
             Debug.WriteLine("sing compressor receive  chindex -------------------   {0}  threshold  {1}", chindex, limit_threshold);
-            m_ChanelEdit[chindex].dynLimitData.limit_attack = (byte)(data[i++] * 100 + data[i++]);
+            m_ChanelEdit[chindex].dynLimitData.limit_attack = data[i++] * 100 + data[i++];
             m_ChanelEdit[chindex].dynLimitData.limit_release = data[i++] * 100 + data[i++];
             m_ChanelEdit[chindex].dynLimitData.limit_ratio = data[i++];
             m_ChanelEdit[chindex].dynLimitData.limit_gain = data[i++];
@@ -2654,12 +2654,11 @@ namespace VAS3000.Adapter
                 for (int j = 0; j < 7; j++)
                 {
                     kByte = data[count++];
-                    // Band types on the output channels: 4 and above drop by 3, lower values drop
-                    // by 1. A 0 byte wraps to 255 under the default unchecked byte arithmetic.
-                    if (kByte >= 4)
-                        kByte -= 3;
-                    else
+                    // Decoded as on channels 0–4.
+                    if (j >= 2)
                         kByte--;
+                    else if (kByte >= 4 && kByte < 24)
+                        kByte -= 3;
                     m_ChanelEdit[i].m_eqEdit[j].eq_Filterindex = kByte;
                     m_ChanelEdit[i].m_eqEdit[j].eq_gainindex = data[count++];
                     m_ChanelEdit[i].m_eqEdit[j].eq_qfactorindex = data[count++];
@@ -2971,7 +2970,7 @@ namespace VAS3000.Adapter
             m_ChanelEdit[chIndex].gateExpData.limit_bypas = data[i++];
             m_ChanelEdit[chIndex].gateExpData.limit_threshold = data[i++];
             m_ChanelEdit[chIndex].gateExpData.limit_ratio = data[i++];
-            m_ChanelEdit[chIndex].gateExpData.limit_attack = (byte)(data[i++] * 100 + data[i++]);
+            m_ChanelEdit[chIndex].gateExpData.limit_attack = data[i++] * 100 + data[i++];
             m_ChanelEdit[chIndex].gateExpData.limit_release = data[i++] * 100 + data[i++];
         }
 
