@@ -387,5 +387,54 @@ namespace VAS3000.Tests
             MSGTimer_100BGM t1 = b.m_MSGTimerList.Single();
             Assert.Equal(new[] { "12", "07:00:00", "1", "5" }, new[] { t1.SongNo, t1.Time, t1.FunctionIndex.ToString(), t1.GPIO.ToString() });
         }
+
+        // CMDSender frames the device gets whole: the zone preset load and the BGM list page.
+        [Fact]
+        public void ZonePresetLoadAndBgmListPageGoOutAsBuilt()
+        {
+            Vas();
+            byte[] preset = new byte[2713];
+            preset[0] = 24;
+            preset[1] = 0xFF;
+            preset[51] = (byte)'A';
+            var devp = new DeviceProvision { pAppID = 37, pDeviceID = 0x100 };
+            byte[][] sent = Sent(() => CMDSender.sendCMD_Loadto3606ZonePreset(preset, CVASData.client, devp),
+                () => CMDSender.sendCMD_RecallBGMListPage(2, CVASData.client, 45, 0x300));
+            Assert.Equal(new LCommand(2729, 0x56) { ID_Machine = 37, Device_ID = 0x100 }.getPackage_withDataArray(preset, false), sent[0]);
+            Assert.Equal(Frame(45, 0xDC, 0x300, 0, 2), sent[1]);
+        }
+
+        // The device info request goes over the name link with the whole serial.
+        [Fact]
+        public void DeviceInfoRequestCarriesTheWholeSerial()
+        {
+            CVASData v = Vas();
+            v.devProvision.pDevSNONumber = new byte[] { 0x11, 0x22, 0x33, 0x44, 0x55 };
+            var l = new TcpListener(IPAddress.Loopback, 0);
+            l.Start();
+            CommSettings.NamePort = ((IPEndPoint)l.LocalEndpoint).Port;
+            byte[] f = new byte[21];
+            try
+            {
+                NetCilent.netCilent.connect("127.0.0.1");
+                using (TcpClient s = l.AcceptTcpClient())
+                {
+                    Assert.True(System.Threading.SpinWait.SpinUntil(NetCilent.netCilent.isConnected, 20000));
+                    v.sendCMD_GetDeviceInfo();
+                    s.ReceiveTimeout = 20000;
+                    NetworkStream stream = s.GetStream();
+                    for (int n = 0, r = 1; n < f.Length && r > 0; n += r)
+                        r = stream.Read(f, n, f.Length - n);
+                }
+            }
+            finally
+            {
+                NetCilent.netCilent.disConnect();
+                l.Stop();
+            }
+            Assert.Equal(new byte[] { 1, 0x20, 3, 0, 21, 0, 6, 0xFF, 0xFE, 0, 0x59, 0, 0, 0, 0x11, 0x22, 0x33, 0x44, 0x55 }, f.Take(19));
+            Assert.Equal(0x40, f[20]);
+            Assert.Equal(0, Xor(f));
+        }
     }
 }

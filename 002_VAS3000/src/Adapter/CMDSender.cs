@@ -377,12 +377,14 @@ namespace VAS3000.Adapter
             cmdData = cmd.getPackage_withoutDataArray();
             Array.Copy(devp.pDevSNONumber, 0, cmdData, cmdData.Length - 7, 5);
 
-            byte XOR_Check = cmdData[packageLength - 5];
+            // As in sendCMD_FaderGain the serial fills bytes 14–18, so the checksum goes at
+            // packageLength-2.
+            byte XOR_Check = cmdData[packageLength - 2];
             for (int i = 0; i < packageLength; i++)
             {
                 XOR_Check ^= cmdData[i];
             }
-            cmdData[packageLength - 5] = XOR_Check; 
+            cmdData[packageLength - 2] = XOR_Check; 
       
             string Hex = UtilCover.byteToHexStr(cmdData, cmdData.Length);
             System.Diagnostics.Debug.WriteLine("Send  " + Hex);
@@ -802,21 +804,17 @@ namespace VAS3000.Adapter
             cmdData[10] = (byte)(0xDC);
             cmdData[11] = (byte)(pageIndex / 256);
             cmdData[12] = (byte)(pageIndex % 256);
-          
+            cmdData[mDataLen - 4] = (byte)(pDeviceID / 256);
+            cmdData[mDataLen - 3] = (byte)(pDeviceID % 256);
+            cmdData[mDataLen - 2] = 0xAA;
+            cmdData[mDataLen - 1] = 0x40;
 
-            // The checksum is taken while bytes 14–17 are still zero, so the device ID and end
-            // bytes written after it are not part of it. The seed is byte 13, which is zero at
-            // this point and adds nothing.
             byte XOR_Check = cmdData[mDataLen - 5];
             for (int i = 0; i < mDataLen; i++)
             {
                 XOR_Check ^= cmdData[i];
             }
             cmdData[mDataLen - 5] = XOR_Check;
-            cmdData[mDataLen - 4] = (byte)(pDeviceID / 256);
-            cmdData[mDataLen - 3] = (byte)(pDeviceID % 256);
-            cmdData[mDataLen - 2] = 0xAA;
-            cmdData[mDataLen - 1] = 0x40;
 
             if (mcilent != null)
             {                
@@ -1347,7 +1345,11 @@ namespace VAS3000.Adapter
                 PackageCount = CDefine.gPKCount(681),
                 CMD = 0x5A,
             };
-          
+            if (mClient != null)
+            {
+                mClient.sendByte(cmdData);
+                sendMSG_WithoutData_toMainWin(0x52, 0x00);
+            }
         }
 
         #region Network Routing
