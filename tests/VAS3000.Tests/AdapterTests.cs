@@ -436,5 +436,30 @@ namespace VAS3000.Tests
             Assert.Equal(0x40, f[20]);
             Assert.Equal(0, Xor(f));
         }
+
+        // IORFM: every zone is set and cleared, package II packs the 50-byte rows, and the file
+        // layout (no recall head) reads back.
+        [Fact]
+        public void RfmCoverCoversEveryZoneAndReadsItsOwnPackage()
+        {
+            var c = new IORFM();
+            c.setAllZoneDatas();
+            Assert.All(c.m_rpmData, row => Assert.Equal(Enumerable.Repeat((byte)0xFF, 50), row));
+            c.resetAllZoneName();
+            Assert.All(c.m_zoneName, zone => Assert.Equal(new byte[16], zone));
+            c.m_rpmData[49][49] = 7;
+            Assert.Equal(c.m_rpmData.Take(50).SelectMany(row => row), c.getPacakgeIIOfData().Take(2500));
+
+            c.m_maxZoneSetting = 3;
+            c.setDevName("Desk");
+            c.m_priority = 2;
+            c.m_rpmData[2][0] = 9;
+            c.setRMPZoneName(2, "Hall");
+            c.keyFunction[2] = 4;
+            c.messageSelectIndex[2] = 1;
+            var back = new IORFM();
+            back.loadPacakge(c.getPacakgeOfData(), false);
+            Assert.Equal(c.getPacakgeOfData(), back.getPacakgeOfData());
+        }
     }
 }

@@ -126,7 +126,7 @@ namespace VAS3000.PagesLevelII
         }
         public void setAllZoneDatas()
         {
-            for (int i = 0; i < 50; i++)
+            for (int i = 0; i < 96; i++)
             {
                 setRPMData_withZonindex(i);
             }
@@ -154,7 +154,7 @@ namespace VAS3000.PagesLevelII
         public void resetAllZoneName()
         {
             if (m_zoneName == null) return;
-            for (int i = 0; i < 50; i++)
+            for (int i = 0; i < 96; i++)
             {
                 Array.Clear(m_zoneName[i], 0, 16);
             }
@@ -167,7 +167,7 @@ namespace VAS3000.PagesLevelII
             byte[] ba = new byte[3840];
             for (int j = 0; j < 50; j++)
             {
-                for (int k = 0; k < 96; k++)
+                for (int k = 0; k < 50; k++)
                 {
                     ba[dindex++] = m_rpmData[j][k];
                 }
@@ -198,7 +198,6 @@ namespace VAS3000.PagesLevelII
 
             m_priority = m_data[nc++];
 
-            nc = 33;
             int j = 0;
             i = 0;
             for (byte k = 0; k < m_maxZoneSetting; k++)
