@@ -461,5 +461,17 @@ namespace VAS3000.Tests
             back.loadPacakge(c.getPacakgeOfData(), false);
             Assert.Equal(c.getPacakgeOfData(), back.getPacakgeOfData());
         }
+
+        // IORVC100D: after InitData the scene still carries a 16-byte (empty) name.
+        [Fact]
+        public void Rvc100dInitDataLeavesAnEmptyNameInTheScene()
+        {
+            var c = new IORVC100D();
+            c.RESET(37);
+            c.InitData();
+            byte[] f = c.getPacakgeOfData();
+            Assert.Equal(new byte[16], f.Take(16));
+            Assert.Equal("INPUT1", Encoding.ASCII.GetString(f, 16 + 13, 20).Trim());
+        }
     }
 }

@@ -122,7 +122,7 @@ namespace VAS3000.PagesLevelII
             }
             for (int i = 0; i < MAX_CH; i++)
                 m_RoutingEnableFlag[i] = 0x00;
-            m_DeviceName = Encoding.ASCII.GetBytes("");
+            setDevName("");
         }
         public string nameofDevice()
         {
