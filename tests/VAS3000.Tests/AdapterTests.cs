@@ -466,5 +466,91 @@ namespace VAS3000.Tests
                 Assert.Equal(new[] { 300, 1250 }, new[] { chs[0].dynLimitData.limit_attack, chs[1].gateExpData.limit_attack });
             }
         }
+
+        // CMDSender frames the device gets whole: the zone preset load and the BGM list page.
+        [Fact]
+        public void ZonePresetLoadAndBgmListPageGoOutAsBuilt()
+        {
+            Vas();
+            byte[] preset = new byte[2713];
+            preset[0] = 24;
+            preset[1] = 0xFF;
+            preset[51] = (byte)'A';
+            var devp = new DeviceProvision { pAppID = 37, pDeviceID = 0x100 };
+            byte[][] sent = Sent(() => CMDSender.sendCMD_Loadto3606ZonePreset(preset, CVASData.client, devp),
+                () => CMDSender.sendCMD_RecallBGMListPage(2, CVASData.client, 45, 0x300));
+            Assert.Equal(new LCommand(2729, 0x56) { ID_Machine = 37, Device_ID = 0x100 }.getPackage_withDataArray(preset, false), sent[0]);
+            Assert.Equal(Frame(45, 0xDC, 0x300, 0, 2), sent[1]);
+        }
+
+        // The device info request goes over the name link with the whole serial.
+        [Fact]
+        public void DeviceInfoRequestCarriesTheWholeSerial()
+        {
+            CVASData v = Vas();
+            v.devProvision.pDevSNONumber = new byte[] { 0x11, 0x22, 0x33, 0x44, 0x55 };
+            var l = new TcpListener(IPAddress.Loopback, 0);
+            l.Start();
+            CommSettings.NamePort = ((IPEndPoint)l.LocalEndpoint).Port;
+            byte[] f = new byte[21];
+            try
+            {
+                NetCilent.netCilent.connect("127.0.0.1");
+                using (TcpClient s = l.AcceptTcpClient())
+                {
+                    Assert.True(System.Threading.SpinWait.SpinUntil(NetCilent.netCilent.isConnected, 20000));
+                    v.sendCMD_GetDeviceInfo();
+                    s.ReceiveTimeout = 20000;
+                    NetworkStream stream = s.GetStream();
+                    for (int n = 0, r = 1; n < f.Length && r > 0; n += r)
+                        r = stream.Read(f, n, f.Length - n);
+                }
+            }
+            finally
+            {
+                NetCilent.netCilent.disConnect();
+                l.Stop();
+            }
+            Assert.Equal(new byte[] { 1, 0x20, 3, 0, 21, 0, 6, 0xFF, 0xFE, 0, 0x59, 0, 0, 0, 0x11, 0x22, 0x33, 0x44, 0x55 }, f.Take(19));
+            Assert.Equal(0x40, f[20]);
+            Assert.Equal(0, Xor(f));
+        }
+
+        // IORFM: every zone is set and cleared, package II packs the 50-byte rows, and the file
+        // layout (no recall head) reads back.
+        [Fact]
+        public void RfmCoverCoversEveryZoneAndReadsItsOwnPackage()
+        {
+            var c = new IORFM();
+            c.setAllZoneDatas();
+            Assert.All(c.m_rpmData, row => Assert.Equal(Enumerable.Repeat((byte)0xFF, 50), row));
+            c.resetAllZoneName();
+            Assert.All(c.m_zoneName, zone => Assert.Equal(new byte[16], zone));
+            c.m_rpmData[49][49] = 7;
+            Assert.Equal(c.m_rpmData.Take(50).SelectMany(row => row), c.getPacakgeIIOfData().Take(2500));
+
+            c.m_maxZoneSetting = 3;
+            c.setDevName("Desk");
+            c.m_priority = 2;
+            c.m_rpmData[2][0] = 9;
+            c.setRMPZoneName(2, "Hall");
+            c.keyFunction[2] = 4;
+            c.messageSelectIndex[2] = 1;
+            var back = new IORFM();
+            back.loadPacakge(c.getPacakgeOfData(), false);
+            Assert.Equal(c.getPacakgeOfData(), back.getPacakgeOfData());
+        }
+
+        // IORVC100D: after InitData the scene still carries a 16-byte (empty) name.
+        [Fact]
+        public void Rvc100dInitDataLeavesAnEmptyNameInTheScene()
+        {
+            var c = new IORVC100D();
+            c.RESET(37);
+            c.InitData();
+            byte[] f = c.getPacakgeOfData();
+            Assert.Equal(new byte[16], f.Take(16));
+            Assert.Equal("INPUT1", Encoding.ASCII.GetString(f, 16 + 13, 20).Trim());
+        }
     }
 }
