@@ -119,7 +119,8 @@ namespace VAS3000.MyPages.FactoryPages
         {
             this.Dispatcher.BeginInvoke(DispatcherPriority.Normal, new ThreadStart(delegate
             {
-                // The command type is big-endian in bytes 9-10, and the band index is in byte 11.
+                // The command type is big-endian in bytes 9-10, the channel is in byte 11 and the band
+                // in byte 12, as iRead_AD40DSPEQ reads the same echo.
                 int iCmdType = data[9] * 256 + data[10];
                 int nindex = data[11];
                 int nfiltertype = data[12];
