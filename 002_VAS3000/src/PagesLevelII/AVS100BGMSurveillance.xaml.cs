@@ -15,11 +15,12 @@ namespace VAS3000.PagesLevelII
     {
         public bool isRFM = false;
         /// <summary>
-        /// Shared by the save and load resend timers, and reset when either starts. A run sends
-        /// once at once and then on seven ticks, stopping when the count passes 5. That is eight
-        /// sends over about 35 seconds.
+        /// The load resend timer's count (the save timer's is save_count), reset when it starts.
+        /// A run sends once at once and then on seven ticks, stopping when the count passes 5.
+        /// That is eight sends over about 35 seconds.
         /// </summary>
         public int timer_count;
+        private int save_count;
         public int DeviceID;
         public int AppID;
         public string deviceName;
@@ -89,13 +90,13 @@ namespace VAS3000.PagesLevelII
             // Resends the whole m_100BGM buffer as it is at each tick, so changes to it during a
             // run go out on later sends.
             CAVS100Data.mCAVS100Data.sendCMD_Loadto100BGM_Surveilance(CAVS100Data.mCAVS100Data.m_100BGM, AppID, DeviceID);
-            if (timer_count > 5)
+            if (save_count > 5)
             {
                 SavetoD_senderTimer.Stop();
             }
             else
             {
-                timer_count++;
+                save_count++;
             }
         }
 
@@ -180,7 +181,7 @@ namespace VAS3000.PagesLevelII
         {
             // Reset before the prompt, so answering No still zeroes the count a running timer is
             // using.
-            timer_count = 0;
+            save_count = 0;
             // Prmpot MessageBox
             if (MessageBox.Show(LocalizationXamlManager.GetString("MSGBOX_STD_C"), LocalizationXamlManager.GetString("MSGBOX_STD_T"), MessageBoxButton.YesNo) == MessageBoxResult.No)
             {

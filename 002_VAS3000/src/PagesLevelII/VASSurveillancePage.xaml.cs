@@ -18,10 +18,11 @@ namespace VAS3000.PagesLevelII
         public DispatcherTimer SavetoD_senderTimer = new DispatcherTimer();
         public DispatcherTimer LoadfromD_senderTimer = new DispatcherTimer();
         /// <summary>
-        /// Shared by the load and save timers. Each entry point resets it to 0 before starting its
-        /// timer, and starting one while the other runs shortens both.
+        /// The load timer's count; the save timer counts in save_count. Each entry point resets its
+        /// count to 0 before starting its timer.
         /// </summary>
         public int timer_count = 0;
+        private int save_count = 0;
         public bool IsExMode = false;
         public  int AppID = 0;
         public int DeviceID = 0;
@@ -91,14 +92,14 @@ namespace VAS3000.PagesLevelII
         }
 
         /// <summary>
-        /// Same retry count as Load_Tick, but it resends the save command.
+        /// Same retry count as Load_Tick on its own count, but it resends the save command.
         /// </summary>
         private void Save_Tick(object sender, EventArgs e)
         {
              
             CVASData.mCVASData.sendCMD_LoadtoSurveilance(AppID, DeviceID);
-            if (timer_count > 5) { SavetoD_senderTimer.Stop(); }
-            else timer_count += 1;
+            if (save_count > 5) { SavetoD_senderTimer.Stop(); }
+            else save_count += 1;
         }
 
         public void loadCheckedfromData()
@@ -367,7 +368,7 @@ namespace VAS3000.PagesLevelII
 
         private void SaveBtn_Click(object sender, RoutedEventArgs e)
         {
-            timer_count = 0;
+            save_count = 0;
             if (MessageBox.Show(LocalizationXamlManager.GetString("MSGBOX_STD_C"), LocalizationXamlManager.GetString("MSGBOX_STD_T"), MessageBoxButton.YesNo) == MessageBoxResult.No) return;
 
             // Packed in the same order loadCheckedfromData reads: 1+6+6+4+6+6+2+6+1 = 38 bytes.
