@@ -631,7 +631,7 @@ namespace DanteLib
         /// Builds the new device's square block on the diagonal, starting at the current total for
         /// both row and column.
         /// </summary>
-        public void AddCells_edge_toGrid(int devPortCount, Grid mGrid, bool isFront)
+        public void AddCells_edge_toGrid(int devPortCount, Grid mGrid)
         {
             Control control = null;
 
@@ -667,14 +667,7 @@ namespace DanteLib
 
                         control.Margin = new Thickness(1);
 
-                        if (isFront)
-                        {
-                            (control as DeviceControlButtonCell).iTag = gDeviceData.deviceNumber - 1;
-                        }
-                        else
-                        {
-                            (control as DeviceControlButtonCell).iTag = gDeviceData.deviceNumber - 1;
-                        }
+                        (control as DeviceControlButtonCell).iTag = gDeviceData.deviceNumber - 1;
 
                         (control as DeviceControlButtonCell).ExpandCell += click_ExpandCell;
                     }
@@ -763,13 +756,13 @@ namespace DanteLib
             if (ocount == 0)
             {
 
-                AddCells_edge_toGrid(devCount, mGrid, true);
+                AddCells_edge_toGrid(devCount, mGrid);
             }
             else
             {
                 AddCells_up_toGrid(dev, devCount, mGrid);
                 AddCells_down_toGrid(dev, devCount, mGrid);
-                AddCells_edge_toGrid(devCount, mGrid, false);
+                AddCells_edge_toGrid(devCount, mGrid);
             }
             // Appended last so all three builders above still see the old total as the new
             // device's starting line.
@@ -799,7 +792,6 @@ namespace DanteLib
                 //control
                 gDeviceData.deviceNumber++;
                 int maincolumn = gDeviceData.m_DeviceAbout_MainPort_NumberList[i];
-                int maxRow = devSize;
                 for (int j = 0; j < maincolumn; j++)
                 {
                     for (int k = 0; k < devSize; k++)
