@@ -17,7 +17,7 @@ namespace VAS3000.Scanner
             byte[] broadcastAddress = new byte[ipAdressBytes.Length];
             for (int i = 0; i < broadcastAddress.Length; i++)
             {
-                broadcastAddress[i] = (byte)(byte)(ipAdressBytes[i] | (subnetMaskBytes[i] ^ 255));
+                broadcastAddress[i] = (byte)(ipAdressBytes[i] | (subnetMaskBytes[i] ^ 255));
             }
             return new IPAddress(broadcastAddress);
         }
@@ -29,12 +29,12 @@ namespace VAS3000.Scanner
             if (ipAdressBytes.Length != subnetMaskBytes.Length)
                 throw new ArgumentException("Lengths of IP address and subnet mask do not match.");
 
-            byte[] broadcastAddress = new byte[ipAdressBytes.Length];
-            for (int i = 0; i < broadcastAddress.Length; i++)
+            byte[] networkAddress = new byte[ipAdressBytes.Length];
+            for (int i = 0; i < networkAddress.Length; i++)
             {
-                broadcastAddress[i] = (byte)(ipAdressBytes[i] & (subnetMaskBytes[i]));
+                networkAddress[i] = (byte)(ipAdressBytes[i] & (subnetMaskBytes[i]));
             }
-            return new IPAddress(broadcastAddress);
+            return new IPAddress(networkAddress);
         }
         public static bool IsInSameSubnet(this IPAddress address2, IPAddress address, IPAddress subnetMask)
         {
