@@ -51,7 +51,7 @@ namespace VAS3000.UtilTools
                 // A missing key reads as the empty string; longer values are cut to 254
                 // characters.
                 StringBuilder temp = new StringBuilder(255);
-                int i = GetPrivateProfileString(Section, Key, "", temp, 255, this.path);
+                GetPrivateProfileString(Section, Key, "", temp, 255, this.path);
                 return temp.ToString();     
         }
     }

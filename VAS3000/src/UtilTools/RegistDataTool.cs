@@ -9,7 +9,6 @@ namespace VAS3000.UtilTools
         //获取注册表中的语言
         public static string GetRegistData(string name)
         {
-            string registData;
             RegistryKey hkml = Registry.LocalMachine;
             // Opened read-only: write access to HKLM keys needs administrator rights.
             RegistryKey software = hkml.OpenSubKey("SOFTWARE", false);
@@ -23,8 +22,7 @@ namespace VAS3000.UtilTools
             object value = language.GetValue(name);
             if (value == null)
                 return null;
-            registData = value.ToString();
-            return registData;
+            return value.ToString();
         }
         public static void WTRegedit(string name, string tovalue)
         {                 
