@@ -99,8 +99,7 @@ namespace VAS3000.ZoneControl
                 byte[] singlebytes = CUlitity.catsByteHLToByteAry8(value);
                 if (sgzUnit != null)
                 {
-                    // Only six entries are copied, the same count as MaxSinglePort.
-                    Array.Copy(singlebytes, sgzUnit.m_singleZone, 6);
+                    Array.Copy(singlebytes, sgzUnit.m_singleZone, MaxSinglePort);
                     sgzUnit.refreshAllPorts();
                 }
             }
@@ -183,9 +182,8 @@ namespace VAS3000.ZoneControl
                 sgzUnit = (SingleZoneUnit)this.FindName(strname);
                 if (sgzUnit != null)
                 {
-                    int col = i;
                     // Row-major numbering, e.g. rindex 2, column 3 gives 12 * 2 + 3 = 27.
-                    sgzUnit.iTag = COLMAX * rindex + col;
+                    sgzUnit.iTag = COLMAX * rindex + i;
                 }
             }
         }
