@@ -23,7 +23,7 @@ namespace VAS3000
         public delegate void updateDo();
         private DeviceScaner udpScan = new DeviceScaner();
         public static string connectIP = null;
-        private Dictionary<string, string> dictionary = new Dictionary<string, string>();
+        private Dictionary<string, string> deviceNames = new Dictionary<string, string>();
         Dictionary<string, NetCilent> clients = new Dictionary<string, NetCilent>();
         private List<byte> m_receiveData = new List<byte>();
 
@@ -57,7 +57,7 @@ namespace VAS3000
         {           
             // The reply replaces the placeholder name. The client was stored under the same
             // address, and it is closed once the name is known.
-            dictionary[ip] = Info;
+            deviceNames[ip] = Info;
             cilent.disConnect();
             dtInvoke(stopScanUpdateRefresh);
             Debug.WriteLine("udp scanList add.......ip is : " + ip);
@@ -79,9 +79,9 @@ namespace VAS3000
                 NetCilent newCilent = new NetCilent();
                 // A placeholder name goes in first, so the device is listed even if it never
                 // answers. A later reply overwrites it.
-                lock (dictionary)
+                lock (deviceNames)
                 {
-                    dictionary[rpinfo.RouterAddr] = LocalizationManager.ResourceManager.GetString("Unkown");
+                    deviceNames[rpinfo.RouterAddr] = LocalizationManager.ResourceManager.GetString("Unkown");
                     clients[rpinfo.RouterAddr] = newCilent;
                 }
                 newCilent.checkSwitch = true;
@@ -167,7 +167,7 @@ namespace VAS3000
             if (Opcode == 6 && State == 0 && length.Equals(0x58))
             {
                 string devicename = Encoding.UTF8.GetString(data, 11, 8);
-                lock (dictionary)
+                lock (deviceNames)
                     receiveInfo(devicename, ip,clients[ip]);
             }  
         }
@@ -185,9 +185,9 @@ namespace VAS3000
             NameBox.Items.Clear();
             IPBox.Items.Clear();
 
-            lock (dictionary)
+            lock (deviceNames)
             {
-                foreach (KeyValuePair<string, string> kvp in dictionary)
+                foreach (KeyValuePair<string, string> kvp in deviceNames)
                 {
                     if (!string.IsNullOrEmpty(kvp.Value) && !string.IsNullOrEmpty(kvp.Key))
                     {
