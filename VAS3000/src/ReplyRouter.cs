@@ -80,7 +80,7 @@ namespace VAS3000
             int app = f[5] * 256 + f[6], cmd = f[9] * 256 + f[10], dev = f[n - 4] * 256 + f[n - 3];
             CVASData v = CVASData.mCVASData;
             CAVS100Data b = CAVS100Data.mCAVS100Data;
-            bool bgm = app == CommandID.CMD_CODE_APP_AVS_100BGM, vas = app == 37 || app == 38;
+            bool bgm = app == CommandID.CMD_CODE_APP_AVS_100BGM, vas = app == CommandID.CMD_CODE_APP_VAS3606_R_CONT || app == CommandID.CMD_CODE_APP_VAS3606_R_EX;
             switch (cmd)
             {
                 // Device lists. A device answers the online scan with its status packet: name at
@@ -108,10 +108,10 @@ namespace VAS3000
                     goto case 0x5B;
                 case 0x5B:
                 case 0xB4:
-                    if (app == 37 || app == 38) v.iRead_recallVAS3606(f, true, app == 38);
+                    if (vas) v.iRead_recallVAS3606(f, true, app == CommandID.CMD_CODE_APP_VAS3606_R_EX);
                     else if (app == 46) v.iRead_recallDS08(f, true);
-                    else if (app == 49) v.iRead_recallAD40(f, true);
-                    else if (app == 54) v.iRead_recallPXE(f, true);
+                    else if (app == CommandID.CMD_CODE_APP_AD40) v.iRead_recallAD40(f, true);
+                    else if (app == CommandID.CMD_CODE_APP_PXE) v.iRead_recallPXE(f, true);
                     else if (bgm) b.iRead_recall100BGM(f, true);
                     else if (app == CAHData.APPID_AH1504 || app == CAHData.APPID_DS02) CAHData.mCAHData.iRead_recallAH1504(f);
                     refresh(cmd == 0xB4 ? enumCommand.DATA_ALL_DEFAULT : enumCommand.DATA_ALL_LOAD);
@@ -150,8 +150,8 @@ namespace VAS3000
 
                 // Supervision flags.
                 case 0x62:
-                    if (app == 49) v.iRead_40dSurveilance(f);
-                    else if (app == 54) v.iRead_pxeSurveilance(f);
+                    if (app == CommandID.CMD_CODE_APP_AD40) v.iRead_40dSurveilance(f);
+                    else if (app == CommandID.CMD_CODE_APP_PXE) v.iRead_pxeSurveilance(f);
                     else if (bgm) b.iRead_100BGMSurveilance(f);
                     else v.IRead_3606Surveilance(f);
                     SurveillanceLoaded?.Invoke();
@@ -163,32 +163,32 @@ namespace VAS3000
                 // DSP. Single-band EQ echoes go to the DSP windows' bus (AD40 under device 3),
                 // not while a curve is being dragged.
                 case 0x61:
-                    if (app == 49) v.iRead_AD40DspCurrentScene(f);
-                    else if (app == 54) v.iRead_PXEDspCurrentScene(f);
+                    if (app == CommandID.CMD_CODE_APP_AD40) v.iRead_AD40DspCurrentScene(f);
+                    else if (app == CommandID.CMD_CODE_APP_PXE) v.iRead_PXEDspCurrentScene(f);
                     else v.iRead_DspCurrentScene(f);
                     refresh(enumCommand.DATA_REFRESH_AUDIOPAGE);
                     break;
                 case 0x45:
                 case 0x46:
                     // The PXE has no band parser (its window shows m_PXEChanelEdit, set by the edit).
-                    if (app == 49) v.iRead_AD40DSPEQ(new List<byte>(f));
-                    else if (app != 54) v.iRead_DSPEQ(new List<byte>(f));
+                    if (app == CommandID.CMD_CODE_APP_AD40) v.iRead_AD40DSPEQ(new List<byte>(f));
+                    else if (app != CommandID.CMD_CODE_APP_PXE) v.iRead_DSPEQ(new List<byte>(f));
                     if (!VasCMD.isEQRunning)
-                        ConnectionModel.Instance.Messager.Send((int)IPAddrHead.AA_CONTROL, app == 49 ? 3 : (int)EnumDevice.DEV_MAIN, cmd, f);
+                        ConnectionModel.Instance.Messager.Send((int)IPAddrHead.AA_CONTROL, app == CommandID.CMD_CODE_APP_AD40 ? 3 : (int)EnumDevice.DEV_MAIN, cmd, f);
                     break;
                 case 0x47:
                 case 0x48: v.iRead_Compressor(new List<byte>(f)); ConnectionModel.Instance.Messager.Send(f[19] == 0 ? "DYNE" : "DYND"); refresh(enumCommand.DATA_REFRESH_AUDIOPAGE); break;
                 case 0x43: v.iRead_InputExpGate(new List<byte>(f)); refresh(enumCommand.DATA_REFRESH_AUDIOPAGE); break;
                 case 0x53:
                 case 0x54:
-                    if (app == 49) v.iRead_AD40DSPFlatEQ(new List<byte>(f));
+                    if (app == CommandID.CMD_CODE_APP_AD40) v.iRead_AD40DSPFlatEQ(new List<byte>(f));
                     else if (vas) v.iRead_DSPFlatEQ(new List<byte>(f));
                     EQFlatRead?.Invoke(app, f[11] + (cmd == 0x54 ? 5 : 0));
                     break;
                 case 0x5E: ConnectionModel.Instance.Messager.Send("DYNF"); break;
                 // Meter: the level follows the echoed tag.
                 case 0xD1:
-                    if (app == 49) v.miO40DCover.MeterNum = f[12]; else v.miOPXECover.MeterNum = f[12];
+                    if (app == CommandID.CMD_CODE_APP_AD40) v.miO40DCover.MeterNum = f[12]; else v.miOPXECover.MeterNum = f[12];
                     refresh(enumCommand.DATA_CURRENT_METER_DATA_REFRESH);
                     break;
 
@@ -244,16 +244,16 @@ namespace VAS3000
             string name = text(f, 11, 16);
             List<byte> pack = new List<byte>(f);
             List<string> faults;
-            if (app == 37)
+            if (app == CommandID.CMD_CODE_APP_VAS3606_R_CONT)
                 faults = FaultInfo.iReadFaultInfo_3606(pack).strList;
             else
             {
                 FaultInfo info = new FaultInfo();
-                if (app == 38) info.iReadFaultInfo_3606EX(pack);
-                else if (app == 39 || app == 40) info.iReadFaultInfo_RPMSeries(pack);
-                else if (app == 45) info.iReadFaultInfo_BGM(pack);
-                else if (app == 49) info.iReadFaultInfo_40D(pack);
-                else if (app == 54) info.iReadFaultInfo_PXE(pack);
+                if (app == CommandID.CMD_CODE_APP_VAS3606_R_EX) info.iReadFaultInfo_3606EX(pack);
+                else if (app == CommandID.CMD_CODE_APP_64_R2_RFM || app == CommandID.CMD_CODE_APP_64_R2_RPM) info.iReadFaultInfo_RPMSeries(pack);
+                else if (app == CommandID.CMD_CODE_APP_AVS_100BGM) info.iReadFaultInfo_BGM(pack);
+                else if (app == CommandID.CMD_CODE_APP_AD40) info.iReadFaultInfo_40D(pack);
+                else if (app == CommandID.CMD_CODE_APP_PXE) info.iReadFaultInfo_PXE(pack);
                 faults = info.strList;
             }
             CVASData.mCVASData.AddToVASDevList(name, app, dev, addr);
