@@ -82,8 +82,7 @@ namespace VAS3000.Adapter {
             }
 
             public string getDevNamID() {
-                string STR = devName + " - " + devID.ToString("X2") ;
-                return STR;
+                return devName + " - " + devID.ToString("X2") ;
             }
 
             public string getStrHexAppID() {
@@ -760,8 +759,7 @@ namespace VAS3000.Adapter {
         }
 
         public static bool isBelongVASSeries(int appid) {
-            bool result = false;
-            return result;
+            return false;
         }
 
         public void sendCMD_ACK(int appid, int devid) {
