@@ -967,10 +967,10 @@ namespace VAS3000.Adapter {
                     int LongPackageLength = arySizeWithoutPackage + 16;
                     LCommand lCmd = new LCommand(LongPackageLength, 0xA5);
                     byte[] m_FinalPackage = new byte[LongPackageLength];
-                    var cilent = new DeviceProvision { pAppID = (ushort)appID, pDeviceID = (ushort)deviceID };
+                    var provision = new DeviceProvision { pAppID = (ushort)appID, pDeviceID = (ushort)deviceID };
 
-                    lCmd.ID_Machine = cilent.pAppID;
-                    lCmd.Device_ID = cilent.pDeviceID;
+                    lCmd.ID_Machine = provision.pAppID;
+                    lCmd.Device_ID = provision.pDeviceID;
 
                     m_FinalPackage = lCmd.getPackage_withoutDataArray();
                     Array.Copy(mstimerSetData, 0, m_FinalPackage, 11, mstimerSetData.Length);
@@ -978,7 +978,7 @@ namespace VAS3000.Adapter {
 
                     CMDSender.CutInfo cutInfo = new CMDSender.CutInfo {
                         _Cilent = client,
-                        _DeviceProvision = cilent,
+                        _DeviceProvision = provision,
                         TotalLength = arySizeWithoutPackage + 16,
                         PackageCount = CDefine.gPKCount(arySizeWithoutPackage + 16),
                         CMD = 0xA5
@@ -1059,13 +1059,13 @@ namespace VAS3000.Adapter {
             int zoneLongPackLength = 0x0AA1 + 8;
             LCommand lCmd = new LCommand(zoneLongPackLength, 0x56);
             byte[] m_FinalPackage = new byte[zoneLongPackLength];
-            var cilent = new DeviceProvision { pAppID = (ushort)appID, pDeviceID = (ushort)deviceID };
-            lCmd.ID_Machine = cilent.pAppID;
-            lCmd.Device_ID = cilent.pDeviceID;
+            var provision = new DeviceProvision { pAppID = (ushort)appID, pDeviceID = (ushort)deviceID };
+            lCmd.ID_Machine = provision.pAppID;
+            lCmd.Device_ID = provision.pDeviceID;
             m_FinalPackage = lCmd.getPackage_withDataArray(zonePresetData, true);
             var cutInfo = new CMDSender.CutInfo {
                 _Cilent = client,
-                _DeviceProvision = cilent,
+                _DeviceProvision = provision,
                 TotalLength = 0xAA1 + 8,
                 PackageCount = CDefine.gPKCount(0xAA1 + 8),
                 CMD = 0x56
@@ -1599,38 +1599,38 @@ namespace VAS3000.Adapter {
         }
 
         private void CutRPM_Data(byte[] data, int AppID, int deviceID) {
-            List<byte> bgmFileData = new List<byte>();
+            List<byte> partData = new List<byte>();
             int tempCounIdx = 0;
             int packNum = 0;
             var tpVaildSize = data.Length / 450;
             while (tempCounIdx < data.Length) {
-                bgmFileData.Add(data[tempCounIdx++]);
+                partData.Add(data[tempCounIdx++]);
                 if ((tempCounIdx == (448 + 448 * packNum)) || tempCounIdx == data.Length) {
-                    CMDSender.sendCMD_LoadtoVASRPM_PartII(bgmFileData.ToArray(),
+                    CMDSender.sendCMD_LoadtoVASRPM_PartII(partData.ToArray(),
                         client,
                         new DeviceProvision { pAppID = (ushort)AppID, pDeviceID = (ushort)deviceID },
                         packNum++,
                         tpVaildSize);
-                    bgmFileData.Clear();
+                    partData.Clear();
                     System.Threading.Thread.Sleep(150);
                 }
             }
         }
 
         private void CutRPM_Names(byte[] data, int AppID, int deviceID) {
-            List<byte> bgmFileData = new List<byte>();
+            List<byte> partData = new List<byte>();
             int tempCounIdx = 0;
             int packNum = 0;
             var tpVaildSize = data.Length / 450;
             while (tempCounIdx < data.Length) {
-                bgmFileData.Add(data[tempCounIdx++]);
+                partData.Add(data[tempCounIdx++]);
                 if ((tempCounIdx == (448 + 448 * packNum)) || tempCounIdx == data.Length) {
-                    CMDSender.sendCMD_LoadtoVASRPM_PartI(bgmFileData.ToArray(),
+                    CMDSender.sendCMD_LoadtoVASRPM_PartI(partData.ToArray(),
                         client,
                         new DeviceProvision { pAppID = (ushort)AppID, pDeviceID = (ushort)deviceID },
                         packNum++,
                         tpVaildSize);
-                    bgmFileData.Clear();
+                    partData.Clear();
                     System.Threading.Thread.Sleep(150);
                 }
             }
@@ -1956,17 +1956,17 @@ namespace VAS3000.Adapter {
             if (data == null || data.Count < 20) return;
 
             int macID = data[tempCounIdx++] * 256 + data[tempCounIdx++];
-            int dataBgn = data[tempCounIdx++];
-            if (macID == 0x48) dataBgn += 5;
-            if (dataBgn < 0 || dataBgn >= m_ChanelEdit.Length) return;
+            int chindex = data[tempCounIdx++];
+            if (macID == 0x48) chindex += 5;
+            if (chindex < 0 || chindex >= m_ChanelEdit.Length) return;
             
-            byte threshold = m_ChanelEdit[dataBgn].dynLimitData.limit_threshold = data[tempCounIdx++];
-            System.Diagnostics.Debug.WriteLine("sing compressor receive  chindex -------------------   {0}  threshold  {1}",dataBgn, threshold);
-            m_ChanelEdit[dataBgn].dynLimitData.limit_attack = data[tempCounIdx++] * 100 + data[tempCounIdx++];
-            m_ChanelEdit[dataBgn].dynLimitData.limit_release = data[tempCounIdx++] * 100 + data[tempCounIdx++];
-            m_ChanelEdit[dataBgn].dynLimitData.limit_ratio = data[tempCounIdx++];
-            m_ChanelEdit[dataBgn].dynLimitData.limit_gain = data[tempCounIdx++];
-            m_ChanelEdit[dataBgn].dynLimitData.limit_bypas = data[tempCounIdx++];
+            byte threshold = m_ChanelEdit[chindex].dynLimitData.limit_threshold = data[tempCounIdx++];
+            System.Diagnostics.Debug.WriteLine("sing compressor receive  chindex -------------------   {0}  threshold  {1}",chindex, threshold);
+            m_ChanelEdit[chindex].dynLimitData.limit_attack = data[tempCounIdx++] * 100 + data[tempCounIdx++];
+            m_ChanelEdit[chindex].dynLimitData.limit_release = data[tempCounIdx++] * 100 + data[tempCounIdx++];
+            m_ChanelEdit[chindex].dynLimitData.limit_ratio = data[tempCounIdx++];
+            m_ChanelEdit[chindex].dynLimitData.limit_gain = data[tempCounIdx++];
+            m_ChanelEdit[chindex].dynLimitData.limit_bypas = data[tempCounIdx++];
         }
 
         public void iRead_DSPFlatEQ(List<byte> data) {
@@ -2201,21 +2201,21 @@ namespace VAS3000.Adapter {
         }
 
         private void CutVas3606Data(byte[] data, int AppID, int deviceID) {
-            List<byte> bgmFileData = new List<byte>();
+            List<byte> partData = new List<byte>();
             int tempCounIdx = 0;
             int packNum = 0;
 
             var tpVaildSize = data.Length / 450;
 
             while (tempCounIdx < data.Length) {
-                bgmFileData.Add(data[tempCounIdx++]);
+                partData.Add(data[tempCounIdx++]);
                 if ((tempCounIdx == (448 + 448 * packNum)) || tempCounIdx == data.Length) {
-                    CMDSender.sendCMD_LoadtoVAS3606(bgmFileData.ToArray(),
+                    CMDSender.sendCMD_LoadtoVAS3606(partData.ToArray(),
                         client,
                         new DeviceProvision { pAppID = (ushort)AppID, pDeviceID = (ushort)deviceID },
                         packNum++,
                         tpVaildSize);
-                    bgmFileData.Clear();
+                    partData.Clear();
                     System.Threading.Thread.Sleep(150);
                 }
             }
