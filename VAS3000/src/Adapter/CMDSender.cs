@@ -61,10 +61,10 @@ namespace VAS3000.Adapter
             mData[15] = (byte)(cutInfo.PackageCount);
             mData[16] = (byte)(cutInfo.PartIndex);
             // pIP must hold at least four elements. Bytes 21–24 are left at zero.
-            mData[17] = (byte)cutInfo._DeviceProvision.pIP[0];
-            mData[18] = (byte)cutInfo._DeviceProvision.pIP[1];
-            mData[19] = (byte)cutInfo._DeviceProvision.pIP[2];
-            mData[20] = (byte)cutInfo._DeviceProvision.pIP[3];
+            mData[17] = cutInfo._DeviceProvision.pIP[0];
+            mData[18] = cutInfo._DeviceProvision.pIP[1];
+            mData[19] = cutInfo._DeviceProvision.pIP[2];
+            mData[20] = cutInfo._DeviceProvision.pIP[3];
           
             // Data goes into bytes 25–494 and must be at most 470 bytes long. Bytes 495–499 are
             // written after this copy and overwrite anything longer. More than 475 bytes makes
@@ -386,8 +386,7 @@ namespace VAS3000.Adapter
             }
             cmdData[packageLength - 2] = XOR_Check; 
       
-            string Hex = UtilCover.byteToHexStr(cmdData, cmdData.Length);
-            System.Diagnostics.Debug.WriteLine("Send  " + Hex);
+            System.Diagnostics.Debug.WriteLine("Send  " + UtilCover.byteToHexStr(cmdData, cmdData.Length));
 
             if (mClient != null)
             {
