@@ -687,25 +687,23 @@ namespace VAS3000.Adapter
 
         public int getNormalAckTimeNum(int fbNum)
         {
-            int fba = fbNum;
+            int ackNum = fbNum;
             int diffValue = 0;
-            int idValue;
-            // The return value lands in num and the out value in idValue, so here num is the
-            // offset and idValue is offset / 256.
-            int num = devIDDiffNum(out idValue);
+            int diffNum;
+            int devIDOffset = devIDDiffNum(out diffNum);
             // While the offset is below 256 the count stays fbNum. From 256 up it grows by 1 while
             // offset / 256 is below 9, and by 2 after that. With offset 1024 (quotient 4), fbNum 4
             // gives 5.
-            if (num >= MAX_TIME)
+            if (devIDOffset >= MAX_TIME)
             {
-                diffValue = idValue;
+                diffValue = diffNum;
                 if (diffValue < 9)
-                    fba = fbNum + 1;
+                    ackNum = fbNum + 1;
                 else
-                    fba = fbNum + 2;
+                    ackNum = fbNum + 2;
             }
-            Debug.WriteLine("-----------------------------------ack  " + fba);
-            return fba;
+            Debug.WriteLine("-----------------------------------ack  " + ackNum);
+            return ackNum;
         }
 
         /// <summary>
@@ -788,24 +786,24 @@ namespace VAS3000.Adapter
 
         public int getSpecialRecall(int fbNum)
         {
-            int fba = fbNum + 1;
+            int ackNum = fbNum + 1;
             int diffValue = 0;
-            int idValue;
+            int diffNum;
             // Same order as getNormalAckTimeNum. An offset below 256 gives fbNum + 1. Otherwise
             // the result is fbNum + quotient + 1 while the quotient is below 9, and fbNum +
             // quotient + 3 after that. With fbNum 10, offset 1024 gives 15 and offset 2560 gives
             // 23.
-            int num = devIDDiffNum(out idValue);
-            if (num >= MAX_TIME)
+            int devIDOffset = devIDDiffNum(out diffNum);
+            if (devIDOffset >= MAX_TIME)
             {
-                diffValue = idValue;
+                diffValue = diffNum;
                 if (diffValue < 9)
-                    fba = fbNum + (diffValue + 1);
+                    ackNum = fbNum + (diffValue + 1);
                 else
-                    fba = fbNum + diffValue + 3;
+                    ackNum = fbNum + diffValue + 3;
             }
-            Debug.WriteLine("----------------------------------------get special ack timer number is  " + fba);
-            return fba;
+            Debug.WriteLine("----------------------------------------get special ack timer number is  " + ackNum);
+            return ackNum;
         }
 
         public string getStrDevID(int index)
