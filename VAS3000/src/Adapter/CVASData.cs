@@ -1933,15 +1933,15 @@ namespace VAS3000.Adapter
             int row_chIndex = getDifferenceValue(rowIndex);
             int col_chIndex = getDifferenceValue(colIndex);
 
-            int s = status == true ? 1 : 0;
+            int connectFlag = status == true ? 1 : 0;
 
             // The name tables are 0-based, so the 1-based positions drop by one here.
-            string strTxName = LocalRxNames[RxDev.DeviceID][row_chIndex-1];
-            string strRxName = LocalTxNames[TxDev.DeviceID][col_chIndex - 1];
+            string rxChannelName = LocalRxNames[RxDev.DeviceID][row_chIndex-1];
+            string txChannelName = LocalTxNames[TxDev.DeviceID][col_chIndex - 1];
             int AppID = RxDev.APPID;
 
-            Debug.WriteLine($"here...將 Rx {RxDev.deviceName}的{strTxName} 連接到 " +
-                $"{TxDev.deviceName} 的 {strRxName}"+$"rowchannel index  {row_chIndex}");
+            Debug.WriteLine($"here...將 Rx {RxDev.deviceName}的{rxChannelName} 連接到 " +
+                $"{TxDev.deviceName} 的 {txChannelName}"+$"rowchannel index  {row_chIndex}");
 
             // Layout: [0] 1-based receive channel, [1] 1 to connect or 0 to disconnect, [2..17]
             // sending channel name, [18..49] sending device name.
@@ -1949,9 +1949,9 @@ namespace VAS3000.Adapter
             Array.Clear(data, 0, 50);
 
             data[0] = (byte)row_chIndex;
-            data[1] = (byte)s;
+            data[1] = (byte)connectFlag;
 
-            byte[] nameBytes = UtilCover.stringToBytes(strRxName.Trim(), 16);
+            byte[] nameBytes = UtilCover.stringToBytes(txChannelName.Trim(), 16);
             Array.Copy(nameBytes, 0, data, 2, nameBytes.Length);
 
             byte[] DevNamBytes = UtilCover.stringToBytes(TxDev.deviceName.Trim(), 32);
