@@ -2564,9 +2564,9 @@ namespace VAS3000.Adapter
             if (data.Count < 20)
                 return;
             int i = 9;
-            int j = data[i++] * MAX_TIME + data[i++];
+            int cmdCode = data[i++] * MAX_TIME + data[i++];
             int chindex = data[i++];
-            if (j == 72)
+            if (cmdCode == 72)
                 chindex += 5;
             if (chindex >= m_ChanelEdit.Length)
                 return;
@@ -2806,9 +2806,9 @@ namespace VAS3000.Adapter
             if (data.Count < 55)
                 return;
             int i = 9;
-            int j = data[i++] * MAX_TIME + data[i++];
+            int cmdCode = data[i++] * MAX_TIME + data[i++];
             int chIndex = data[i++];
-            if (j == 84)
+            if (cmdCode == 84)
                 chIndex += 5;
             if (chIndex >= m_ChanelEdit.Length)
                 return;
@@ -2845,7 +2845,7 @@ namespace VAS3000.Adapter
             if (data.Count < 73)
                 return;
             int i = 9;
-            int j = data[i++] * MAX_TIME + data[i++];
+            int cmdCode = data[i++] * MAX_TIME + data[i++];
             // skip chanel index
             int chIndex = data[i++];
 
@@ -2882,10 +2882,10 @@ namespace VAS3000.Adapter
             if (data.Count < 20)
                 return;
             int i = 9;
-            int j = data[i++] * MAX_TIME + data[i++];
+            int cmdCode = data[i++] * MAX_TIME + data[i++];
             int chIndex = data[i++];
             int eqIndex = data[i++];
-            if (j == 70)
+            if (cmdCode == 70)
                 chIndex += 5;
             if (chIndex >= m_ChanelEdit.Length || eqIndex >= 10)
                 return;
@@ -2916,7 +2916,7 @@ namespace VAS3000.Adapter
             if (data.Count < 20)
                 return;
             int i = 9;
-            int j = data[i++] * MAX_TIME + data[i++];
+            int cmdCode = data[i++] * MAX_TIME + data[i++];
             int chIndex = data[i++];
             int eqIndex = data[i++];
             if (eqIndex >= 10)
@@ -2961,7 +2961,7 @@ namespace VAS3000.Adapter
             if (data.Count < 19)
                 return;
             int i = 9;
-            int j = data[i++] * MAX_TIME + data[i++];
+            int cmdCode = data[i++] * MAX_TIME + data[i++];
             int chIndex = data[i++];
             if (chIndex >= m_ChanelEdit.Length)
                 return;
