@@ -725,10 +725,10 @@ namespace VAS3000.Adapter
                 package[count++] = (byte)(m_ChanelEdit[ss].gateExpData.limit_attack % 100);
                 package[count++] = (byte)(m_ChanelEdit[ss].gateExpData.limit_release / 100);
                 package[count++] = (byte)(m_ChanelEdit[ss].gateExpData.limit_release % 100);
-                package[count++] = (byte)m_ChanelEdit[ss].gateExpData.limit_ratio;
-                package[count++] = (byte)m_ChanelEdit[ss].gateExpData.limit_bypas;
+                package[count++] = m_ChanelEdit[ss].gateExpData.limit_ratio;
+                package[count++] = m_ChanelEdit[ss].gateExpData.limit_bypas;
 
-                package[count++] = (byte)m_ChanelEdit[ss].eqAll_bypas;
+                package[count++] = m_ChanelEdit[ss].eqAll_bypas;
 
                 string cc = UtilCover.byteToHexStr(package, count - 7, count);
                 Debug.WriteLine("data " + cc);
@@ -2499,9 +2499,9 @@ namespace VAS3000.Adapter
                 bData[3] = (byte)(m_ChanelEdit[chindex].dynLimitData.limit_attack % 100);
                 bData[4] = (byte)(m_ChanelEdit[chindex].dynLimitData.limit_release / 100);
                 bData[5] = (byte)(m_ChanelEdit[chindex].dynLimitData.limit_release % 100);
-                bData[6] = (byte)m_ChanelEdit[chindex].dynLimitData.limit_ratio;
-                bData[7] = (byte)m_ChanelEdit[chindex].dynLimitData.limit_gain;
-                bData[8] = (byte)m_ChanelEdit[chindex].dynLimitData.limit_bypas;
+                bData[6] = m_ChanelEdit[chindex].dynLimitData.limit_ratio;
+                bData[7] = m_ChanelEdit[chindex].dynLimitData.limit_gain;
+                bData[8] = m_ChanelEdit[chindex].dynLimitData.limit_bypas;
                 CMDSender.sendCMD_ChanelDYN(bData, chindex < 5 ? 0 : 1, client, appid, devid);
                 isReady = false;
             }
@@ -2717,7 +2717,7 @@ namespace VAS3000.Adapter
                 m_40DChanelEdit.m_eqEdit[j].eq_Filterindex = kByte;
                 // Gain is stored as 72 minus the received byte, the reverse of
                 // sendCMD_40DChannelEQ. 36 maps to itself.
-                m_40DChanelEdit.m_eqEdit[j].eq_gainindex = (byte)(72 - (int)data[count++]);
+                m_40DChanelEdit.m_eqEdit[j].eq_gainindex = (byte)(72 - data[count++]);
                 m_40DChanelEdit.m_eqEdit[j].eq_qfactorindex = data[count++];
                 // Frequency index arrives as high * 100 + low.
                 temp = data[count++] * 100 + data[count++];
@@ -2780,7 +2780,7 @@ namespace VAS3000.Adapter
                     }
                 }
                 m_PXEChanelEdit.m_eqEdit[j].eq_Filterindex = kByte;
-                m_PXEChanelEdit.m_eqEdit[j].eq_gainindex = (byte)(72 - (int)data[count++]);
+                m_PXEChanelEdit.m_eqEdit[j].eq_gainindex = (byte)(72 - data[count++]);
                 m_PXEChanelEdit.m_eqEdit[j].eq_qfactorindex = data[count++];
                 temp = data[count++] * 100 + data[count++];
                 m_PXEChanelEdit.m_eqEdit[j].eq_freqindex = CUlitity.limitFreq(temp);
@@ -3250,8 +3250,8 @@ namespace VAS3000.Adapter
                 Array.Copy(data, 0, tmpdata, 11, data.Length);
                 tmpdata[iLenth - 4] = (byte)(deviceID / 256);
                 tmpdata[iLenth - 3] = (byte)(deviceID % 256);
-                tmpdata[iLenth - 2] = (byte)(0x55);
-                tmpdata[iLenth - 1] = (byte)(0x40);
+                tmpdata[iLenth - 2] = 0x55;
+                tmpdata[iLenth - 1] = 0x40;
                 CMDSender.CutInfo cutInfo = new CMDSender.CutInfo()
                 {
                     _Cilent = client,
