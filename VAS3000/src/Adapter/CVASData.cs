@@ -730,8 +730,7 @@ namespace VAS3000.Adapter
 
                 package[count++] = m_ChanelEdit[ss].eqAll_bypas;
 
-                string cc = UtilCover.byteToHexStr(package, count - 7, count);
-                Debug.WriteLine("data " + cc);
+                Debug.WriteLine("data " + UtilCover.byteToHexStr(package, count - 7, count));
                 for (int i = 8; i < 10; i++)
                 {
                     kByte = m_ChanelEdit[ss].m_eqEdit[i].eq_Filterindex;
@@ -1214,7 +1213,7 @@ namespace VAS3000.Adapter
         private void SendCutData(byte[] data, int index, CMDSender.CutInfo cutInfo)
         {
 
-            if(!CutDataPairs.TryGetValue(cutInfo.CMD,out List<List<byte>> oottt))
+            if(!CutDataPairs.TryGetValue(cutInfo.CMD,out _))
             {
                 CutDataPairs.Add(cutInfo.CMD, new List<List<byte>>());
             }
@@ -2000,8 +1999,7 @@ namespace VAS3000.Adapter
 
             for (int i = 0; i < 5; i++)
             {
-                string cc = UtilCover.byteToHexStr(data, count, count + 7);
-                Debug.WriteLine("data " + cc);
+                Debug.WriteLine("data " + UtilCover.byteToHexStr(data, count, count + 7));
 
                 m_ChanelEdit[i].invert = data[count++];
                 m_ChanelEdit[i].gateExpData.limit_threshold = data[count++];
@@ -2284,8 +2282,7 @@ namespace VAS3000.Adapter
                 tempEq.TypeFilter = filterIndex + 1;
             else
             {
-                XoverType temp = (XoverType)filterIndex;
-                filterIndex = FFTConstaint.getFilterWithType(temp);
+                filterIndex = FFTConstaint.getFilterWithType((XoverType)filterIndex);
                 tempEq.TypeFilter = filterIndex;
             }
 
@@ -2320,8 +2317,7 @@ namespace VAS3000.Adapter
                 tempEq.TypeFilter = filterIndex + 1;
             else
             {
-                XoverType temp = (XoverType)filterIndex;
-                filterIndex = FFTConstaint.getFilterWithType(temp);
+                filterIndex = FFTConstaint.getFilterWithType((XoverType)filterIndex);
                 tempEq.TypeFilter = filterIndex;
             }
 
@@ -2353,8 +2349,7 @@ namespace VAS3000.Adapter
                 tempEq.TypeFilter = filterIndex + 1;
             else
             {
-                XoverType temp = (XoverType)filterIndex;
-                filterIndex = FFTConstaint.getFilterWithType(temp);
+                filterIndex = FFTConstaint.getFilterWithType((XoverType)filterIndex);
                 tempEq.TypeFilter = filterIndex;
             }
 
@@ -2381,8 +2376,7 @@ namespace VAS3000.Adapter
                 tempEq.TypeFilter = filterIndex + 1;
             else
             {
-                XoverType temp = (XoverType)filterIndex;
-                filterIndex = FFTConstaint.getFilterWithType(temp);
+                filterIndex = FFTConstaint.getFilterWithType((XoverType)filterIndex);
                 tempEq.TypeFilter = filterIndex;
             }
 
@@ -2414,8 +2408,7 @@ namespace VAS3000.Adapter
                 tempEq.TypeFilter = filterIndex + 1;
             else
             {
-                XoverType temp = (XoverType)filterIndex;
-                filterIndex = FFTConstaint.getFilterWithType(temp);
+                filterIndex = FFTConstaint.getFilterWithType((XoverType)filterIndex);
                 tempEq.TypeFilter = filterIndex;
             }
 
@@ -2442,8 +2435,7 @@ namespace VAS3000.Adapter
                 tempEq.TypeFilter = filterIndex + 1;
             else
             {
-                XoverType temp = (XoverType)filterIndex;
-                filterIndex = FFTConstaint.getFilterWithType(temp);
+                filterIndex = FFTConstaint.getFilterWithType((XoverType)filterIndex);
                 tempEq.TypeFilter = filterIndex;
             }
 
@@ -2453,8 +2445,7 @@ namespace VAS3000.Adapter
 
         public static bool isBelongVASSeries(int appid)
         {
-            bool isbelong = false;
-            return isbelong;
+            return false;
         }
         public void sendCMD_ACK(int appid, int devid)
         {
@@ -3415,8 +3406,7 @@ namespace VAS3000.Adapter
 
             public string getDevNamID()
             {
-                string temp = devName + " - " + devID.ToString("X2");
-                return temp;
+                return devName + " - " + devID.ToString("X2");
             }
 
             public string getStrHexAppID()
