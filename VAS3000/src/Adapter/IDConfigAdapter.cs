@@ -27,8 +27,8 @@ namespace VAS3000.Adapter
     /// <summary>
     /// The sub-device IDs behind DeviceIdConfigWindow. Save sends the whole assignment to the main
     /// unit (app 37, device 256) in one frame: count, then per device app ID, old and new device
-    /// ID (two bytes each, big-endian). The command code is not known from the code; 0xA2, beside
-    /// the 0xA3 request of the main unit's device list, is assumed.
+    /// ID (two bytes each, big-endian). The command code 0xA2, beside the 0xA3 request of the
+    /// main unit's device list, is assumed.
     /// </summary>
     public class IDConfigAdapter
     {
