@@ -73,7 +73,7 @@ namespace VAS3000.Adapter
         public string gMachinType()
         {
             string mType = string.Empty;
-            switch ((int)appID)
+            switch (appID)
             {
                 case 37:
                     mType = "AVS-906";
@@ -549,7 +549,6 @@ namespace VAS3000.Adapter
         /// </summary>
         public  void getFaultStringList3()
         {
-            int i = 0;
             strList.Clear();
             if (f_spLineToEFault > 0) strList.Add(LocalizationXamlManager.GetString(SpLineToEarth));
 
@@ -601,7 +600,6 @@ namespace VAS3000.Adapter
         /// </summary>
         public  void getFaultStringListRPM()
         {
-            int i = 0;
             strList.Clear();
             if (f_msg_fault > 0)
             {
@@ -633,7 +631,6 @@ namespace VAS3000.Adapter
         /// </summary>
         public  void getFaultStringListRFM()
         {
-            int i = 0;
             strList.Clear();
             if (f_spLineToEFault > 0) strList.Add(LocalizationXamlManager.GetString(SpLineToEarth));
 
@@ -708,7 +705,7 @@ namespace VAS3000.Adapter
                     // range. A record with a different appID, or an inactive one, is not skipped
                     // past, so the next header is read from the byte right after this one's
                     // header.
-                    if (faultInfo.appID == 37 && faultInfo.devMsgActiveFlag > 0 && index + 42 <= Pack.Count)
+                    if (faultInfo.appID == CommandID.CMD_CODE_APP_VAS3606_R_CONT && faultInfo.devMsgActiveFlag > 0 && index + 42 <= Pack.Count)
                     {
                         faultInfo.f_spLineToEFault = Pack[index++];
                         for (i = 0; i < 6; i++)
@@ -744,8 +741,8 @@ namespace VAS3000.Adapter
                         // One byte holds two flags. The low nibble means the log count is full,
                         // the high nibble means the error count is full. For example, 0x10 sets
                         // only the error flag and 0x03 sets only the log flag.
-                        byte tt = Pack[index++];
-                        if ((tt & 0x0F) != 0)
+                        byte fullFlags = Pack[index++];
+                        if ((fullFlags & 0x0F) != 0)
                         {
                             faultInfo.f_lognumFullFault = 1;
                         }
@@ -753,7 +750,7 @@ namespace VAS3000.Adapter
                         {
                             faultInfo.f_lognumFullFault = 0;
                         }
-                        if ((tt & 0xF0) != 0)
+                        if ((fullFlags & 0xF0) != 0)
                         {
                             faultInfo.f_errorNumFullFault = 1;
                         }
@@ -821,8 +818,8 @@ namespace VAS3000.Adapter
                     f_fanFault = Pack[index++];
                     f_dcsupplyFault = Pack[index++];
                     f_batteryFault = Pack[index++];
-                    byte tt = Pack[index++];
-                    if ((tt & 0x0F) != 0)
+                    byte fullFlags = Pack[index++];
+                    if ((fullFlags & 0x0F) != 0)
                     {
                         f_lognumFullFault = 1;
                     }
@@ -830,7 +827,7 @@ namespace VAS3000.Adapter
                     {
                         f_lognumFullFault = 0;
                     }
-                    if ((tt & 0xF0) != 0)
+                    if ((fullFlags & 0xF0) != 0)
                     {
                         f_errorNumFullFault = 1;
                     }
@@ -894,8 +891,8 @@ namespace VAS3000.Adapter
                     f_fanFault = Pack[index++];
                     f_dcsupplyFault = Pack[index++];
                     f_batteryFault = Pack[index++];
-                    byte tt = Pack[index++];
-                    if ((tt & 0x0F) != 0)
+                    byte fullFlags = Pack[index++];
+                    if ((fullFlags & 0x0F) != 0)
                     {
                         f_lognumFullFault = 1;
                     }
@@ -903,7 +900,7 @@ namespace VAS3000.Adapter
                     {
                         f_lognumFullFault = 0;
                     }
-                    if ((tt & 0xF0) != 0)
+                    if ((fullFlags & 0xF0) != 0)
                     {
                         f_errorNumFullFault = 1;
                     }
@@ -993,8 +990,8 @@ namespace VAS3000.Adapter
                     f_fanFault = Pack[index++];
                     f_dcsupplyFault = Pack[index++];
                     f_batteryFault = Pack[index++];
-                    byte tt = Pack[index++];
-                    if ((tt & 0x0F) != 0)
+                    byte fullFlags = Pack[index++];
+                    if ((fullFlags & 0x0F) != 0)
                     {
                         f_lognumFullFault = 1;
                     }
@@ -1002,7 +999,7 @@ namespace VAS3000.Adapter
                     {
                         f_lognumFullFault = 0;
                     }
-                    if ((tt & 0xF0) != 0)
+                    if ((fullFlags & 0xF0) != 0)
                     {
                         f_errorNumFullFault = 1;
                     }
@@ -1028,7 +1025,6 @@ namespace VAS3000.Adapter
         {
             int i = 0;
             //MEntityPackage+faultStates 最少42字节   11+31
-            int num = 11;
             // 42 bytes is the minimum packet, so the 5 header bytes ending at 31 are in range.
             if (Pack.Count >= (11 + 31))
             {
@@ -1072,8 +1068,8 @@ namespace VAS3000.Adapter
                     f_fanFault = Pack[index++];
                     f_dcsupplyFault = Pack[index++];
                     f_batteryFault = Pack[index++];
-                    byte tt = Pack[index++];
-                    if ((tt & 0x0F) != 0)
+                    byte fullFlags = Pack[index++];
+                    if ((fullFlags & 0x0F) != 0)
                     {
                         f_lognumFullFault = 1;
                     }
@@ -1081,7 +1077,7 @@ namespace VAS3000.Adapter
                     {
                         f_lognumFullFault = 0;
                     }
-                    if ((tt & 0xF0) != 0)
+                    if ((fullFlags & 0xF0) != 0)
                     {
                         f_errorNumFullFault = 1;
                     }
