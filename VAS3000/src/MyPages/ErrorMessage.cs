@@ -371,8 +371,7 @@ namespace VAS3000.MyPages
             else if (mpos >= FLATG + 14 && mpos <= FLATG+ 24)
             {
                 int index =   mpos - 14 - FLATG;
-                 string  str2 = string.Format("{0}" , STR_NoteI(index, apid));
-                 str = str2;
+                str = string.Format("{0}" , STR_NoteI(index, apid));
                 Debug.WriteLine("comfatl stre is {0}" , str);
             }
 
@@ -391,8 +390,7 @@ namespace VAS3000.MyPages
             {
                 int index = mpos <= 43 ? mpos - 37 : mpos - 37 - FLATG;
               
-                  string  str2 = string.Format("{0}", STR_NoteII(index, apid));
-                str = str2;
+                str = string.Format("{0}", STR_NoteII(index, apid));
             }
             else if (mpos == 44 || mpos == FLATG + 44)
             {
@@ -462,28 +460,28 @@ namespace VAS3000.MyPages
 
             if ((mv >= 2 && mv <= 13) || (mv >= 16+ 1 && mv <= 28))
             {
-                int apiIndex = 0;
+                int lineNumber = 0;
                 if (mv >= 2 && mv <= 7)
                 {
-                    apiIndex = mv - 1;
+                    lineNumber = mv - 1;
                 }
                     
                 else if (mv >= 8 && mv <= 13)
                 {
-                    apiIndex = mv - 7;
+                    lineNumber = mv - 7;
                 }
                     
                 else if (mv >= 16+1 && mv <= 22)
                 {
-                    apiIndex = mv - 16;
+                    lineNumber = mv - 16;
                 }
                     
                 else if (mv >= 23 && mv <= 28)
                 {
-                    apiIndex = mv - 22;
+                    lineNumber = mv - 22;
                 }
                     
-                strErrNote = string.Format(strErrNote, apiIndex);
+                strErrNote = string.Format(strErrNote, lineNumber);
             }
                
             return strErrNote;
