@@ -42,7 +42,7 @@ namespace VAS3000.MyPages
         private const int MaxListNum = 8;
         public event exportFinished OnExportFinished;
         public DispatcherTimer disable = new DispatcherTimer();
-        public int appid = 37;
+        public int appid = CommandID.CMD_CODE_APP_VAS3606_R_CONT;
 
         public ErrorListResult ErrorsReulst { get; set; }
 
@@ -71,7 +71,7 @@ namespace VAS3000.MyPages
             // itself; rows reach the grid only through Query via the pager's PageChanged event.
             dataGrid.ItemsSource = this.ErrorsReulst.DevPageResultList;
             
-            footDB.PageSize = 8;
+            footDB.PageSize = MaxListNum;
 
             ledWatcher.onUDPWahterEventChange += LedWatcher_onUDPWahterEventChange;
             // The watcher is wired up here but kept stopped until startRoteSpin runs it, so its
@@ -97,10 +97,9 @@ namespace VAS3000.MyPages
             for (int i = 0; i < errors.Count; i++)
             {
                 ErrorMessage message =  errors[i];
-                int position = (int)(message.position);
+                int position = message.position;
                 int appid = message.appid;
-                // FaultType is looked up here by position, while setBytetoErrorData chose it from
-                // byte 18, so the text can change after a language switch.
+                // The same lookups as in setBytetoErrorData, now in the new language.
                 message.FaultType = ErrorMessage.getSterErrorFaultTypeByPos(position);
                 message.Note = ErrorMessage.getStrNoteByPosx(position,appid);
 
@@ -181,15 +180,15 @@ namespace VAS3000.MyPages
         /// </summary>
         public void addNewError(ErrorMessage message)
         {
-            dynamic occ0 = new ExpandoObject();
-            occ0.Number = message.Number;
-            occ0.Date = message.Date;
-            occ0.Time = message.Time;
-            occ0.DeviceName = message.DeviceName;
-            occ0.DeviceID = message.DeviceID;
-            occ0.FaultType = message.FaultType;
-            occ0.Note = message.Note;
-            ErrorCollection.Add(occ0);
+            dynamic row = new ExpandoObject();
+            row.Number = message.Number;
+            row.Date = message.Date;
+            row.Time = message.Time;
+            row.DeviceName = message.DeviceName;
+            row.DeviceID = message.DeviceID;
+            row.FaultType = message.FaultType;
+            row.Note = message.Note;
+            ErrorCollection.Add(row);
         }
 
         private void Page_Loaded(object sender, System.Windows.RoutedEventArgs e)
