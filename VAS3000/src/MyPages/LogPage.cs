@@ -75,7 +75,7 @@ namespace VAS3000.MyPages
             // LogCollection is never bound to the grid directly.
             logDataGrid.ItemsSource = LogsReulst.DevPageResultList;
             // 底部列表：每页8条
-            footDB.PageSize = 8;
+            footDB.PageSize = MaxListNum;
 
             initSaveDlg();
 
@@ -186,7 +186,7 @@ namespace VAS3000.MyPages
 
             disable.Start();
 
-            CVASData.mCVASData.sendLogFromDevice(37, deviceId);
+            CVASData.mCVASData.sendLogFromDevice(CommandID.CMD_CODE_APP_VAS3606_R_CONT, deviceId);
 
             if (isFirstLoaded)
             {
@@ -364,7 +364,7 @@ namespace VAS3000.MyPages
             disable.Start();
 
 
-            CVASData.mCVASData.sendLogFromDevice(37, deviceId);
+            CVASData.mCVASData.sendLogFromDevice(CommandID.CMD_CODE_APP_VAS3606_R_CONT, deviceId);
             this.roteSpin.Visibility = System.Windows.Visibility.Visible;
             ledWatcher.runWahter();
         }
@@ -379,7 +379,7 @@ namespace VAS3000.MyPages
             {
                 // Only the request is sent here. The display is emptied in clearFinished when the
                 // device answers.
-                CVASData.mCVASData.sendClearLog(37, deviceId);
+                CVASData.mCVASData.sendClearLog(CommandID.CMD_CODE_APP_VAS3606_R_CONT, deviceId);
                 this.roteSpin.Visibility = System.Windows.Visibility.Visible;
                 ledWatcher.runWahter();
             }
@@ -397,7 +397,7 @@ namespace VAS3000.MyPages
             updateTheStatusOfFootBart();
             // After the device reports the log cleared, it is read again so the page shows what
             // remains.
-            CVASData.mCVASData.sendLogFromDevice(37, deviceId);
+            CVASData.mCVASData.sendLogFromDevice(CommandID.CMD_CODE_APP_VAS3606_R_CONT, deviceId);
         }
 
         public delegate void exportFinished();
