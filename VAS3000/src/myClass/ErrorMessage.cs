@@ -52,10 +52,10 @@ namespace VAS3000.myClass
         {
             this.Number = (number+1).ToString().PadLeft(4, '0');
             int year = CDataChanger.BytesToInt16(data, 0);
-            int mon = (int)data[2];
-            int day = (int)data[3];
-            int hour = (int)data[4];
-            int min = (int)data[5];
+            int mon = data[2];
+            int day = data[3];
+            int hour = data[4];
+            int min = data[5];
             // The parts of the date and time are not zero-padded and seconds are always "00", so
             // for example 2023, 4 and 5 give " 2023/4/5" with a leading space.
             this.Date =" "+ year +"/" + mon + "/" + day;
@@ -86,10 +86,10 @@ namespace VAS3000.myClass
                     break;
             }
 
-            this.position = (int)data[22];
+            this.position = data[22];
             this.appid = data[21];
             // Note is set only when the app id is 37; for any other app id it stays null.
-            if (data[21] == 37)
+            if (data[21] == CommandID.CMD_CODE_APP_VAS3606_R_CONT)
             {
                 switch ((AVS906_ERRPAGEPOS)this.position)
                 {
@@ -131,9 +131,9 @@ namespace VAS3000.myClass
         /// Despite its name, the argument is the fault type code 1 to 4 that setBytetoErrorData
         /// reads from byte 18, and any other value maps to the "nothing" text.
         /// </summary>
-        internal static string getSterErrorFaultTypeByPos(int position)
+        internal static string getSterErrorFaultTypeByPos(int faultType)
         {
-            switch (position)
+            switch (faultType)
             {
                 case 0x01:
                     return ErrorControlResource.getString("EF_ERROR1");
