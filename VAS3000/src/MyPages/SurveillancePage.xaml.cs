@@ -195,13 +195,13 @@ namespace VAS3000.MyPages
         {
             // The 32-byte name fields are trimmed; the 16-byte fields are used as read, with no
             // trim.
-            String str = UtilCover.bytesToString(CVASData.mCVASData.m_Vas3606Cover.m_DeviceName, 32).Trim();
+            String str_vas3606 = UtilCover.bytesToString(CVASData.mCVASData.m_Vas3606Cover.m_DeviceName, 32).Trim();
             String str_ex = UtilCover.bytesToString(CVASData.mCVASData.m_Vas3606Cover.m_DeviceName_EX, 32).Trim();
             String str_control2 = UtilCover.bytesToString(CAHData.mCAHData.m_AH1504Cover.m_DeviceName_AH, 32).Trim();
             String str_re64rpm = UtilCover.bytesToString(CVASData.mCVASData.m_RPMCover.m_DeviceName, 16);
 
-            //64RFM
-            String str_64Rfm = UtilCover.bytesToString(CVASData.mCVASData.m_RVC100D.m_DeviceName, 16);
+            //RVC100D
+            String str_rvc100d = UtilCover.bytesToString(CVASData.mCVASData.m_RVC100D.m_DeviceName, 16);
             String str_dss808 = UtilCover.bytesToString(CVASData.mCVASData.m_DSS808Cover.m_DeviceName, 16);
             String str_audiocont = UtilCover.bytesToString(CAHData.mCAHData.m_DSS202Cover.m_DeviceName, 32).Trim();
             String str_bgmstation = UtilCover.bytesToString(CAVS100Data.mCAVS100Data.m_Avs_100BGM.m_DeviceName, 16);
@@ -220,15 +220,15 @@ namespace VAS3000.MyPages
                 CVASData.mCVASData.m_devidRefresh = deviceModule.devID;
 
                 if (deviceModule.appID == CommandID.CMD_CODE_APP_VAS3606_R_CONT)
-                    deviceModule.edTitle.Text = str;
+                    deviceModule.edTitle.Text = str_vas3606;
 
                 else if (deviceModule.appID == CommandID.CMD_CODE_APP_VAS3606_R_EX)
                     deviceModule.edTitle.Text = str_ex;
 
                 else if (deviceModule.appID == 44)//For AH1504
                     deviceModule.edTitle.Text = str_control2;
-                else if (deviceModule.appID == 41)//For 64RFM
-                    deviceModule.edTitle.Text = str_64Rfm;
+                else if (deviceModule.appID == 41)//For RVC100D
+                    deviceModule.edTitle.Text = str_rvc100d;
                 else if (deviceModule.appID == CommandID.CMD_CODE_APP_AVS_100BGM)//For BGM station
                     deviceModule.edTitle.Text = str_bgmstation;
                 else if (deviceModule.appID == 46)//For DSS808
@@ -252,7 +252,7 @@ namespace VAS3000.MyPages
         /// </summary>
         public void refreshDevList(List<ScanDeviceInfo> devs)
         {
-            int num = 0;
+            int index = 0;
             // The device at the stored position keeps its selection; gone, nothing is selected.
             NewDeviceModule selected = CDefine.modelSelindex >= 0 && CDefine.modelSelindex < this.devListPanel.Children.Count ? (NewDeviceModule)this.devListPanel.Children[CDefine.modelSelindex] : null;
             if (selected != null)
@@ -272,14 +272,14 @@ namespace VAS3000.MyPages
                         devID = info.DeviceID
                     };
 
-                    device.iTag = num;
+                    device.iTag = index;
                     if (selected != null && selected.appID == info.MachineID && selected.devID == info.DeviceID)
-                        CDefine.modelSelindex = num;
+                        CDefine.modelSelindex = index;
                     device.DevAddr = info.DeviceID.ToString("x2");
 
                     device.onclickEvent += new NewDeviceModule.onClick(this.deviceClick);
                     this.devListPanel.Children.Add(device);
-                    num++;
+                    index++;
                 }
             }
             // Refreshes the title of whichever position modelSelindex names in the new list.
