@@ -225,7 +225,7 @@ namespace VAS3000.MyPages
                 else if (deviceModule.appID == CommandID.CMD_CODE_APP_VAS3606_R_EX)
                     deviceModule.edTitle.Text = str_ex;
 
-                else if (deviceModule.appID == 44)//For AH1504
+                else if (deviceModule.appID == CAHData.APPID_AH1504)//For AH1504
                     deviceModule.edTitle.Text = str_control2;
                 else if (deviceModule.appID == 41)//For RVC100D
                     deviceModule.edTitle.Text = str_rvc100d;
@@ -233,7 +233,7 @@ namespace VAS3000.MyPages
                     deviceModule.edTitle.Text = str_bgmstation;
                 else if (deviceModule.appID == 46)//For DSS808
                     deviceModule.edTitle.Text = str_dss808;
-                else if (deviceModule.appID == 48)//For Audio Controller
+                else if (deviceModule.appID == CAHData.APPID_DS02)//For Audio Controller
                     deviceModule.edTitle.Text = str_audiocont;
                 else if (deviceModule.appID == CommandID.CMD_CODE_APP_AD40)
                     deviceModule.edTitle.Text = str_ad40;
