@@ -481,16 +481,16 @@ namespace VAS3000.MyPages
         {
                 // Name buffers differ per model, 32 or 16 bytes. Only some of them are trimmed, so
                 // the untrimmed ones may keep trailing padding in the title.
-                string DeviceName1 = UtilCover.bytesToString(CVASData.mCVASData.m_Vas3606Cover.m_DeviceName, 32).Trim();
-                string DeviceName2 = UtilCover.bytesToString(CVASData.mCVASData.m_Vas3606Cover.m_DeviceName_EX, 32).Trim();
+                string DeviceNameVAS = UtilCover.bytesToString(CVASData.mCVASData.m_Vas3606Cover.m_DeviceName, 32).Trim();
+                string DeviceNameVASEx = UtilCover.bytesToString(CVASData.mCVASData.m_Vas3606Cover.m_DeviceName_EX, 32).Trim();
                 string DeviceNameAH = UtilCover.bytesToString(CAHData.mCAHData.m_AH1504Cover.m_DeviceName_AH, 32).Trim();
-                string DeviceName3 = UtilCover.bytesToString(CVASData.mCVASData.m_RPMCover.m_DeviceName, 16);
-                string DeviceName0 = UtilCover.bytesToString(CVASData.mCVASData.m_RVC100D.m_DeviceName, 16);
+                string DeviceNameRPM = UtilCover.bytesToString(CVASData.mCVASData.m_RPMCover.m_DeviceName, 16);
+                string DeviceNameRVC = UtilCover.bytesToString(CVASData.mCVASData.m_RVC100D.m_DeviceName, 16);
                 string DeviceNameDS08 = UtilCover.bytesToString(CVASData.mCVASData.m_DSS808Cover.m_DeviceName, 16);
                 string DeviceNameDS02 = UtilCover.bytesToString(CAHData.mCAHData.m_DSS202Cover.m_DeviceName, 32).Trim();
-                string DeviceName= UtilCover.bytesToString(CAVS100Data.mCAVS100Data.m_Avs_100BGM.m_DeviceName,16);
-                string m_DeviceName_O40 = UtilCover.bytesToString(CVASData.mCVASData.miO40DCover.m_DeviceName, 16);
-                string m_DeviceName_PXE = UtilCover.bytesToString(CVASData.mCVASData.miOPXECover.m_DeviceName, 16);
+                string DeviceNameBGM= UtilCover.bytesToString(CAVS100Data.mCAVS100Data.m_Avs_100BGM.m_DeviceName,16);
+                string DeviceNameAD40 = UtilCover.bytesToString(CVASData.mCVASData.miO40DCover.m_DeviceName, 16);
+                string DeviceNamePXE = UtilCover.bytesToString(CVASData.mCVASData.miOPXECover.m_DeviceName, 16);
            
             // Here, unlike elsewhere, an out-of-range selectedIndex is checked and the update is
             // skipped.
@@ -499,16 +499,16 @@ namespace VAS3000.MyPages
                     NewDeviceModule dc = (NewDeviceModule)DevListPanel.Children[selectedIndex];
                     CVASData.mCVASData.m_appidRefresh = dc.appID;
                     CVASData.mCVASData.m_devidRefresh = dc.devID;
-                    if (dc.appID == 37) { dc.edTitle.Text = DeviceName1; }
-                    else if (dc.appID == 38) { dc.edTitle.Text = DeviceName2; }
+                    if (dc.appID == 37) { dc.edTitle.Text = DeviceNameVAS; }
+                    else if (dc.appID == 38) { dc.edTitle.Text = DeviceNameVASEx; }
                     else if (dc.appID == 44) { dc.edTitle.Text = DeviceNameAH; }
-                    else if (dc.appID == 41) { dc.edTitle.Text = DeviceName0; }
-                    else if (dc.appID == 45) { dc.edTitle.Text = DeviceName; }
+                    else if (dc.appID == 41) { dc.edTitle.Text = DeviceNameRVC; }
+                    else if (dc.appID == 45) { dc.edTitle.Text = DeviceNameBGM; }
                     else if (dc.appID == 46) { dc.edTitle.Text = DeviceNameDS08; }
                     else if (dc.appID == 48) { dc.edTitle.Text = DeviceNameDS02; }
-                    else if (dc.appID == 49) { dc.edTitle.Text = m_DeviceName_O40; }
-                    else if (dc.appID == 54) { dc.edTitle.Text = m_DeviceName_PXE; }
-                    else { dc.edTitle.Text = DeviceName3; }
+                    else if (dc.appID == 49) { dc.edTitle.Text = DeviceNameAD40; }
+                    else if (dc.appID == 54) { dc.edTitle.Text = DeviceNamePXE; }
+                    else { dc.edTitle.Text = DeviceNameRPM; }
                 }              
         }
 
