@@ -499,15 +499,15 @@ namespace VAS3000.MyPages
                     NewDeviceModule dc = (NewDeviceModule)DevListPanel.Children[selectedIndex];
                     CVASData.mCVASData.m_appidRefresh = dc.appID;
                     CVASData.mCVASData.m_devidRefresh = dc.devID;
-                    if (dc.appID == 37) { dc.edTitle.Text = DeviceNameVAS; }
-                    else if (dc.appID == 38) { dc.edTitle.Text = DeviceNameVASEx; }
-                    else if (dc.appID == 44) { dc.edTitle.Text = DeviceNameAH; }
+                    if (dc.appID == CommandID.CMD_CODE_APP_VAS3606_R_CONT) { dc.edTitle.Text = DeviceNameVAS; }
+                    else if (dc.appID == CommandID.CMD_CODE_APP_VAS3606_R_EX) { dc.edTitle.Text = DeviceNameVASEx; }
+                    else if (dc.appID == CAHData.APPID_AH1504) { dc.edTitle.Text = DeviceNameAH; }
                     else if (dc.appID == 41) { dc.edTitle.Text = DeviceNameRVC; }
-                    else if (dc.appID == 45) { dc.edTitle.Text = DeviceNameBGM; }
+                    else if (dc.appID == CommandID.CMD_CODE_APP_AVS_100BGM) { dc.edTitle.Text = DeviceNameBGM; }
                     else if (dc.appID == 46) { dc.edTitle.Text = DeviceNameDS08; }
-                    else if (dc.appID == 48) { dc.edTitle.Text = DeviceNameDS02; }
-                    else if (dc.appID == 49) { dc.edTitle.Text = DeviceNameAD40; }
-                    else if (dc.appID == 54) { dc.edTitle.Text = DeviceNamePXE; }
+                    else if (dc.appID == CAHData.APPID_DS02) { dc.edTitle.Text = DeviceNameDS02; }
+                    else if (dc.appID == CommandID.CMD_CODE_APP_AD40) { dc.edTitle.Text = DeviceNameAD40; }
+                    else if (dc.appID == CommandID.CMD_CODE_APP_PXE) { dc.edTitle.Text = DeviceNamePXE; }
                     else { dc.edTitle.Text = DeviceNameRPM; }
                 }              
         }
