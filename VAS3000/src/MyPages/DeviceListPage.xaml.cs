@@ -188,7 +188,7 @@ namespace VAS3000.MyPages
         /// </summary>
         public bool CheckSameDID()
         {
-            bool b = false;
+            bool isWrongID = false;
             AudioPage.DanteDeviceCount = 0;
             for (int i = 0; i < DeviceCollection.Count; i++)
             {
@@ -203,8 +203,8 @@ namespace VAS3000.MyPages
                     {
                         if (DeviceCollection[i].isOnLine&&DeviceCollection[j].isOnLine && DeviceCollection[i].DeviceID == DeviceCollection[j].DeviceID)
                         {
-                            b = true;
-                            return b;
+                            isWrongID = true;
+                            return isWrongID;
                         }
                     }
                 }
@@ -214,27 +214,27 @@ namespace VAS3000.MyPages
                 {
                     if (DeviceCollection[i].isOnLine && DeviceCollection[i+1].isOnLine && DeviceCollection[i].DeviceID == DeviceCollection[i+1].DeviceID)
                     { 
-                                b = true;
-                                return b;
+                                isWrongID = true;
+                                return isWrongID;
                     }
                 }
                 if (DeviceCollection[i].MachineID == 0x26 && (DeviceCollection[i].DeviceID < 512 || DeviceCollection[i].DeviceID > 20736))
                 {
-                    b = true;
-                    return b;
+                    isWrongID = true;
+                    return isWrongID;
                 }
                 if (DeviceCollection[i].MachineID == 0x2d && (DeviceCollection[i].DeviceID < 32768 || DeviceCollection[i].DeviceID > 34048))
                 {
-                    b = true;
-                    return b;
+                    isWrongID = true;
+                    return isWrongID;
                 }
                 if (!AppIDList.isBelongToPXESeriesII(DeviceCollection[i].MachineID, DeviceCollection[i].DeviceID))
                 {
-                    b = true;
-                    return b;
+                    isWrongID = true;
+                    return isWrongID;
                 }
             }
-            return b;
+            return isWrongID;
         }
         /// <summary>
         /// Merges one scan result into the list, matching on MachineID plus DeviceID. A null device
@@ -431,7 +431,7 @@ namespace VAS3000.MyPages
             {
                 if (CVASData.mCVASData.m_appidRefresh == info.MachineID && CVASData.mCVASData.m_devidRefresh == info.DeviceID)
                 {
-                    string tmp = UtilCover.bytesToString(CVASData.mCVASData.m_Vas3606Cover.m_DeviceName, 32).Trim();
+                    string vastmp = UtilCover.bytesToString(CVASData.mCVASData.m_Vas3606Cover.m_DeviceName, 32).Trim();
                     string extmp = UtilCover.bytesToString(CVASData.mCVASData.m_Vas3606Cover.m_DeviceName_EX, 32).Trim();
                     string aptmps = UtilCover.bytesToString(CAHData.mCAHData.m_AH1504Cover.m_DeviceName_AH, 32).Trim();
                     string rpmtmp = UtilCover.bytesToString(CVASData.mCVASData.m_RPMCover.m_DeviceName, 16);
@@ -443,7 +443,7 @@ namespace VAS3000.MyPages
                     string pxetmp = UtilCover.bytesToString(CVASData.mCVASData.miOPXECover.m_DeviceName, 16);
                     
                     if (info.MachineID == 0x25)
-                        info.Name = tmp;
+                        info.Name = vastmp;
                     else if (info.MachineID == 0x26)
                         info.Name = extmp;
                     else if (info.MachineID == 0x2c)
@@ -605,7 +605,6 @@ namespace VAS3000.MyPages
         private void swap(ObservableCollection<ScanDeviceInfo> infos, int i, int j)
         {
             ScanDeviceInfo tmp = infos[i];
-            int tmpint = infos[i].Index;
             infos[i] = infos[j];
             infos[j] = tmp;
         }
