@@ -69,10 +69,10 @@ namespace VAS3000.MyPages
 
         private void updateTheStatusOfFootBart()
         {
-            // The literal 8 matches MaxListNum, so the footer shows only when there is more than
+            // The footer shows only when there is more than
             // one page. RaisePageChanged re-runs Query even when the footer is hidden, so the
             // visible page follows the collection.
-            footDB.Visibility = DeviceCollection.Count > 8 ? System.Windows.Visibility.Visible : System.Windows.Visibility.Collapsed;
+            footDB.Visibility = DeviceCollection.Count > MaxListNum ? System.Windows.Visibility.Visible : System.Windows.Visibility.Collapsed;
             footDB.RaisePageChanged();
             
         }
