@@ -36,7 +36,7 @@ namespace VAS3000.MyPages
         CUDPWatcher ledWatcher = new CUDPWatcher(20);
         DispatcherTimer NetworkRoutingTimer = new DispatcherTimer();
         private byte[][] tempData = null;
-        const char Space = '0';
+        const char KeyPadChar = '0';
     
         SaveFileDialog saveDialog = new SaveFileDialog();
         OpenFileDialog openDialog = new OpenFileDialog();
@@ -130,13 +130,13 @@ namespace VAS3000.MyPages
                 if (System.Windows.MessageBox.Show(WPFLocalization.LocalizationManager.ResourceManager.GetString("MSGDanteData"), "Warning",MessageBoxButton.OKCancel) != MessageBoxResult.OK)
                     return;
 
-                byte[] alert = vi.ByteArrayData;
+                byte[] routingData = vi.ByteArrayData;
       
                 // Copies one DanteDataLength slice of the flat file array into each row; the file
                 // must hold at least DanteDataLength × DanteDataLength bytes (45 × 45 = 2025).
                 for (int j = 0; j < tempData[0].Length; j++)
                 {
-                    Array.Copy(alert, j * DanteDataLength, tempData[j], 0, DanteDataLength);
+                    Array.Copy(routingData, j * DanteDataLength, tempData[j], 0, DanteDataLength);
                 }
                 // The grid is a WPF control, so the loaded layout is applied on the page's dispatcher.
                 Dispatcher.BeginInvoke(new Action(() =>
@@ -163,13 +163,13 @@ namespace VAS3000.MyPages
           
                 // Flattens the routing the grid shows row by row into the 45×45 table of 2025
                 // bytes, in the same layout that loadBtn_Click reads back.
-                byte[] alert = new byte[DanteDataLength* DanteDataLength];
+                byte[] routingData = new byte[DanteDataLength* DanteDataLength];
                 for (int i = 0; i < shown.Length && i < DanteDataLength; i++)
                 {
-                    Array.Copy(shown[i], 0, alert, i * DanteDataLength, Math.Min(shown[i].Length, DanteDataLength));
+                    Array.Copy(shown[i], 0, routingData, i * DanteDataLength, Math.Min(shown[i].Length, DanteDataLength));
                 }
                 VersionInformation vi = new VersionInformation();
-                vi.ByteArrayData = alert;
+                vi.ByteArrayData = routingData;
 
                 System.Windows.MessageBox.Show(Serializer.SaveToBinary(vi, filename) ? WPFLocalization.LocalizationManager.ResourceManager.GetString("SaveSuccess") : WPFLocalization.LocalizationManager.ResourceManager.GetString("SaveFail"));
             }
@@ -203,7 +203,7 @@ namespace VAS3000.MyPages
                 // Pending-send key: column then row, each left-padded with '0' to Len_Key digits,
                 // so a sorted key orders by column first. Example: colindex 7, roindex 12 gives
                 // "0000700012". setSingleStatus must build the same format to remove the entry.
-                String key = colindex.ToString().PadLeft(Len_Key, Space) + roindex.ToString().PadLeft(Len_Key, Space);
+                String key = colindex.ToString().PadLeft(Len_Key, KeyPadChar) + roindex.ToString().PadLeft(Len_Key, KeyPadChar);
                 Debug.WriteLine("send dante first with key is {0}", key);
 
                 // Only the latest change is kept for resending; any earlier unconfirmed change is
@@ -238,8 +238,8 @@ namespace VAS3000.MyPages
                             // Candidate row key for each row of the grid; every matching pending
                             // send is removed because a disconnect clears the whole column,
                             // whatever the sending row was.
-                            int notUser2 = i + CVASData.mCVASData.GetDeviceCountByData(i)  + 1;
-                            String key =  notUser2.ToString().PadLeft(Len_Key, Space) + clearIndex.ToString().PadLeft(Len_Key, Space);
+                            int candidateColindex = i + CVASData.mCVASData.GetDeviceCountByData(i)  + 1;
+                            String key =  candidateColindex.ToString().PadLeft(Len_Key, KeyPadChar) + clearIndex.ToString().PadLeft(Len_Key, KeyPadChar);
                             Debug.WriteLine("receive first with key is {0}", key);
                             lock (sendNetworkRoutingList)
                             {
@@ -307,23 +307,23 @@ namespace VAS3000.MyPages
                 }
             
                 notUseIndex = 0;
-                int jjj = 0;
+                int deviceNumber = 0;
                 foreach (DanteDeviceInfo d in devices)
                 {
-                    jjj += 1;
+                    deviceNumber += 1;
                     if (d.DeviceID == devID)
                     {
                         
-                        // rowIndex adds one slot per device up to and including this one (jjj is
+                        // rowIndex adds one slot per device up to and including this one (deviceNumber is
                         // 1-based), while returnRowindex leaves out these slots for the grid
                         // update.
-                        rowIndex = inputRowindex + notUseIndex + jjj;
+                        rowIndex = inputRowindex + notUseIndex + deviceNumber;
                         returnRowindex = inputRowindex + notUseIndex;
                         break;
                     }
                     notUseIndex += CDefine.GetDeviceChannel(d.APPID);
                 }
-                String key = colindex.ToString().PadLeft(Len_Key, Space) + rowIndex.ToString().PadLeft(Len_Key, Space);
+                String key = colindex.ToString().PadLeft(Len_Key, KeyPadChar) + rowIndex.ToString().PadLeft(Len_Key, KeyPadChar);
 
                 Debug.WriteLine("receive second with key is {0}", key);
                 lock (sendNetworkRoutingList)
@@ -489,7 +489,7 @@ namespace VAS3000.MyPages
             {
                
                 int cIndex2 = 0;
-                int jIndex2 = 0;
+                int txOffset = 0;
                 int i1 = 0;
                 foreach (DanteDeviceInfo dev2 in deviceInfos)//tx
                 {
@@ -498,7 +498,7 @@ namespace VAS3000.MyPages
                     // offset so later devices land in the right rows.
                     if (dev == dev2)
                     {
-                        jIndex2 += dev2.InterfaceCount;
+                        txOffset += dev2.InterfaceCount;
                         i1++;
 
                         continue;
@@ -514,15 +514,15 @@ namespace VAS3000.MyPages
                             int index = getTxIndex(rowIndex, i, dev2.deviceName, dev2.OutputArray[j].deviceName);
                             if (index >= 0)
                             {
-                                // index is the tx channel's position within dev2, so jIndex2 moves
+                                // index is the tx channel's position within dev2, so txOffset moves
                                 // it to dev2's block of rows. An index beyond dev2.InterfaceCount
                                 // would spill into the next device's rows.
-                                result[index + jIndex2][i + colIndex] = 1;
+                                result[index + txOffset][i + colIndex] = 1;
                             }
                         }
                     }
                  
-                    jIndex2 += dev2.InterfaceCount;
+                    txOffset += dev2.InterfaceCount;
                     i1++;
 
                 }
