@@ -107,8 +107,7 @@ namespace VAS3000.MyPages
         public int getBigRowindex_subRowindex(int rowindex)
         {
 
-            int returnRowindex = rowindex;
-            return returnRowindex;
+            return rowindex;
         }
         
         public void loadBtn_Click(object sender, RoutedEventArgs e)
@@ -192,8 +191,6 @@ namespace VAS3000.MyPages
         }
         private void DataChanged(int roindex, int colindex, bool status, bool isControlStatus)
         {
-            byte[] transData = CommLibrary.UtilCover.DoubleArrayToArray(tempData);
-
             if (isControlStatus)
             {
                 Debug.WriteLine("constrolstatus is {0}", isControlStatus);
@@ -383,9 +380,7 @@ namespace VAS3000.MyPages
                 {
                     // Only the first entry in key order is resent each tick, so with several
                     // pending keys the later ones wait until the earlier ones are removed.
-                    var info=sendNetworkRoutingList.First().Value;
-
-                    info();
+                    sendNetworkRoutingList.First().Value();
                 }
                 
             }
@@ -469,7 +464,6 @@ namespace VAS3000.MyPages
         /// </summary>
         private byte[][] getDeviceByte(List<DanteDeviceInfo> deviceInfos)
         {
-            int count = deviceInfos.Count;
             int cIndex = 0;
             
             foreach (DanteDeviceInfo dev in deviceInfos)
@@ -488,9 +482,7 @@ namespace VAS3000.MyPages
             foreach (DanteDeviceInfo dev in deviceInfos)//rx
             {
                
-                int cIndex2 = 0;
                 int txOffset = 0;
-                int i1 = 0;
                 foreach (DanteDeviceInfo dev2 in deviceInfos)//tx
                 {
                   
@@ -499,7 +491,6 @@ namespace VAS3000.MyPages
                     if (dev == dev2)
                     {
                         txOffset += dev2.InterfaceCount;
-                        i1++;
 
                         continue;
                     }
@@ -523,7 +514,6 @@ namespace VAS3000.MyPages
                     }
                  
                     txOffset += dev2.InterfaceCount;
-                    i1++;
 
                 }
                
