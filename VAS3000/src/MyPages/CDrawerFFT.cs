@@ -113,7 +113,6 @@ namespace VAS3000.MyPages
         /// </summary>
         public void drawEQ_witheqindex(int chindex,int eindex) //normal
         {
-            int numOfEQLine = fftControl.CEQNumber;
             Debug.WriteLine("drawEQ chindex is    {0}-----------------------------------", chindex);
             if (!fftControl.isSupportMutiLine)
             {
@@ -145,7 +144,6 @@ namespace VAS3000.MyPages
 
         public void draw40DEQ_witheqindex(int eindex) // 40D
         {
-            int numOfEQLine = fftControl.CEQNumber;
             if (!fftControl.isSupportMutiLine)
             {
                 int i = eindex;  //判断选中eq
@@ -161,7 +159,6 @@ namespace VAS3000.MyPages
 
         public void drawPXEEQ_witheqindex(int eindex) //PXE
         {
-            int numOfEQLine = fftControl.CEQNumber;
             if (!fftControl.isSupportMutiLine)
             {
                 int i = eindex;  //选中eq index
