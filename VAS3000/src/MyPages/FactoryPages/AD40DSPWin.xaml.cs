@@ -172,7 +172,7 @@ namespace VAS3000.MyPages.FactoryPages
             Debug.WriteLine("eqchontrol   with eqindex  =  " + eqindex );
             // eqindex 0..9 are the bands, 11 is the whole-EQ bypass toggle and 10 is the flat
             // request. Flat is sent without checking isReady.
-            if (eqindex == 11)//entire EQ bypass action..
+            if (eqindex == CEQControl.ENTIRE_BYPASS)//entire EQ bypass action..
             {
                 CVASData.mCVASData.m_40DChanelEdit.eqAll_bypas = eqControl.mEntireByPass;
                 if (CVASData.mCVASData.isReady)//waiting for device response,otherwise it will become slow!
@@ -182,7 +182,7 @@ namespace VAS3000.MyPages.FactoryPages
                 }
                 
             }
-            else if (eqindex == 10)//new feature 2016-10-16
+            else if (eqindex == CEQControl.FLAT)//new feature 2016-10-16
             {//flat from UI control
                 // isFlat is cleared before the flat request is sent.
                 AD40DSPWin.isFlat = false;
@@ -222,20 +222,20 @@ namespace VAS3000.MyPages.FactoryPages
                     // Filter types 1 and 2 take no Q, so qindex is forced to -100 and the drag
                     // updates frequency and gain instead. freqindex -101 marks a Q-only change,
                     // and qindex -100 a change without Q.
-                    if (CVASData.mCVASData.m_40DChanelEdit.m_eqEdit[eqindex].eq_Filterindex == 1       //修改多个EQ问题
-                        || CVASData.mCVASData.m_40DChanelEdit.m_eqEdit[eqindex].eq_Filterindex == 2)
+                    if (CVASData.mCVASData.m_40DChanelEdit.m_eqEdit[eqindex].eq_Filterindex == EQFilterType.HPF_12
+                        || CVASData.mCVASData.m_40DChanelEdit.m_eqEdit[eqindex].eq_Filterindex == EQFilterType.LPF_12)
                     {
-                        qindex = -100;
+                        qindex = FFTDrawer.NO_Q;
                     }
                     Debug.WriteLine(CVASData.mCVASData.m_40DChanelEdit.eqAll_bypas);
                     // Drags are ignored while the whole EQ is bypassed. isReady stays set, so the
                     // first edit after bypass is lifted can still go out.
-                    if (CVASData.mCVASData.m_40DChanelEdit.eqAll_bypas == 1) return;
-                    if (freqindex == -101 && qindex != -100)
+                    if (CVASData.mCVASData.m_40DChanelEdit.eqAll_bypas == (byte)Constants.EQ_BYPASS.ON) return;
+                    if (freqindex == FFTDrawer.NO_FREQ && qindex != FFTDrawer.NO_Q)
                     {
                         CVASData.mCVASData.m_40DChanelEdit.m_eqEdit[eqindex].eq_qfactorindex = (byte)qindex;
                     }
-                    else if (freqindex != -101 && qindex == -100)
+                    else if (freqindex != FFTDrawer.NO_FREQ && qindex == FFTDrawer.NO_Q)
                     {
                         CVASData.mCVASData.m_40DChanelEdit.m_eqEdit[eqindex].eq_freqindex = freqindex;
                         CVASData.mCVASData.m_40DChanelEdit.m_eqEdit[eqindex].eq_gainindex = (byte)gaindex;

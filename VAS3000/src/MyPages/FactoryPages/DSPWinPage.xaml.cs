@@ -64,8 +64,8 @@ namespace VAS3000.MyPages.FactoryPages
             R_noiseGateAjustControl = (CNoiseGateAjustControl)this.FindName("rightNoiseControl");
             CEQ = (CEQControlII)this.FindName("eqControl");
 
-           ConnectionModel.Instance.Messager.Register(1, 1, 69, refreshEQPartGUI_viaMsg);
-           ConnectionModel.Instance.Messager.Register(1, 1, 70, refreshEQPartGUI_viaMsg);
+           ConnectionModel.Instance.Messager.Register((int)IPAddrHead.AA_CONTROL, (int)EnumDevice.DEV_MAIN, 69, refreshEQPartGUI_viaMsg);
+           ConnectionModel.Instance.Messager.Register((int)IPAddrHead.AA_CONTROL, (int)EnumDevice.DEV_MAIN, 70, refreshEQPartGUI_viaMsg);
            ConnectionModel.Instance.Messager.Register("DYNF", set_dynGSlider_0);
            ConnectionModel.Instance.Messager.Register("DYNE", set_dynGSlider_Enable);
            ConnectionModel.Instance.Messager.Register("DYND", set_dynGSlider_Disable);
@@ -159,7 +159,7 @@ namespace VAS3000.MyPages.FactoryPages
             System.Diagnostics.Debug.WriteLine("eqchontrol   with eqindex  =  " + eqindex);
 
             // 11 is the whole-EQ bypass and 10 is flat. Any other value is a single band index.
-            if (eqindex == 11)      //whole eq bypass
+            if (eqindex == CEQControl.ENTIRE_BYPASS)      //whole eq bypass
             {
                 CVASData.mCVASData.m_ChanelEdit[tmpindex].eqAll_bypas = eqControl.mEntireByPass;
                 // A change is sent only while isReady is set. Clearing it after the send makes
@@ -170,7 +170,7 @@ namespace VAS3000.MyPages.FactoryPages
                     CVASData.mCVASData.isReady = false;
                 }
             }      
-            else if (eqindex == 10) //flat
+            else if (eqindex == CEQControl.FLAT) //flat
             {
                 // Flat always sends, whatever isReady is, and starts the resend timer. All ten
                 // bands are copied back into the control from the flattened data.
@@ -392,19 +392,19 @@ namespace VAS3000.MyPages.FactoryPages
                     // drag to the frequency/gain branch.
                     if ((CVASData.mCVASData.m_ChanelEdit[tmpindex].m_eqEdit[eqctrlindex].eq_Filterindex == EQFilterType.HPF_12 ||
                         CVASData.mCVASData.m_ChanelEdit[tmpindex].m_eqEdit[eqctrlindex].eq_Filterindex == EQFilterType.LPF_12))
-                        qindex = -100;
+                        qindex = FFTDrawer.NO_Q;
                     Debug.WriteLine(CVASData.mCVASData.m_ChanelEdit[tmpindex].eqAll_bypas);
                     // With the whole EQ bypassed, the drag returns without sending and without
                     // clearing isReady.
-                    if (CVASData.mCVASData.m_ChanelEdit[tmpindex].eqAll_bypas == 0x01) return;
+                    if (CVASData.mCVASData.m_ChanelEdit[tmpindex].eqAll_bypas == (byte)Constants.EQ_BYPASS.ON) return;
 
                     // freqindex -101 marks a Q-only drag, and qindex -100 marks a frequency/gain
                     // drag. In any other combination the band is sent unchanged.
-                    if (freqindex == -101 && qindex != -100)
+                    if (freqindex == FFTDrawer.NO_FREQ && qindex != FFTDrawer.NO_Q)
                     {
                         CVASData.mCVASData.m_ChanelEdit[tmpindex].m_eqEdit[eqctrlindex].eq_qfactorindex = (byte)qindex;
                     }
-                    else if (freqindex != -101 && qindex == -100)
+                    else if (freqindex != FFTDrawer.NO_FREQ && qindex == FFTDrawer.NO_Q)
                     {
                         CVASData.mCVASData.m_ChanelEdit[tmpindex].m_eqEdit[eqctrlindex].eq_freqindex = freqindex;
                         CVASData.mCVASData.m_ChanelEdit[tmpindex].m_eqEdit[eqctrlindex].eq_gainindex = (byte)gaindex;

@@ -174,7 +174,7 @@ namespace VAS3000.MyPages.FactoryPages
             System.Diagnostics.Debug.WriteLine("eqchontrol   with eqindex  =  " + eqindex);
             // 11 means whole-EQ bypass, 10 means flat, and 0-9 select a single band. Bypass sends
             // band 0 for the channel.
-            if (eqindex == 11) //all bypass
+            if (eqindex == CEQControl.ENTIRE_BYPASS) //all bypass
             {
                 CVASData.mCVASData.m_PXEChanelEdit.eqAll_bypas = eqControl.mEntireByPass; ;
                 if (CVASData.mCVASData.isReady)
@@ -185,7 +185,7 @@ namespace VAS3000.MyPages.FactoryPages
                 }
               
             }
-            else if (eqindex == 10) //FLAT
+            else if (eqindex == CEQControl.FLAT) //FLAT
             {
                 // Flat resets the stored curve first, and then all 10 bands are copied back into
                 // the control so it shows the reset values. Unlike the other branches, this send
@@ -235,9 +235,9 @@ namespace VAS3000.MyPages.FactoryPages
                         }
                         // Filter types 1 and 2 force the Q sentinel, so dragging those bands only
                         // changes frequency and gain.
-                        if (CVASData.mCVASData.m_PXEChanelEdit.m_eqEdit[PXEeqindex].eq_Filterindex == 1 || CVASData.mCVASData.m_PXEChanelEdit.m_eqEdit[PXEeqindex].eq_Filterindex == 2)
+                        if (CVASData.mCVASData.m_PXEChanelEdit.m_eqEdit[PXEeqindex].eq_Filterindex == EQFilterType.HPF_12 || CVASData.mCVASData.m_PXEChanelEdit.m_eqEdit[PXEeqindex].eq_Filterindex == EQFilterType.LPF_12)
                         {
-                            qindex = -100;
+                            qindex = FFTDrawer.NO_Q;
                         }
                         Debug.WriteLine(CVASData.mCVASData.m_PXEChanelEdit.eqAll_bypas);
                         // With whole-EQ bypass on, drags are ignored and nothing is sent.
@@ -245,11 +245,11 @@ namespace VAS3000.MyPages.FactoryPages
                         // A freqindex of -101 means only Q was dragged, and a qindex of -100 means
                         // only frequency and gain were. If both are sentinels, no field changes,
                         // but the band is still sent.
-                        if (freqindex == -101 && qindex != -100) //只调q
+                        if (freqindex == FFTDrawer.NO_FREQ && qindex != FFTDrawer.NO_Q) //只调q
                         {
                             CVASData.mCVASData.m_PXEChanelEdit.m_eqEdit[PXEeqindex].eq_qfactorindex = (byte)qindex;
                         }
-                        else if (freqindex != -101 && qindex == -100) //只调频率
+                        else if (freqindex != FFTDrawer.NO_FREQ && qindex == FFTDrawer.NO_Q) //只调频率
                         {
                             CVASData.mCVASData.m_PXEChanelEdit.m_eqEdit[PXEeqindex].eq_freqindex = freqindex;
                             CVASData.mCVASData.m_PXEChanelEdit.m_eqEdit[PXEeqindex].eq_gainindex = (byte)gaindex;
