@@ -93,7 +93,7 @@ namespace VAS3000.MyPages.FactoryPages
         private void onSpinChangeHandle(object sender, int fvalue, EQFragType etpe, int itg, EventArgs e)
         {
             Debug.WriteLine("current fvalue is :  {0}\t eqfratype :{1}\t iTag is {2}\t", fvalue, etpe, itg);
-            int ch_index = (int)itg;
+            int ch_index = itg;
             // Spinner steps are half-dB from -60 dB, so step 0 is -60 dB and step 120 is 0 dB. The
             // model and the device hold step plus one, so 0 dB is stored and sent as 121.
             double gain = fvalue * 0.5 - 60;
@@ -256,7 +256,7 @@ namespace VAS3000.MyPages.FactoryPages
                 updateWholeEQControl_fromData(chindex);
                 updateDynGainSlider_fromData(chindex);
                 //new features 2016-07-13
-                button.IsSelected = CVASData.mCVASData.miO40DCover.isMute_40 == 1;
+                muteBtn.IsSelected = CVASData.mCVASData.miO40DCover.isMute_40 == 1;
                 Input148V.IsSelected = CVASData.mCVASData.miO40DCover.isDC48V[0] == 1;
                 Input248V.IsSelected = CVASData.mCVASData.miO40DCover.isDC48V[1] == 1;
                 MIC_S_1.IsSelected = CVASData.mCVASData.miO40DCover.S_MicSelect[0]==1;
@@ -335,9 +335,9 @@ namespace VAS3000.MyPages.FactoryPages
             {
 
                 // limit_gain holds step plus one, so 121 shows as step 120 and 0 dB.
-                int i = CVASData.mCVASData.m_40DChanelEdit.dynLimitData.limit_gain - 1;
-                dynGSlider.ValueNum = i;
-                double gain = i * 0.5 - 60;
+                int step = CVASData.mCVASData.m_40DChanelEdit.dynLimitData.limit_gain - 1;
+                dynGSlider.ValueNum = step;
+                double gain = step * 0.5 - 60;
                 string dBFormat = string.Format("{0}dB", gain);
                 dynEdGain.Text = dBFormat;
                 dynGSlider.IsEnabled = (CVASData.mCVASData.m_40DChanelEdit.dynLimitData.limit_bypas == 0);
@@ -366,7 +366,7 @@ namespace VAS3000.MyPages.FactoryPages
         {
             this.Dispatcher.BeginInvoke(DispatcherPriority.Normal, new ThreadStart(() =>
             {
-                meter.posvalue = (int)(CVASData.mCVASData.miO40DCover.MeterNum);
+                meter.posvalue = CVASData.mCVASData.miO40DCover.MeterNum;
                 Debug.WriteLine("++++++++++++++++++++++++++++++++++++++++++++++++" + meter.posvalue);
 
             }));
@@ -506,8 +506,8 @@ namespace VAS3000.MyPages.FactoryPages
                     return;
                 }
 
-                double j;
-                if (!double.TryParse(txt.Text, out j))
+                double parsed;
+                if (!double.TryParse(txt.Text, out parsed))
                 {
                     // Removing the rejected insertion raises TextChanged again, but with nothing
                     // added, so it does not repeat.
@@ -529,26 +529,24 @@ namespace VAS3000.MyPages.FactoryPages
         private void Text_Preview_KeyDown(object sender, KeyEventArgs e)
         {
             TextBox txt = (TextBox)sender;
-            int c = 0;
+            int ch_index = 0;
             // Each text box finds its spinner by adding "dB" to its own name. NAudio, Input1 and
             // Input2 must keep names that match NAudiodB, Input1dB and Input2dB, and the spinner's
             // iTag then gives the gain slot.
             SpinnerControl spc = (SpinnerControl)this.FindName(txt.Name + "dB");
-            c = spc.iTag;
+            ch_index = spc.iTag;
             if (e.Key.Equals(Key.Return))
             {
-                string str = txt.Text.Trim();
                 double strNum;
-                double.TryParse(str, out strNum);
+                double.TryParse(txt.Text.Trim(), out strNum);
                 txt.IsReadOnly = true;
                 // The typed dB value is cut to whole dB before scaling, so "-3.5" becomes -3 and
                 // Value 114. Text that fails to parse leaves strNum at 0, giving Value 120, which
                 // is 0 dB.
                 spc.Value = ((int)strNum + 60) * 2;
-                string strFormat = string.Format("{0}dB", spc.Value * 0.5 - 60);
-                spc.valueTxt = strFormat;
-                CVASData.mCVASData.miO40DCover.AVS40D_Gain[c] = ((byte)spc.Value + 1);
-                CVASData.mCVASData.sendCMD_40DGain(c,appID, devID, spc.Value + 1);
+                spc.valueTxt = string.Format("{0}dB", spc.Value * 0.5 - 60);
+                CVASData.mCVASData.miO40DCover.AVS40D_Gain[ch_index] = ((byte)spc.Value + 1);
+                CVASData.mCVASData.sendCMD_40DGain(ch_index,appID, devID, spc.Value + 1);
                 updateDspPage(0);
             }
         }
