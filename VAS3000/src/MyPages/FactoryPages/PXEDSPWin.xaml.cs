@@ -90,7 +90,7 @@ namespace VAS3000.MyPages.FactoryPages
             // Marshalled to the dispatcher so this can be called from a non-UI thread.
             this.Dispatcher.BeginInvoke(DispatcherPriority.Normal, new ThreadStart(delegate
             {
-                this.meter.posvalue = (int)(CVASData.mCVASData.miOPXECover.MeterNum);
+                this.meter.posvalue = CVASData.mCVASData.miOPXECover.MeterNum;
                 System.Diagnostics.Debug.WriteLine("++++++++++++++++++++++++++++++++++++++++++++++++" + this.meter.posvalue);
             }));
 
@@ -99,20 +99,20 @@ namespace VAS3000.MyPages.FactoryPages
         private void onSpinChangeHandle(Object sender, Int32 fvalue, EQFragType etpe, Int32 itg, EventArgs e)
         {
             System.Diagnostics.Debug.WriteLine("current fvalue is :  {0}\t eqfratype :{1}\t iTag is {2}\t", fvalue, etpe, itg);
-            int ichtemp = itg;
+            int ch_index = itg;
 
             // The spinner value is in 0.5 dB steps from -60 dB: 0 -> -60dB, 120 -> 0dB. The device
             // receives the value plus 1.
-            double y = ((fvalue) * 0.5 - 60);
-            string Text = string.Format("{0}dB", y);
+            double gain = ((fvalue) * 0.5 - 60);
+            string Text = string.Format("{0}dB", gain);
 
             SpinnerControl objcSpinner = (SpinnerControl)sender;
             objcSpinner.valueTxt = Text;
 
             // The tag is used unchanged as the channel in the command, but it is stored at tag - 1
             // in PXE_Gain.
-            CVASData.mCVASData.miOPXECover.PXE_Gain[ichtemp - 1] = (byte)fvalue;
-            CVASData.mCVASData.sendCMD_40DGain(ichtemp, appID, devID, (fvalue) + 1);
+            CVASData.mCVASData.miOPXECover.PXE_Gain[ch_index - 1] = (byte)fvalue;
+            CVASData.mCVASData.sendCMD_40DGain(ch_index, appID, devID, (fvalue) + 1);
         }
 
         public void refreshEQPartGUI_viaMsg(byte[] data)
@@ -122,16 +122,16 @@ namespace VAS3000.MyPages.FactoryPages
                 // The command type is big-endian in bytes 9-10, the channel is in byte 11 and the band
                 // in byte 12, as iRead_AD40DSPEQ reads the same echo.
                 int iCmdType = data[9] * 256 + data[10];
-                int nindex = data[11];
-                int nfiltertype = data[12];
+                int chindex = data[11];
+                int eqindex = data[12];
 
                 // For command type 70 the index is offset by 5.
                 if (iCmdType == 70)
                 {
-                    nindex += 5;
+                    chindex += 5;
                 }
 
-                updateSingleEQFFTControl_fromData(nindex, nfiltertype, true);
+                updateSingleEQFFTControl_fromData(chindex, eqindex, true);
                 System.Diagnostics.Debug.WriteLine("refrelseh eq...from message..............................");
             }));
 
@@ -191,9 +191,9 @@ namespace VAS3000.MyPages.FactoryPages
                 // the control so it shows the reset values. Unlike the other branches, this send
                 // does not wait for isReady.
                 CVASData.mCVASData.setUser_PXEEQFlat(ich);
-                for (int vw = 0; vw < 10; vw++)
+                for (int i = 0; i < 10; i++)
                 {
-                    eqControl.m_eqEdit[vw].copyEQ(CVASData.mCVASData.m_PXEChanelEdit.m_eqEdit[vw]);
+                    eqControl.m_eqEdit[i].copyEQ(CVASData.mCVASData.m_PXEChanelEdit.m_eqEdit[i]);
                 }
                 PXEDSPWin.isFlat = false;
                 CVASData.mCVASData.sendCMD_EQFlat(ich, this.appID, this.devID);
@@ -267,18 +267,16 @@ namespace VAS3000.MyPages.FactoryPages
             System.Diagnostics.Debug.WriteLine("updateDspPage {0} channel", chindex);
             updateWholeEQControl_fromData(chindex);
             updateDynGainSlider_fromData(chindex);
-            this.button.IsSelected = (CVASData.mCVASData.miOPXECover.isMute_pxe == 1);
+            this.muteBtn.IsSelected = (CVASData.mCVASData.miOPXECover.isMute_pxe == 1);
 
             // Stored PXE gains are the spinner value (the reply parser already takes off the 1).
             this.NAudiodB.Value = CVASData.mCVASData.miOPXECover.PXE_Gain[0];
-            double y = CVASData.mCVASData.miOPXECover.PXE_Gain[0] * 0.5 - 60;
-            string Text = string.Format("{0}dB", y);//Text值
-            NAudiodB.valueTxt = Text;
+            double nAudioGain = CVASData.mCVASData.miOPXECover.PXE_Gain[0] * 0.5 - 60;
+            NAudiodB.valueTxt = string.Format("{0}dB", nAudioGain);
 
             this.Input1dB.Value = CVASData.mCVASData.miOPXECover.PXE_Gain[1];
-            double z = CVASData.mCVASData.miOPXECover.PXE_Gain[1] * 0.5 - 60;
-            string text2 = string.Format("{0}dB", z);
-            Input1dB.valueTxt = text2;
+            double input1Gain = CVASData.mCVASData.miOPXECover.PXE_Gain[1] * 0.5 - 60;
+            Input1dB.valueTxt = string.Format("{0}dB", input1Gain);
         }
 
         public void updateSingleEQFFTControl_fromData(int chindex, int eqindex, bool isRefresh = true)
@@ -287,7 +285,7 @@ namespace VAS3000.MyPages.FactoryPages
             {
                 //刷单个EQ
                 this.eqControl.m_eqEdit[eqindex].copyEQ(CVASData.mCVASData.m_PXEChanelEdit.m_eqEdit[eqindex]);
-                this.eqControl.mEntireByPass = (byte)(CVASData.mCVASData.m_PXEChanelEdit.eqAll_bypas);
+                this.eqControl.mEntireByPass = CVASData.mCVASData.m_PXEChanelEdit.eqAll_bypas;
                 if (isRefresh)
                 {
                     System.Diagnostics.Debug.WriteLine("update single eq with eqindex is------------------------------------------------ {0}", eqindex);
@@ -304,7 +302,7 @@ namespace VAS3000.MyPages.FactoryPages
             {
                 this.eqControl.m_eqEdit[i].copyEQ(CVASData.mCVASData.m_PXEChanelEdit.m_eqEdit[i]);
             }
-            this.eqControl.mEntireByPass = (byte)CVASData.mCVASData.m_PXEChanelEdit.eqAll_bypas;
+            this.eqControl.mEntireByPass = CVASData.mCVASData.m_PXEChanelEdit.eqAll_bypas;
             this.eqControl.refreshControl();
             myfft.drawPXEEQ();
             //根据通道数判断是否屏蔽EQ调节
@@ -326,10 +324,9 @@ namespace VAS3000.MyPages.FactoryPages
                 dynGSlider.ValueNum = iGain;
                 // The slider value uses the same mapping as the spinners: 0 -> -60dB, 120 -> 0dB.
                 // The same dB value also feeds the curve's master gain.
-                double y = iGain * 0.5 - 60;
-                string Text = string.Format("{0}dB", y);
-                this.dynEdGain.Text = Text;
-                userfft.masterGainI = y;
+                double gain = iGain * 0.5 - 60;
+                this.dynEdGain.Text = string.Format("{0}dB", gain);
+                userfft.masterGainI = gain;
                 userfft.Redraw();
             }));
         }
@@ -442,8 +439,8 @@ namespace VAS3000.MyPages.FactoryPages
 
         private void TextBox_LostFocus(object sender, RoutedEventArgs e)
         {
-            TextBox FFtGainvalue = sender as TextBox;
-            FFtGainvalue.IsReadOnly = true;
+            TextBox txt = sender as TextBox;
+            txt.IsReadOnly = true;
         }
 
 
@@ -461,10 +458,8 @@ namespace VAS3000.MyPages.FactoryPages
             if (e.Key.Equals(Key.Return))
             {
 
-                var tempStr = textBox.Text.Trim();
-
                 Double result;
-                Double.TryParse(tempStr, out result);
+                Double.TryParse(textBox.Text.Trim(), out result);
                 textBox.IsReadOnly = true;
 
 
@@ -472,9 +467,7 @@ namespace VAS3000.MyPages.FactoryPages
                 // -10.7 becomes (-10 + 60) * 2 = 100, shown as -10dB. Unparsable text leaves
                 // result at 0, giving 120, which is 0dB.
                 objcSpinner.Value = ((int)result + 60) * 2;
-                string Text = string.Format("{0}dB", (objcSpinner.Value * 0.5 - 60));
-
-                objcSpinner.valueTxt = Text;
+                objcSpinner.valueTxt = string.Format("{0}dB", (objcSpinner.Value * 0.5 - 60));
 
 
                 // As for a spinner click, iTag is the channel and PXE_Gain[iTag - 1] its gain. The
