@@ -449,8 +449,7 @@ namespace VAS3000.MyPages.FactoryPages
                 dynGSlider.ValueNum = value;
                 // limit_gain is a byte used directly as the index, so strCompGainTable must have
                 // an entry for every gain that can be stored.
-                string svalue = CFinal.strCompGainTable[value];
-                dynEdGain.Text = svalue;
+                dynEdGain.Text = CFinal.strCompGainTable[value];
 
                 // The slider is usable only while the compressor is not bypassed (limit_bypas 0).
                 // Channels 5 and 6 always disable it.
@@ -505,23 +504,23 @@ namespace VAS3000.MyPages.FactoryPages
         }
 
 
-        public void updateNoiseJustControl_fromData(int chindex, int flag)
+        public void updateNoiseJustControl_fromData(int chindex, int stage)
         {
             this.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal, new System.Threading.ThreadStart(() =>
             {
                 CNoiseGateAjustControl ctrl = null;
-                // Flag 0 loads the gate data into the left controls. Any other flag loads the
+                // Stage 0 loads the gate data into the left controls. Any other stage loads the
                 // compressor data into the right controls and also refreshes the gain slider.
-                if (flag == 0)
+                if (stage == 0)
                 {
                     ctrl = leftNoiseControl;
-                    ctrl.glimtData.copyLimitData(CVASData.mCVASData.m_ChanelEdit[(int)chindex].gateExpData);
+                    ctrl.glimtData.copyLimitData(CVASData.mCVASData.m_ChanelEdit[chindex].gateExpData);
                     leftExpGateControl.setLimitData_fresh(CVASData.mCVASData.m_ChanelEdit[chindex].gateExpData);
                 }
                 else
                 {
                     ctrl = rightNoiseControl;
-                    ctrl.glimtData.copyLimitData(CVASData.mCVASData.m_ChanelEdit[(int)chindex].dynLimitData);
+                    ctrl.glimtData.copyLimitData(CVASData.mCVASData.m_ChanelEdit[chindex].dynLimitData);
                     rightExpGateControl.setLimitData_fresh(CVASData.mCVASData.m_ChanelEdit[chindex].dynLimitData);
                     updateDynGainSlider_fromData(chindex);
                 }
@@ -567,9 +566,9 @@ namespace VAS3000.MyPages.FactoryPages
         {
             this.dynGSlider.ValueNum = 0;
         }
-        public void set_dynGSlider_ISEnable(int o)
+        public void set_dynGSlider_ISEnable(int bypass)
         {
-            if (o == 0)
+            if (bypass == 0)
             {
                 this.dynGSlider.IsEnabled = true;
                 
@@ -610,22 +609,22 @@ namespace VAS3000.MyPages.FactoryPages
         private void hfreqPowerBtn_Click(object sender, RoutedEventArgs e)
         {
             CSwitcher ctrl = sender as CSwitcher;
-            byte temp = 0;
+            byte enable = 0;
             // The switch is toggled by hand. When it becomes selected it shows "OFF" and sends 1.
             // When it is deselected it shows "ON" and sends 0.
             if (ctrl.IsSelected)
             {
-                temp = 0;
+                enable = 0;
                 ctrl.Content = "ON";
             }
             else
             {
-                temp = 1;
+                enable = 1;
                 ctrl.Content = "OFF";
             }
 
-            ctrl.IsSelected = temp > 0;
-            CVASData.mCVASData.sendCMD_FreqKHz20Enable(temp,appID, devID);
+            ctrl.IsSelected = enable > 0;
+            CVASData.mCVASData.sendCMD_FreqKHz20Enable(enable,appID, devID);
         }
 
         private void MetroWindow_Closed(object sender, EventArgs e)
