@@ -263,14 +263,14 @@ namespace VAS3000.MyPages.FactoryPages
                 string name = ed.Name.Trim();
                 // Same name-suffix rule as in LostFocus: "ichEd_3" gives channel 3.
                 int iChIndex = int.Parse(name.Substring(6));
-                double iTmp = 0;
+                double typed = 0;
                 string sValue = ed.Text.Trim();
 
                 // Text that does not parse is left as typed, and the box still returns to
                 // read-only.
-                if (double.TryParse(sValue, out iTmp))
+                if (double.TryParse(sValue, out typed))
                 {
-                    double checkvalue = checkAvalibleInput(iTmp, MinInput, MaxInput);
+                    double checkvalue = checkAvalibleInput(typed, MinInput, MaxInput);
                     double imsg = (int)((checkvalue + 80) / (0.5));
 
                     ed.Text = checkvalue.ToString();
@@ -289,41 +289,40 @@ namespace VAS3000.MyPages.FactoryPages
             else retValue = tmp;
             // Clamping happens before rounding, so the result stays within -80…15. For example,
             // 14.8 rounds up to exactly 15.0, and 20 clamps to 15.
-            retValue = input2Value(retValue);
-            return retValue;
+            return input2Value(retValue);
         }
         /*音频信号计算 输入与输出转换*/
         public static double input2Value(double mv)
         {
-            int s = 0;   //进位判断
-            bool flag = mv < 0;
+            int carry = 0;   //进位判断
+            bool isNegative = mv < 0;
             // Sign is split off and restored at the end, so negative values round by magnitude:
             // -12.7 rounds to -13.0, not -12.5.
-            double temp = Math.Abs(Math.Round(mv, 1));
-            int temp1 = 0;
+            double magnitude = Math.Abs(Math.Round(mv, 1));
+            int tenths = 0;
             double result = 0;
 
-            // temp1 is the first decimal digit of the magnitude. Tenths 0-4 round down to .0, 6-9
+            // tenths is the first decimal digit of the magnitude. Tenths 0-4 round down to .0, 6-9
             // carry up to the next whole dB, and exactly 5 keeps .5. For example, 12.3 gives 12.0,
             // 12.5 gives 12.5, and 12.7 gives 13.0.
-            temp1 = (int)(temp * 10 - (int)temp * 10);
-            if (temp1 >= 0 && temp1 < 5)
+            tenths = (int)(magnitude * 10 - (int)magnitude * 10);
+            if (tenths >= 0 && tenths < 5)
             {
-                s = 0;
-                temp1 = 0;
+                carry = 0;
+                tenths = 0;
             }
-            else if (temp1 > 5 && temp1 <= 9)
+            else if (tenths > 5 && tenths <= 9)
             {
-                s = 1;
-                temp1 = 0;
+                carry = 1;
+                tenths = 0;
             }
             else
             {
-                s = 0;
-                temp1 = 5;
+                carry = 0;
+                tenths = 5;
             }
-            result = ((int)temp * 10 + (s) * 10 + temp1) / 10.0;
-            if (flag) result *= -1;
+            result = ((int)magnitude * 10 + (carry) * 10 + tenths) / 10.0;
+            if (isNegative) result *= -1;
 
             return result;
         }
