@@ -250,7 +250,7 @@ namespace VAS3000.PagesLevelII
             if (MSGTimer_Recall == null)
                 MSGTimer_Recall = new System.Windows.Threading.DispatcherTimer();
             MSGTimer_Recall.Interval = new System.TimeSpan(0, 0, 5);
-            MSGTimer_Recall.Tick += BGMList_Recall_Tick;
+            MSGTimer_Recall.Tick += MSGTimer_recallTimer_Tick;
 
             if (MSGTimer_Save == null)
                 MSGTimer_Save = new System.Windows.Threading.DispatcherTimer();
@@ -260,7 +260,7 @@ namespace VAS3000.PagesLevelII
             if (BGMList_Recall == null)
                 BGMList_Recall = new System.Windows.Threading.DispatcherTimer();
             BGMList_Recall.Interval = new System.TimeSpan(0, 0, 5);
-            BGMList_Recall.Tick += MSGTimer_recallTimer_Tick;
+            BGMList_Recall.Tick += BGMList_Recall_Tick;
         }
 
         /// <summary>
@@ -268,7 +268,7 @@ namespace VAS3000.PagesLevelII
         /// goes out from load_from_deviceClick. After that, up to four resends follow at 5 s
         /// intervals, and the fifth tick stops the timer, resets the count and frees the buttons.
         /// </summary>
-        private void BGMList_Recall_Tick(object sender, System.EventArgs e)
+        private void MSGTimer_recallTimer_Tick(object sender, System.EventArgs e)
         {
             if (timer_MSG_recall_count < 4)
             {
@@ -308,7 +308,7 @@ namespace VAS3000.PagesLevelII
         /// This is BGMList_Recall's tick. It requests the file-list page currently held in
         /// m_Avs_100BGM.BGMFilePageIndex, not this window's BGMFilePageIndex field.
         /// </summary>
-        private void MSGTimer_recallTimer_Tick(object sender, System.EventArgs e)
+        private void BGMList_Recall_Tick(object sender, System.EventArgs e)
         {
             if (timer_BGM_recall_count < 4)
             {
@@ -881,8 +881,7 @@ namespace VAS3000.PagesLevelII
 
         private void setTheTimerNoToLast()
         {
-            int _index = VAS3000.Adapter.CAVS100Data.mCAVS100Data.m_MSGTimerList.Count;
-            TimerNO.SelectedIndex = _index;
+            TimerNO.SelectedIndex = VAS3000.Adapter.CAVS100Data.mCAVS100Data.m_MSGTimerList.Count;
         }
 
         private void MetroWindow_Loaded(object sender, System.Windows.RoutedEventArgs e)
@@ -1228,13 +1227,13 @@ namespace VAS3000.PagesLevelII
         /// </summary>
         private bool time_check(VAS3000.common.MSGTimer_100BGM mSGTimer_E, VAS3000.common.MSGTimer_100BGM mSGTimer_L)
         {
-            System.DateTime _time_now = new System.DateTime(2000 + mSGTimer_E.YearIndex, mSGTimer_E.MonthIndex + 1, mSGTimer_E.DayIndex + 1, mSGTimer_E.HourIndex, mSGTimer_E.MinuteIndex, mSGTimer_E.SecondIndex);
+            System.DateTime _time_first = new System.DateTime(2000 + mSGTimer_E.YearIndex, mSGTimer_E.MonthIndex + 1, mSGTimer_E.DayIndex + 1, mSGTimer_E.HourIndex, mSGTimer_E.MinuteIndex, mSGTimer_E.SecondIndex);
             System.DateTime _time_last = new System.DateTime(2000 + mSGTimer_L.YearIndex, mSGTimer_L.MonthIndex + 1, mSGTimer_L.DayIndex + 1, mSGTimer_L.HourIndex, mSGTimer_L.MinuteIndex, mSGTimer_L.SecondIndex);
             if (mSGTimer_E.TimerModeIndex == 0)
             {
                 return false;
             }
-            if (_time_now > _time_last)
+            if (_time_first > _time_last)
                 return true;
             else
                 return false;
