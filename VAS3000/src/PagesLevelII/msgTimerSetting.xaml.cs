@@ -98,7 +98,7 @@ namespace VAS3000.PagesLevelII
             {
                 TimerNoList = new List<string>();
                 // Timer numbers are shown as 1 to 100, while the stored index is 0 to 99.
-                for (int i = 0; i < 100; i++)
+                for (int i = 0; i < CVASData.Max_MSGTimerRow; i++)
                 {
                     TimerNoList.Add((i + 1).ToString());
                 }
@@ -216,18 +216,18 @@ namespace VAS3000.PagesLevelII
         {
             // The row is a snapshot of the timer's display strings. Later changes to the MSGTimer
             // do not show until the row is replaced.
-            dynamic temp = new ExpandoObject();
-            temp.TimerNo =   mSGTimer.TimerNo;
-            temp.TimerMode = mSGTimer.TimerMode;
-            temp.DateStr =   mSGTimer.DateStr;
-            temp.Week =     mSGTimer.Week;
-            temp.Time =      mSGTimer.Time;
-            temp.MessageNo = mSGTimer.MessageNo;
-            temp.PlayStatus = mSGTimer.PlayStatus;
-            temp.PlayMode = mSGTimer.PlayMode;
-            temp.ZoneSelectStr = mSGTimer.ZoneSelectStr;
+            dynamic row = new ExpandoObject();
+            row.TimerNo =   mSGTimer.TimerNo;
+            row.TimerMode = mSGTimer.TimerMode;
+            row.DateStr =   mSGTimer.DateStr;
+            row.Week =     mSGTimer.Week;
+            row.Time =      mSGTimer.Time;
+            row.MessageNo = mSGTimer.MessageNo;
+            row.PlayStatus = mSGTimer.PlayStatus;
+            row.PlayMode = mSGTimer.PlayMode;
+            row.ZoneSelectStr = mSGTimer.ZoneSelectStr;
             mSGTimer.printZonstr();
-            gridTimers.Add(temp);
+            gridTimers.Add(row);
         }
 
         private void beginEditMSGTimer(common.MSGTimer msgTimer)
@@ -277,20 +277,20 @@ namespace VAS3000.PagesLevelII
             editingTimer.ZoneSelectIndex = ZoneSelect.SelectedIndex;
             CVASData.mCVASData.m_MSGTimerList[editingIndex] = editingTimer;
 
-            dynamic temp = new ExpandoObject();
-            temp.TimerNo = editingTimer.TimerNo;
-            temp.TimerMode = editingTimer.TimerMode;
-            temp.DateStr = editingTimer.DateStr;
-            temp.Week = editingTimer.Week;
-            temp.Time = editingTimer.Time;
-            temp.MessageNo = editingTimer.MessageNo;
-            temp.PlayStatus = editingTimer.PlayStatus;
-            temp.PlayMode = editingTimer.PlayMode;
-            temp.ZoneSelectStr = editingTimer.ZoneSelectStr;
+            dynamic row = new ExpandoObject();
+            row.TimerNo = editingTimer.TimerNo;
+            row.TimerMode = editingTimer.TimerMode;
+            row.DateStr = editingTimer.DateStr;
+            row.Week = editingTimer.Week;
+            row.Time = editingTimer.Time;
+            row.MessageNo = editingTimer.MessageNo;
+            row.PlayStatus = editingTimer.PlayStatus;
+            row.PlayMode = editingTimer.PlayMode;
+            row.ZoneSelectStr = editingTimer.ZoneSelectStr;
             Debug.WriteLine("zone item strign is----- " + editingTimer.ZoneSelectStr);
             // The whole row is replaced at the same index so the grid shows the edited values and
             // stays aligned with m_MSGTimerList.
-            gridTimers[editingIndex] = temp;
+            gridTimers[editingIndex] = row;
             // Clearing editingTimer means another Save needs a row to be selected again, and Save
             // to Device will not commit it twice.
             editingTimer = null;
@@ -358,8 +358,8 @@ namespace VAS3000.PagesLevelII
             // index passed in.
             for (int i = 0; i < gridTimers.Count; i++)
             {
-                dynamic temp = gridTimers[i];
-                temp.TimerNo = (i + 1).ToString();
+                dynamic row = gridTimers[i];
+                row.TimerNo = (i + 1).ToString();
                 CVASData.mCVASData.m_MSGTimerList[i].TimerNoIndex = i;
             }
         }
@@ -396,8 +396,7 @@ namespace VAS3000.PagesLevelII
 
         void setTheTimerNoToLast()
         {
-            int count = CVASData.mCVASData.m_MSGTimerList.Count;
-            TimerNo.SelectedIndex = count;
+            TimerNo.SelectedIndex = CVASData.mCVASData.m_MSGTimerList.Count;
         }
 
         private void MetroWindow_Loaded(object sender, RoutedEventArgs e)
