@@ -437,9 +437,9 @@ namespace VAS3000.PagesLevelII
                 Adapter.CVASData.mCVASData.m_Vas3606Cover.EmergencyDatas[index].Function = Function;
             }
 
-            var zss = (byte)portControl.ComboBox3SelectedIndex;
+            var zoneSelect = (byte)portControl.ComboBox3SelectedIndex;
 
-            Adapter.CVASData.mCVASData.m_Vas3606Cover.EmergencyDatas[index].ZoneSelect = zss < 24 ? zss : Adapter.CDefine.NoZoneSelect;
+            Adapter.CVASData.mCVASData.m_Vas3606Cover.EmergencyDatas[index].ZoneSelect = zoneSelect < Adapter.CDefine.Max_ZoneSel ? zoneSelect : Adapter.CDefine.NoZoneSelect;
         }
 
         private void getNetAudioData(int index, Controls.PortControl portControl)
@@ -716,8 +716,7 @@ namespace VAS3000.PagesLevelII
                     {
                         System.Runtime.Serialization.IFormatter formatter = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
                         formatter.Binder = new CSFileIO.ConfigFileBinder();
-                        var obj = (Adapter.IOVAS3606)(formatter.Deserialize(stream));
-                        return obj;
+                        return (Adapter.IOVAS3606)(formatter.Deserialize(stream));
                     }
                 }
                 catch (Exception)
@@ -743,10 +742,10 @@ namespace VAS3000.PagesLevelII
             if (_dialog.ShowDialog() == true)
             {
                 string path = _dialog.FileName;
-                var obj = ReadFromBinary(path);
-                if (obj == null)
+                var loadedCover = ReadFromBinary(path);
+                if (loadedCover == null)
                     return;
-                Adapter.CVASData.mCVASData.m_Vas3606Cover.copy(obj);
+                Adapter.CVASData.mCVASData.m_Vas3606Cover.copy(loadedCover);
                 Adapter.CVASData.mCVASData.getDevNameFromVas3606Cover();
                 loadFromData();
                 setProgress(true, false);
@@ -839,7 +838,7 @@ namespace VAS3000.PagesLevelII
 
         private void SaveBtn_Click(object sender, RoutedEventArgs e)
         {
-            if (DeviceName.Text.ToString().Trim().Length < 1)
+            if (DeviceName.Text.Trim().Length < 1)
             {
                 MessageBox.Show(VAS3000.Language.LocalizationXamlManager.GetString("MSGBOX_EDN"));
                 return;
@@ -1056,14 +1055,14 @@ namespace VAS3000.PagesLevelII
                     var list = Adapter.CVASData.mCVASData.nameofSubZones(true);
                     portControl.ComboBox3List = list;
 
-                    var stateOfExVAS = Adapter.CVASData.mCVASData.m_Vas3606Cover.EmergencyDatas[index].Function;
-                    if (stateOfExVAS == Adapter.CDefine.VEmg_FaultResult)
+                    var emgFunction = Adapter.CVASData.mCVASData.m_Vas3606Cover.EmergencyDatas[index].Function;
+                    if (emgFunction == Adapter.CDefine.VEmg_FaultResult)
                     {
                         portControl.ComboBox1SelectedIndex = 16;
                     }
                     else
                     {
-                        portControl.ComboBox1SelectedIndex = stateOfExVAS;
+                        portControl.ComboBox1SelectedIndex = emgFunction;
                     }
                     setEmergencyZoneSelect_WithData(index, portControl);
                 }
