@@ -121,13 +121,13 @@ namespace VAS3000.PagesLevelII
 				PortControl p = (PortControl)FindName(ctrlName);
 				if (p != null)
 				{
-					p.portname = CDefine.DefaultCHIName[j].ToString();
+					p.portname = CDefine.DefaultCHIName[j];
 					p.ComboBox1List = new List<string>(CDefine.FunctionArray_BGM);
 					p.ComboBox1SelectedIndex = 0;
 					p.ComboBox3List = zs;
 					// Inputs start on no zone with the zone box disabled, matching the state for
 					// function index 0.
-					p.ComboBox3SelectedIndex = 24;
+					p.ComboBox3SelectedIndex = CDefine.Max_ZoneSel;
 					p.ComboBox3.IsEnabled = false;
 					p.ComboBoxChangedEvent += ControlInput_ComboBoxChangedEvent;
 
@@ -281,7 +281,7 @@ namespace VAS3000.PagesLevelII
 		{
 			// The stored priority is the list index, so stored 0 shows as "1" and the range is 0
 			// to 127 for the 128 entries.
-			SystemPriority.SelectedIndex = (int)CAVS100Data.mCAVS100Data.m_Avs_100BGM.SystemPriority;
+			SystemPriority.SelectedIndex = CAVS100Data.mCAVS100Data.m_Avs_100BGM.SystemPriority;
 		}
 
 		private void getRECSTART()
@@ -291,7 +291,7 @@ namespace VAS3000.PagesLevelII
 
 		private void setRECSTART()
 		{
-			REC_Start.SelectedIndex = (int)CAVS100Data.mCAVS100Data.m_Avs_100BGM.RecStart;
+			REC_Start.SelectedIndex = CAVS100Data.mCAVS100Data.m_Avs_100BGM.RecStart;
 		}
 
 		private void getRECSTOP()
@@ -301,7 +301,7 @@ namespace VAS3000.PagesLevelII
 
 		private void setRECSTOP()
 		{
-			REC_Stop.SelectedIndex = (int)CAVS100Data.mCAVS100Data.m_Avs_100BGM.RecStop;
+			REC_Stop.SelectedIndex = CAVS100Data.mCAVS100Data.m_Avs_100BGM.RecStop;
 		}
 
 		private void getRECMode()
@@ -444,7 +444,7 @@ namespace VAS3000.PagesLevelII
 			if (timer_BGMList_Recall_count < 4)
 			{
 				timer_BGMList_Recall_count++;
-				CAVS100Data.mCAVS100Data.sendCMD_recalBGMFileList_page(AppID, DeviceID, (byte)1);
+				CAVS100Data.mCAVS100Data.sendCMD_recalBGMFileList_page(AppID, DeviceID, 1);
 			}
 			else
 			{
@@ -602,8 +602,7 @@ namespace VAS3000.PagesLevelII
 					{
 						IFormatter fm = new BinaryFormatter();
 						fm.Binder = new PresetTypeBinder();
-						IOAVS_100BGM dev = (IOAVS_100BGM)fm.Deserialize(s);
-						return dev;
+						return (IOAVS_100BGM)fm.Deserialize(s);
 					}
 				}
 				catch (Exception)
@@ -847,7 +846,7 @@ namespace VAS3000.PagesLevelII
 			// locked.
 			if (s.ComboBox1.SelectedIndex == 0 || s.ComboBox1.SelectedIndex == 10)
 			{
-				s.ComboBox3.SelectedIndex = 24;
+				s.ComboBox3.SelectedIndex = CDefine.Max_ZoneSel;
 				s.ComboBox3.IsEnabled = false;
 			}
 			else
