@@ -174,7 +174,6 @@ namespace VAS3000.PagesLevelII
             }
             // Shown as current page / total pages, for example 2/3.
             page_tag.Content = CAVS100Data.mCAVS100Data.m_Avs_100BGM.RECFilePageIndex + "/" + CUpageNumber(CAVS100Data.mCAVS100Data.m_Avs_100BGM.AllRECCount);
-            int curpage = CUpageNumber(CAVS100Data.mCAVS100Data.m_Avs_100BGM.AllRECCount);
             isplay = CAVS100Data.mCAVS100Data.m_Avs_100BGM.isRECplay == 1;
             // selectindex is 0 after a page switch until a row is picked, so the playing label
             // keeps its last text in that case.
@@ -185,8 +184,7 @@ namespace VAS3000.PagesLevelII
                     // selectindex 10 on page 2 gives 10 - 7 - 1 = 2, the third row. The global
                     // number comes from FileGrid_SelectionChanged.
                     int showindex = (selectindex - (CAVS100Data.mCAVS100Data.m_Avs_100BGM.RECFilePageIndex - 1) * 7)-1;
-                    string song = "NO." + CAVS100Data.mCAVS100Data.m_Avs_100BGM.files[showindex].index.ToString() + "  " + CAVS100Data.mCAVS100Data.m_Avs_100BGM.files[showindex].FileName.ToString();
-                    PlayingSong.Content = song;
+                    PlayingSong.Content = "NO." + CAVS100Data.mCAVS100Data.m_Avs_100BGM.files[showindex].index.ToString() + "  " + CAVS100Data.mCAVS100Data.m_Avs_100BGM.files[showindex].FileName.ToString();
                 }
                 else
                 {
@@ -334,12 +332,12 @@ namespace VAS3000.PagesLevelII
         /// <summary>
         /// 计算页码
         /// </summary>
-        /// <param name="bgm"></param>
+        /// <param name="fileCount"></param>
         /// <returns></returns>
-        private int CUpageNumber(int bgm)
+        private int CUpageNumber(int fileCount)
         {
             // Page count is rounded up. Example: 15 files give 3 pages, 14 give 2, and 0 give 0.
-            return bgm % 7 == 0 ? bgm / 7 : (bgm / 7) + 1;
+            return fileCount % 7 == 0 ? fileCount / 7 : (fileCount / 7) + 1;
         }
         /// <summary>
         /// 设置返回值
