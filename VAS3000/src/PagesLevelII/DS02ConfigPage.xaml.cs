@@ -297,21 +297,21 @@ namespace VAS3000.PagesLevelII
 
         private void getAudioInputCheckBoxControlData(int index, CheckBox checkBox)
         {
-            byte[] arrayCheck = CAHData.mCAHData.m_DSS202Cover.BGMBusSaveEnable;
-            int ary= IODSS202.BGMBusSaveEnableIndex[index];
-            arrayCheck[ary] = (checkBox.IsChecked == true) ? (byte)1 : (byte)0;
+            byte[] bgmBusEnable = CAHData.mCAHData.m_DSS202Cover.BGMBusSaveEnable;
+            int enableIndex= IODSS202.BGMBusSaveEnableIndex[index];
+            bgmBusEnable[enableIndex] = (checkBox.IsChecked == true) ? (byte)1 : (byte)0;
         }
 
         public byte[] getBytesFromControl(PortControl pctl)
         {
             // The name is trimmed first. An empty result sets isNeedStop, which SaveBtn_Click
             // checks after all controls are read.
-            string tmp=pctl.portname.Trim();
-            if (tmp.Length<1)
+            string name=pctl.portname.Trim();
+            if (name.Length<1)
                 isNeedStop = true;
             // The name is padded with NUL to 16 characters and encoded with the system ANSI code
             // page. PadRight never shortens, so a longer name keeps its full length.
-            return Encoding.Default.GetBytes(tmp.PadRight(16, '\0'));
+            return Encoding.Default.GetBytes(name.PadRight(16, '\0'));
         }
 
         private void getAudioInputControlData(int index, PortControl portControl)
@@ -358,26 +358,26 @@ namespace VAS3000.PagesLevelII
             foreach (PortControl ctl in AudioInputControlList)
             {
                 string name = ctl.Name;
-                string[] tmp = name.Split('_');
+                string[] parts = name.Split('_');
                 // The index is the number after '_' in the control name. Controls must keep the
                 // "Prefix_N" naming, or int.Parse throws.
-                int index = int.Parse(tmp[1]);
+                int index = int.Parse(parts[1]);
                 setAudioInputControl_fromData(index, ctl);
             }
 
             foreach (CheckBox ctl in AudioInputCheckBoxControlList)
             {
                 string name = ctl.Name;
-                string[] tmp = name.Split('_');
-                int index = int.Parse(tmp[1]);
+                string[] parts = name.Split('_');
+                int index = int.Parse(parts[1]);
                 setAudioInputCheckBoxData(index, ctl);
             }
 
             foreach (PortControl ctl in NetAudioList)
             {
                 string name = ctl.Name;
-                string[] tmp = name.Split('_');
-                int index = int.Parse(tmp[1]);
+                string[] parts = name.Split('_');
+                int index = int.Parse(parts[1]);
                 setNetAudioData(index, ctl);
             }
                 {
@@ -386,10 +386,10 @@ namespace VAS3000.PagesLevelII
 
                     // These indexes come straight from the device bytes and feed the combos as
                     // they are.
-                    tbZone_AH.SelectedIndex = (int)CAHData.mCAHData.m_DSS202Cover.ZoneSelectIndex75;
-                    PowerOnMode.SelectedIndex = (int)CAHData.mCAHData.m_DSS202Cover.SystemPowerOnMode;
-                    SystemPriority.SelectedIndex = (int)CAHData.mCAHData.m_DSS202Cover.SystemPriority;
-                    StandBy.SelectedIndex = (int)CAHData.mCAHData.m_DSS202Cover.SystemWorkingMode;
+                    tbZone_AH.SelectedIndex = CAHData.mCAHData.m_DSS202Cover.ZoneSelectIndex75;
+                    PowerOnMode.SelectedIndex = CAHData.mCAHData.m_DSS202Cover.SystemPowerOnMode;
+                    SystemPriority.SelectedIndex = CAHData.mCAHData.m_DSS202Cover.SystemPriority;
+                    StandBy.SelectedIndex = CAHData.mCAHData.m_DSS202Cover.SystemWorkingMode;
                     DanteControl_AH.IsChecked = (CAHData.mCAHData.m_DSS202Cover.IsDanteControl == 1);
                 }
 
@@ -461,8 +461,7 @@ namespace VAS3000.PagesLevelII
         private void SaveToFile(object sender, RoutedEventArgs e)
         {
             SaveFileDialog sfd = new SaveFileDialog();
-            string str = AppDomain.CurrentDomain.BaseDirectory;
-            sfd.InitialDirectory = str;
+            sfd.InitialDirectory = AppDomain.CurrentDomain.BaseDirectory;
             sfd.Filter = IODSS202.fileFilter;
             sfd.DefaultExt = IODSS202.fileExeName;
             sfd.RestoreDirectory = true;
@@ -493,8 +492,7 @@ namespace VAS3000.PagesLevelII
                         // The binder limits which types the formatter may create while reading a
                         // settings file.
                         formatter.Binder = new ConfigFileBinder();
-                        IODSS202 obj = (IODSS202)formatter.Deserialize(fileStream);
-                        return obj;
+                        return (IODSS202)formatter.Deserialize(fileStream);
                     }
                 }
                 catch (Exception)
@@ -522,20 +520,19 @@ namespace VAS3000.PagesLevelII
         private void LoadFromFile(object sender, RoutedEventArgs e)
         {
             OpenFileDialog ofd = new OpenFileDialog();
-            string str = AppDomain.CurrentDomain.BaseDirectory;
-            ofd.InitialDirectory = str;
+            ofd.InitialDirectory = AppDomain.CurrentDomain.BaseDirectory;
             ofd.Filter = IODSS202.fileFilter;
             ofd.DefaultExt = IODSS202.fileExeName;
             ofd.RestoreDirectory = true;
             if (ofd.ShowDialog() == true)
             {
                 string filePath = ofd.FileName;
-                IODSS202 obj = ReadFromBinary(filePath);
-                if (obj == null)
+                IODSS202 cover = ReadFromBinary(filePath);
+                if (cover == null)
                     return;
                 // The order is copy into the cover, pull the device name, refresh the controls,
                 // then send the loaded settings.
-                CAHData.mCAHData.m_DSS202Cover.copy(obj);
+                CAHData.mCAHData.m_DSS202Cover.copy(cover);
                 CAHData.mCAHData.getDevNameFromAH1504Cover();
                 loadFromData();
                 setProgress( true, false);
@@ -546,9 +543,9 @@ namespace VAS3000.PagesLevelII
 
         private void SaveBtn_Click(object sender, RoutedEventArgs e)
         {
-            string tq = DeviceName.Text.ToString();
+            string deviceName = DeviceName.Text.ToString();
 
-            char[] chararray = tq.ToCharArray();
+            char[] chararray = deviceName.ToCharArray();
 
             bool noresult = false;
 
@@ -581,7 +578,7 @@ namespace VAS3000.PagesLevelII
 
             // An empty string matches the pattern, so empty names are caught only by the length
             // checks below.
-            if (!Regex.IsMatch(tq, @"^[a-zA-Z\d-\s]*$"))
+            if (!Regex.IsMatch(deviceName, @"^[a-zA-Z\d-\s]*$"))
             {
                 MessageBox.Show(LocalizationXamlManager.GetString("MSGBOX_CCA"));
             }
@@ -606,24 +603,24 @@ namespace VAS3000.PagesLevelII
                 foreach (PortControl ctl in AudioInputControlList)
                 {
                     string name = ctl.Name;
-                    string[] tmp = name.Split('_');
-                    int index = int.Parse(tmp[1]);
+                    string[] parts = name.Split('_');
+                    int index = int.Parse(parts[1]);
                     getAudioInputControlData(index, ctl);
                 }
 
                 foreach (CheckBox ctl in AudioInputCheckBoxControlList)
                 {
                     string name = ctl.Name;
-                    string[] tmp = name.Split('_');
-                    int index = int.Parse(tmp[1]);
+                    string[] parts = name.Split('_');
+                    int index = int.Parse(parts[1]);
                     getAudioInputCheckBoxControlData(index, ctl);
                 }
 
                 foreach (PortControl ctl in NetAudioList)
                 {
                     string name = ctl.Name;
-                    string[] tmp = name.Split('_');
-                    int index = int.Parse(tmp[1]);
+                    string[] parts = name.Split('_');
+                    int index = int.Parse(parts[1]);
                     getNetAudioData(index, ctl);
                 }
 
