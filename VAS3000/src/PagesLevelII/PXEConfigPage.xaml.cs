@@ -344,10 +344,10 @@ namespace VAS3000.PagesLevelII
             Title.Text = " Device Name :" + DeviceName.Text + "  Device ID :" + DeviceID.ToString("x2");
 
             #region Load other data
-            tbZone_AH.SelectedIndex = (int)CVASData.mCVASData.miOPXECover.zoneMapIndex;
-            PowerOnMode.SelectedIndex = (int)CVASData.mCVASData.miOPXECover.SystemPowerOnMode;
-            SystemPriority.SelectedIndex = (int)CVASData.mCVASData.miOPXECover.SystemPriority;
-            StandBy.SelectedIndex = (int)CVASData.mCVASData.miOPXECover.SystemWorkingMode;
+            tbZone_AH.SelectedIndex = CVASData.mCVASData.miOPXECover.zoneMapIndex;
+            PowerOnMode.SelectedIndex = CVASData.mCVASData.miOPXECover.SystemPowerOnMode;
+            SystemPriority.SelectedIndex = CVASData.mCVASData.miOPXECover.SystemPriority;
+            StandBy.SelectedIndex = CVASData.mCVASData.miOPXECover.SystemWorkingMode;
             DanteControl_AH.IsChecked = CVASData.mCVASData.miOPXECover.IsDanteControl == 1;
             #endregion
         }
@@ -425,8 +425,7 @@ namespace VAS3000.PagesLevelII
         private void SaveToFile(object sender, RoutedEventArgs e)
         {
             SaveFileDialog sfd = new SaveFileDialog();
-            string path = AppDomain.CurrentDomain.BaseDirectory;
-            sfd.InitialDirectory = path;
+            sfd.InitialDirectory = AppDomain.CurrentDomain.BaseDirectory;
             sfd.Filter = IOPXE.fileFilter;
             sfd.DefaultExt = IOPXE.fileExeName;
             sfd.RestoreDirectory = true;
@@ -456,8 +455,7 @@ namespace VAS3000.PagesLevelII
                     using (Stream stream = new FileStream(filePath, FileMode.Open,
                     FileAccess.Read, FileShare.None))
                     {
-                        IOPXE temp = (IOPXE)formatter.Deserialize(stream);
-                        return temp;
+                        return (IOPXE)formatter.Deserialize(stream);
                     }
                 }
                 catch (Exception)
@@ -491,8 +489,7 @@ namespace VAS3000.PagesLevelII
         private void LoadFromFile(object sender, RoutedEventArgs e)
         {
             OpenFileDialog opfd = new OpenFileDialog();
-            string path = AppDomain.CurrentDomain.BaseDirectory;
-            opfd.InitialDirectory = path;
+            opfd.InitialDirectory = AppDomain.CurrentDomain.BaseDirectory;
             opfd.Filter = VAS3000.Adapter.IOPXE.fileFilter;
             opfd.DefaultExt = VAS3000.Adapter.IOPXE.fileExeName;
             opfd.RestoreDirectory = true;
@@ -504,10 +501,10 @@ namespace VAS3000.PagesLevelII
                 // Open document 
                 string filename = opfd.FileName;
 
-                IOPXE temp = ReadFromBinary(filename);
-                if (temp == null)
+                IOPXE cover = ReadFromBinary(filename);
+                if (cover == null)
                     return;
-                CVASData.mCVASData.miOPXECover.copy(temp);
+                CVASData.mCVASData.miOPXECover.copy(cover);
                 CVASData.mCVASData.getDevNameFromPXECover();
                 loadFromData();
                 setProgress(true, false);
@@ -572,12 +569,11 @@ namespace VAS3000.PagesLevelII
             }
 
             /* set other data */
-            int index0 = tbZone_AH.SelectedIndex;
             CVASData.mCVASData.miOPXECover.setDevName(DeviceName.Text.Trim());
             CVASData.mCVASData.miOPXECover.SystemWorkingMode = (byte)StandBy.SelectedIndex;
             CVASData.mCVASData.miOPXECover.SystemPriority = (byte)SystemPriority.SelectedIndex;
             CVASData.mCVASData.miOPXECover.SystemPowerOnMode = (byte)PowerOnMode.SelectedIndex;
-            CVASData.mCVASData.miOPXECover.zoneMapIndex = (byte)index0;
+            CVASData.mCVASData.miOPXECover.zoneMapIndex = (byte)tbZone_AH.SelectedIndex;
             
             setProgress(true, false);
             CVASData.mCVASData.send_PXE_Data(AppID, DeviceID, 0);
