@@ -214,7 +214,7 @@ namespace VAS3000.PagesLevelII
             timercount = 0;
             setProgress(false, false);
             this.KeyFunction.Items.Clear();
-            if (AppID == 39)
+            if (AppID == (int)AprotocolID.RFM)
             {
                 for (int i = 0; i < this.Str_Key_FunRFM.Length; i++)
                     this.KeyFunction.Items.Add(this.Str_Key_FunRFM[i]);
@@ -238,9 +238,8 @@ namespace VAS3000.PagesLevelII
 
         private void onSpinChangeHandle(object sender, int cvalue, EQFragType etype, int itg, EventArgs e)
         {
-            int tempvalue = (int)cvalue;
             mCVASData.m_RPMCover.m_maxZoneSetting = (byte)cvalue;
-            MaxZoneSetSpin.valueTxt = tempvalue.ToString();
+            MaxZoneSetSpin.valueTxt = cvalue.ToString();
 
             this.m_zonGroup.selZoneIndex = cvalue - 1;
             checkRowZoneTurn(false);
@@ -250,8 +249,7 @@ namespace VAS3000.PagesLevelII
         public void checkRowZoneTurn(bool isTempRefresh)
         {
 
-            int currentcount = (int)mCVASData.m_RPMCover.m_maxZoneSetting;
-            this.m_zonGroup.setRowZoneShare(currentcount);
+            this.m_zonGroup.setRowZoneShare(mCVASData.m_RPMCover.m_maxZoneSetting);
 
             currentMaxDevice = mCVASData.getMainDeviceCount();
             refreshZonePage(isTempRefresh);
@@ -259,11 +257,11 @@ namespace VAS3000.PagesLevelII
 
         void m_rowZone_m_OnPageZoneClickEvent(int devindex, byte[] mdata, RoutedEventArgs e)
         {
-            int indexx = this.m_zonGroup.selZoneIndex;
-            mCVASData.ClearZonedataWithIndex(indexx);
-            IPProces.printAryByte("click first  " + mdata.Length + "  pagezoneindex " + indexx + "    --->" + mCVASData.m_RPMCover.m_rpmData[indexx].Length, mdata);
-            Array.Copy(mdata, 0, mCVASData.m_RPMCover.m_rpmData[indexx], 0, 50);
-            IPProces.printAryByte("click ", mCVASData.m_RPMCover.m_rpmData[indexx]);
+            int selindex = this.m_zonGroup.selZoneIndex;
+            mCVASData.ClearZonedataWithIndex(selindex);
+            IPProces.printAryByte("click first  " + mdata.Length + "  pagezoneindex " + selindex + "    --->" + mCVASData.m_RPMCover.m_rpmData[selindex].Length, mdata);
+            Array.Copy(mdata, 0, mCVASData.m_RPMCover.m_rpmData[selindex], 0, 50);
+            IPProces.printAryByte("click ", mCVASData.m_RPMCover.m_rpmData[selindex]);
         }
 
         void m_zonGroup_m_ZoneGroupClickEvent(int index, MouseButtonEventArgs e)
@@ -285,7 +283,7 @@ namespace VAS3000.PagesLevelII
             }
 
             System.Diagnostics.Debug.WriteLine("keyfunction " + selindex + " is " + functionIndex);
-            KeyFunction.setSelectindex((int)functionIndex);
+            KeyFunction.setSelectindex(functionIndex);
             if (functionIndex < 2)
             {
                 this.zonScrol.IsEnabled = true;
@@ -422,7 +420,7 @@ namespace VAS3000.PagesLevelII
             Array.Copy(mCVASData.m_RPMCover.m_rpmData[selindex], this.m_rowZone.m_singleZoneByte, 16);
             int cindex= mCVASData.m_RPMCover.keyFunction[selindex];
             if (cindex > 10) { cindex = mCVASData.m_RPMCover.keyFunction[selindex] = 0;  }
-            KeyFunction.setSelectindex((int)cindex);
+            KeyFunction.setSelectindex(cindex);
             setOtherDatasfromDevice();
             updateAllZoneName();
             checkRowZoneTurn(false);
@@ -557,30 +555,28 @@ namespace VAS3000.PagesLevelII
 
         private void savetoFileBtn_Click(object sender, RoutedEventArgs e)
         {
-            string sdata = string.Empty;
-            string snamedata = "RFM";
+            string filter = string.Empty;
+            string defaultExt = "RFM";
             if (AppID == (int)AprotocolID.RFM)
             {
-                sdata = "RFM File|*.RFM";
-                snamedata = "RFM";
+                filter = "RFM File|*.RFM";
+                defaultExt = "RFM";
             }
             else if (AppID == (int)AprotocolID.WDRPM)
             {
-                sdata = "RPM File|*.RPM";
-                snamedata = "RPM";
+                filter = "RPM File|*.RPM";
+                defaultExt = "RPM";
             }
 
 
-            SaveFileDialog dfgd = new SaveFileDialog();
-            string apdir = AppDomain.CurrentDomain.BaseDirectory;
-            dfgd.InitialDirectory = apdir;
-            dfgd.Filter = sdata;
-            dfgd.DefaultExt = snamedata;
-            dfgd.RestoreDirectory = true;
-            if (dfgd.ShowDialog() == true)
+            SaveFileDialog sfd = new SaveFileDialog();
+            sfd.InitialDirectory = AppDomain.CurrentDomain.BaseDirectory;
+            sfd.Filter = filter;
+            sfd.DefaultExt = defaultExt;
+            sfd.RestoreDirectory = true;
+            if (sfd.ShowDialog() == true)
             {
-                string temppath = dfgd.FileName;
-                FileIOUtility.WriteToBinaryFile<IORFM>(temppath, mCVASData.m_RPMCover, false);
+                FileIOUtility.WriteToBinaryFile<IORFM>(sfd.FileName, mCVASData.m_RPMCover, false);
                 MessageBox.Show(LocalizationXamlManager.GetString("MSGBOX_STS"));
             }
         }
@@ -600,16 +596,15 @@ namespace VAS3000.PagesLevelII
 
         private void loadfromFileBtn_Click(object sender, RoutedEventArgs e)
         {
-            string path = AppDomain.CurrentDomain.BaseDirectory;
-            openDialog.InitialDirectory = path;
+            openDialog.InitialDirectory = AppDomain.CurrentDomain.BaseDirectory;
 
-            string initext = "";
+            string filter = "";
             if (AppID == (int)AprotocolID.RFM)
-                initext = "RFM File|*.RFM";
+                filter = "RFM File|*.RFM";
             else if (AppID == (int)AprotocolID.WDRPM)
-                initext = "RPM File|*.RPM";
+                filter = "RPM File|*.RPM";
 
-            openDialog.Filter = initext;
+            openDialog.Filter = filter;
 
             openDialog.CheckFileExists = true;
             openDialog.RestoreDirectory = true;
@@ -647,15 +642,15 @@ namespace VAS3000.PagesLevelII
 
         private void PortName_GotFocus(object sender, RoutedEventArgs e)
         {
-            TextBox text = (TextBox)sender;
+            TextBox box = (TextBox)sender;
             CDefine devc = new CDefine();
-            string str = text.Text;
+            string str = box.Text;
             if (devc.InputCheck(str))
             {
             }
             else
             {
-                text.Text = "";
+                box.Text = "";
                 MessageBox.Show(LocalizationXamlManager.GetString("MSGBOX_IVC"));
             }
 
@@ -663,15 +658,15 @@ namespace VAS3000.PagesLevelII
 
         private void PortName_LostFocus(object sender, RoutedEventArgs e)
         {
-            TextBox text = (TextBox)sender;
+            TextBox box = (TextBox)sender;
             CDefine devc = new CDefine();
-            string str = text.Text;
+            string str = box.Text;
             if (devc.InputCheck(str))
             {
             }
             else
             {
-                text.Text = "";
+                box.Text = "";
             }
 
         }
