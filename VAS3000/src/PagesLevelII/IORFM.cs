@@ -32,7 +32,7 @@ namespace VAS3000.PagesLevelII
         public IORFM()
         {
             m_talkFunKey = 0x00;
-            AppID = 39;
+            AppID = CommandID.CMD_CODE_APP_64_R2_RFM;
             m_rpmData = new byte[96][];
             for (int i = 0; i < 96; i++)
             {
@@ -181,7 +181,7 @@ namespace VAS3000.PagesLevelII
             int i = 0;
             int nc = 0;
             if (isRecall) nc += 11;
-            m_maxZoneSetting = (byte)Math.Min((int)m_data[nc++], m_rpmData.Length);
+            m_maxZoneSetting = (byte)Math.Min(m_data[nc++], m_rpmData.Length);
 
             for (i = 0; i < 16; i++)
             {
