@@ -123,11 +123,11 @@ namespace VAS3000.PagesLevelII
         /// <summary>
         /// 儲存監測設備名稱功能
         /// </summary>
-        private void SaveSurveillanceItemNameExecute(string obj)
+        private void SaveSurveillanceItemNameExecute(string newName)
         {
             // Nothing to save when the new name matches the current one, so no confirmation dialog
             // is shown.
-            if (obj == SurveillanceItems[_SurveillanceItemIndex]) return;
+            if (newName == SurveillanceItems[_SurveillanceItemIndex]) return;
 
             // The dialog title and message come from the localized resources "ConfirmMSG" and
             // "SaveName"; only OK applies the rename, and Cancel leaves the list unchanged.
@@ -143,7 +143,7 @@ namespace VAS3000.PagesLevelII
                     // skips the backup when given -1, so _BackUpSurveillanceItemIndex still holds
                     // the device being renamed.
                     SurveillanceItemIndex = -1;
-                    SurveillanceItems[_BackUpSurveillanceItemIndex] = obj;
+                    SurveillanceItems[_BackUpSurveillanceItemIndex] = newName;
                     SurveillanceItemIndex = _BackUpSurveillanceItemIndex;
                 }));
             }
